@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using Tetra_Master.Resources.Constants;
+using static Tetra_Master.Resources.Constants;
 using Tetra_Master.Settings;
 
 namespace Tetra_Master
 {
     public partial class Duel : Form
     {
-        private string[] s_time;
         
         private void Duel_MouseMove(object sender, MouseEventArgs e)
         {

@@ -7,7 +7,7 @@ namespace Tetra_Master
     using System.Runtime.CompilerServices;
     using System.Threading;
     using System.Windows.Forms;
-    using Tetra_Master.Resources.Constants;
+    using static Tetra_Master.Resources.Constants;
     using Tetra_Master.Settings;
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Threading;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Dialogs = Microsoft.WindowsCE.Forms.MessageBox;
 
 using Tetra_Master.Resources;
 

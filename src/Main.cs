@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.WindowsCE.Forms;
+using ScreenOrientation = Microsoft.WindowsCE.Forms.ScreenOrientation;
 using Tetra_Master.Settings;
 
 namespace Tetra_Master

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Tetra_Master.Resources;
 using Microsoft.WindowsCE.Forms;
+using ScreenOrientation = Microsoft.WindowsCE.Forms.ScreenOrientation;
 using c = Tetra_Master.Resources.Constants;
 
 namespace Tetra_Master {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Tetra_Master.Resources.Constants;
+using static Tetra_Master.Resources.Constants;
 
 namespace Tetra_Master
 {

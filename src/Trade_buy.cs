@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Tetra_Master.Settings;
 using System.Drawing.Imaging;
 using Microsoft.WindowsCE.Forms;
+using ScreenOrientation = Microsoft.WindowsCE.Forms.ScreenOrientation;
 
 
 namespace Tetra_Master

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 using Tetra_Master.Resources.Engine;
 using System.Reflection;
-using Tetra_Master.Properties;
 
 namespace Tetra_Master.Resources
 {
