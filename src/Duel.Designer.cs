@@ -173,6 +173,10 @@ namespace Tetra_Master {
         #endregion
         int ex_enter = 0; //0 = Look At Detail Card, 1 = exchange detail
         int button_sel = 0; //0 = Top Left, 1 = Top Right, 2 = Bottom Left, 3 = Bottom Right
+        /// <summary>Button states for Card_opt, Draw_opt and After_opt; hides Form.Select.</summary>
+        new static class Select { public const int Normal = 0, Yes = 1, No = 2; }
+        /// <summary>BattleCard.Ownership of the player's side.</summary>
+        static class Ownership { public const int Self = 0; }
 
         int wager_t = 0; //0 = Chip, 1 = Assets
         int wager_a = 0;
