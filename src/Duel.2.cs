@@ -75,10 +75,9 @@ namespace Tetra_Master
                     bool exit_loop = false;
                     while (!exit_loop)
                     {
-                        // rand.Next(0, 3) gives 0 to 2, so bricks only land in the first three
-                        // columns and rows of the grid.
-                        int tempJ = rand.Next(0, 3);
-                        int tempK = rand.Next(0, 3);
+                        // rand.Next(0, 4) gives 0 to 3, any column and row of the grid.
+                        int tempJ = rand.Next(0, 4);
+                        int tempK = rand.Next(0, 4);
 
                         // Grid places are row * 4 + column on a four-column grid. For example, row
                         // 2 and column 1 give place 9. Only an empty cell is taken, so two bricks
@@ -87,7 +86,8 @@ namespace Tetra_Master
                         if (grid_objects[tempK * 4 + tempJ] == null)
                         {
                             exit_loop = true;
-                            int tempL = rand.Next(3, 4);
+                            // Back 3 or 4: stone1 or stone2.
+                            int tempL = rand.Next(3, 5);
                             // Marking the cell in grid_objects is what keeps later picks and
                             // placed cards off this brick.
                             grid_objects[tempK * 4 + tempJ] = "g_" + tempL.ToString();
@@ -783,13 +783,15 @@ namespace Tetra_Master
 
                      // Wager item quote
                      case 6:
-                         // Wager choices are handled only for result_type 1 with wager_t 1. The
-                         // other wager types take no taps here.
+                         // Wager choices are handled only for result_type 1 with wager_t 1, 3 or
+                         // 4, the types that pick a card. The other wager types take no taps here.
                          if (result_type == 1)
                          {
                              switch (wager_t)
                              {
                                  case 1:
+                                 case 3:
+                                 case 4:
                                      if (new Rectangle(336, 366, 58, 36).Contains(e.X, e.Y))
                                      {
                                          button_sel = 1;
@@ -802,10 +804,6 @@ namespace Tetra_Master
                                      }
                                      break;
                                  case 2:
-                                     break;
-                                 case 3:
-                                     break;
-                                 case 4:
                                      break;
                              }
                          }

@@ -199,6 +199,8 @@ namespace Tetra_Master
                             switch (this.wager_t)
                             {
                                 case 1:
+                                case 3:
+                                case 4:
                                     if (new Rectangle(336, 366, 58, 36).Contains(e.X, e.Y))
                                     {
                                         this.button_sel = 1;
@@ -570,6 +572,8 @@ namespace Tetra_Master
                             switch (this.wager_t)
                             {
                                 case 1:
+                                case 3:
+                                case 4:
                                     this._Duel.Card_opt(this.offScreenGraphics, Select.Normal);
 
                                     if (new Rectangle(336, 366, 58, 36).Contains(e.X, e.Y))
@@ -578,13 +582,13 @@ namespace Tetra_Master
                                         // button that was highlighted during the move. Pressing on
                                         // one button and releasing on another does nothing.
                                         if (this.button_sel == 1)
-                                            this.Accept_Card(false);
+                                            this.Accept_Card(true);
                                     }
 
                                     if (new Rectangle(406, 366, 58, 36).Contains(e.X, e.Y))
                                     {
                                         if (this.button_sel == 2)
-                                            this.Accept_Card(true);
+                                            this.Accept_Card(false);
                                     }
 
                                     break;

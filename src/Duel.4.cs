@@ -905,9 +905,10 @@ namespace Tetra_Master
 				}
 			}
 			//Make Hp drop Arrays
+			// Frame 9 is the last, so it shows max - roll, the HP the winner was picked by.
 			for(int h = 0; h < 10; h++)
 			{
-				hp_drop[0,h] = att_max - (int)((att_roll/10.0)*h);
+				hp_drop[0,h] = att_max - (int)((att_roll/9.0)*h);
 				if(hp_drop[0,h] == 0 && h != 9)
 				{
 					hp_drop[0,h] = 1;
@@ -916,7 +917,7 @@ namespace Tetra_Master
 				{
 					hp_drop[0,9] = 0;
 				}
-				hp_drop[1,h] = def_max - (int)((def_roll/10.0)*h);
+				hp_drop[1,h] = def_max - (int)((def_roll/9.0)*h);
 				if(hp_drop[1,h] == 0 && h != 9)
 				{
 					hp_drop[1,h] = 1;

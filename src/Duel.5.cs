@@ -1040,8 +1040,8 @@ namespace Tetra_Master
             Dry_Layer = Graphics.FromImage(Dry_Bitmap);
             Dry_Layer.Clear(BackColor);
 
-            // In wager 1, UserProfile[3] increments on every result, [5] on a win or perfect win,
-            // [6] on a loss, and [7] on a draw.
+            // In wagers 1 to 4, UserProfile[3] increments on every result, [5] on a win or perfect
+            // win, [6] on a loss, and [7] on a draw; practice (5) counts nothing.
             switch (wager_t)
             {
                 case 0: // No wager
@@ -1077,8 +1077,29 @@ namespace Tetra_Master
                     }
 
                     break;
-                // Wager types 3 and 4 only open selection on a normal win, and type 4 also handles
-                // a perfect win. Their other results do nothing here.
+                case 2: // money: the winner takes wager_a from the loser
+                    Main.UserProfile[3]++;
+                    switch (result_type)
+                    {
+                        case 2: // loss
+                            Main.UserProfile[6]++;
+                            Main.UserProfile[2] -= wager_a;
+                            End_Duel(1, 0);
+                            break;
+                        case 4: // draw
+                            Main.UserProfile[7]++;
+                            Draw_Action(0);
+                            break;
+                        default: // win or perfect win
+                            Main.UserProfile[5]++;
+                            Main.UserProfile[2] += wager_a;
+                            End_Duel(1, 0);
+                            break;
+                    }
+
+                    break;
+                // Wager types 3 and 4 open selection on a normal win and take all five cards on a
+                // perfect win; a loss costs one card, as in type 1.
                 case 3: // 1 card from both wagers
                     switch (result_type)
                     {
@@ -1088,12 +1109,23 @@ namespace Tetra_Master
                             _Draw.WindowName(offScreenGraphics, 320, 16, WindowNames.help);
                             _Draw.Text(offScreenGraphics, "Select a card", 320, 40, 2, false);
                             Window_Type = 5;
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[5]++;
                             break;
                         case 2: // loss
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[6]++;
+                            User_Lost(1);
                             break;
                         case 3: // perfect win
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[5]++;
+                            User_Perfect();
                             break;
                         case 4: // draw
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[7]++;
+                            Draw_Action(0);
                             break;
                     }
 
@@ -1107,16 +1139,32 @@ namespace Tetra_Master
                             _Draw.WindowName(offScreenGraphics, 320, 16, WindowNames.help);
                             _Draw.Text(offScreenGraphics, "Select a card", 320, 40, 2, false);
                             Window_Type = 5;
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[5]++;
                             break;
                         case 2: // loss
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[6]++;
+                            User_Lost(1);
                             break;
                         case 3: // perfect win
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[5]++;
                             User_Perfect();
                             break;
                         case 4: // draw
+                            Main.UserProfile[3]++;
+                            Main.UserProfile[7]++;
+                            Draw_Action(0);
                             break;
                     }
 
+                    break;
+                case 5: // practice: nothing is won or lost
+                    if (result_type == 4)
+                        Draw_Action(0);
+                    else
+                        End_Duel(1, 0);
                     break;
             }
 

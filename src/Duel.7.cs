@@ -20,6 +20,8 @@ namespace Tetra_Master
             switch (wager_t)
             {
                 case 1:
+                case 3:
+                case 4:
 
                 if (accepted)
                 {
