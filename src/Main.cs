@@ -1173,6 +1173,8 @@ namespace Tetra_Master
 
                             break;
                         case 4:
+                            // Continue is only there while a suspended duel waits in the queue
+                            if (Queue.Count == 0 || Queue[0].Log.Count == 0) break;
 
                             Duel display_d = new Duel();
 
@@ -1191,6 +1193,10 @@ namespace Tetra_Master
                         case 1: // Restore Option
                             break;
                         case 2: // Options
+                            Options display_o = new Options();
+
+                            display_o.Show();
+
                             break;
                     }
 
