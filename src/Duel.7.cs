@@ -83,7 +83,8 @@ namespace Tetra_Master
                             if (E_Cards[i].Ownership != 1 && i != s_card)
                             {
                                 cr[1, i] = 1; //Reset App_E_Tcard Owner
-                                _Duel.Color_RevertCard2(Screen2Graphics, i);
+                                // The column is closed up without s_card, so later cards sit one slot higher.
+                                _Duel.Color_RevertCard2(Screen2Graphics, i > s_card ? i - 1 : i);
                             }
                         }
 
@@ -142,7 +143,7 @@ namespace Tetra_Master
                                     for (int j = 0; j < 5; j++)
                                     {
                                         if (cr[0, j] == 1) _Duel.Color_RevertCard(Screen2Graphics, 0, j);
-                                        if (cr[1, j] == 1) _Duel.Color_RevertCard2(Screen2Graphics, j);
+                                        if (cr[1, j] == 1) _Duel.Color_RevertCard2(Screen2Graphics, j > s_card ? j - 1 : j);
                                     }
                                 }
                             }
