@@ -371,13 +371,13 @@ namespace Tetra_Master
         }
 
         /// <summary>
-        /// NumLetts uCC to uSLH, in enum order ('~' stands for uGG and '*' for uPT, udot for ';').
+        /// NumLetts uCC to uSLH, in enum order; uGG, udot and uPT have no known character.
         /// </summary>
-        private const string bigMarks = ":~!?.;*&(),'\"+-=/";
+        private const string bigMarks = ":\0!?.\0\0&(),'\"+-=/";
         /// <summary>
-        /// GNumLetts loader ids 52 to 65.
+        /// GNumLetts loader ids 52 to 65 (udot and uPT have no known character).
         /// </summary>
-        private const string gMarks = ":!?;.%&(),'\"/*";
+        private const string gMarks = ":!?\0.\0&(),'\"/*";
         /// <summary>
         /// Mini spls to sdot, ids 62 to 80.
         /// </summary>
