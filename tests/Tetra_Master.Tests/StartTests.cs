@@ -23,8 +23,12 @@ namespace Tetra_Master.Tests
         {
             int[] k = PreLoader.Key(0, key);
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, k[0] + k[2] / 2, k[1] + k[3] / 2, 0);
-            f.Focus();
-            Application.DoEvents();
+            for (int i = 0; i < 50 && !f.Focused; i++)
+            {
+                f.Focus();
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
             foreach (string step in new[] { "_MouseDown", "_MouseUp" })
                 f.GetType().GetMethod(prefix + step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, e });
         }
@@ -41,6 +45,10 @@ namespace Tetra_Master.Tests
             Assert.NotNull(n);
             n.Close();
 
+            // View opens only with a card to show
+            Main.UserCards = new System.Collections.Generic.Dictionary<int, Settings.CardData> { { 0, new Settings.CardData(3, new int[4], new int[8], 0, 0, 0) } };
+            Main.CardGrid = new int[100];
+            Main.CardGrid[3] = 1;
             Tap(m, "Main", new[] { 0, 4 });      // View
             Tap(m, "Main", new[] { 1, 3, 0 });   // Cards
             ViewCards v = Application.OpenForms.OfType<ViewCards>().LastOrDefault();
