@@ -327,6 +327,7 @@ namespace Tetra_Master
                                 foreach (CardData _cardD in newCards.Values)
                                     CardGrid[_cardD.CardFace]++;
                                 UserProfile[2] += (total - price);
+                                Main.newData(CardGrid, newCards, UserProfile);
                                 timer1.Enabled = false;
                                 blinking_arrows.Enabled = false;
                                 offScreenGraphics.Dispose();
