@@ -23,7 +23,7 @@ namespace Tetra_Master
             ia.SetColorKey(Color.FromArgb(255, 255, 255), Color.FromArgb(255, 255, 255));
             // The divider art uses white as its see-through colour, so the shared ImageAttributes
             // is keyed to white only for this one draw.
-            Background.DrawImage(PreLoader.GetSelectionItem(Constants.CardSelectionItems.ScoreDivider).ImageData, new Rectangle(107, 353, 84, 46), 0, 0, 84, 46, GraphicsUnit.Point, ia);
+            Background.DrawImage(PreLoader.GetSelectionItem(Constants.CardSelectionItems.ScoreDivider).ImageData, new Rectangle(107, 353, 84, 46), 0, 0, 84, 46, GraphicsUnit.Pixel, ia);
             // Restore the usual transparent key. Every later draw through ia depends on it,
             // including the card layer copy in each deal frame.
             ia.SetColorKey(kTransparentColor, kTransparentColor);
@@ -124,7 +124,7 @@ namespace Tetra_Master
                 offScreenGraphics.DrawImage(BackgroundBitmap, 0, 0);
 
                 // Draw the cards to the off-screen buffer
-                offScreenGraphics.DrawImage(card_bitmap, new Rectangle(0, 0, 800, 480), 0, 0, 800, 480, GraphicsUnit.Point, ia);
+                offScreenGraphics.DrawImage(card_bitmap, new Rectangle(0, 0, 800, 480), 0, 0, 800, 480, GraphicsUnit.Pixel, ia);
                 // First Brick
                 if (i <= 3 && bricks[0, 0] != -1)
                 {
@@ -149,13 +149,13 @@ namespace Tetra_Master
                                 // larger. Offsetting by half of that (18 and 22) keeps it centred
                                 // on the cell. The next two frames use 104x126 and 90x108 in the
                                 // same way.
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 1:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 2:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                         }
 
@@ -188,13 +188,13 @@ namespace Tetra_Master
                         switch (i)
                         {
                             case 3:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 4:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 5:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                         }
 
@@ -225,13 +225,13 @@ namespace Tetra_Master
                         switch (i)
                         {
                             case 6:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 7:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 8:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                         }
 
@@ -263,13 +263,13 @@ namespace Tetra_Master
                         switch (i)
                         {
                             case 9:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 10:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 11:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                         }
 
@@ -300,13 +300,13 @@ namespace Tetra_Master
                         switch (i)
                         {
                             case 12:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 13:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 14:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                         }
 
@@ -336,13 +336,13 @@ namespace Tetra_Master
                         switch (i)
                         {
                             case 15:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 18, temp_y - 22, 120, 146), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 16:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 10, temp_y - 12, 104, 126), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                             case 17:
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Point);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(temp_x - 3, temp_y - 3, 90, 108), new Rectangle(0, 0, 84, 102), GraphicsUnit.Pixel);
                                 break;
                         }
 
@@ -619,7 +619,7 @@ namespace Tetra_Master
 
                                 // The card is copied into mcard before its area in card_layer is
                                 // cleared, because afterwards the card is only held in mcard.
-                                mcard_graphics.DrawImage(card_bitmap, new Rectangle(0, 0, 84, 102), t_buffer[0], t_buffer[1], 84, 102, GraphicsUnit.Point, ia);
+                                mcard_graphics.DrawImage(card_bitmap, new Rectangle(0, 0, 84, 102), t_buffer[0], t_buffer[1], 84, 102, GraphicsUnit.Pixel, ia);
 
                                 // Clean up the old card
                                 card_layer.FillRectangle(new SolidBrush(this.BackColor), new Rectangle(t_buffer[0], t_buffer[1], 84, 102));
@@ -842,7 +842,7 @@ namespace Tetra_Master
                                      break;
                                  case 1:
                                      _Draw.SelectedWindow(offScreenGraphics, 11, 12, 243, 36, false);
-                                     offScreenGraphics.DrawImage(card_bitmap, new Rectangle(262, 58, 276, 86), 262, 58, 276, 86, GraphicsUnit.Point, ia);
+                                     offScreenGraphics.DrawImage(card_bitmap, new Rectangle(262, 58, 276, 86), 262, 58, 276, 86, GraphicsUnit.Pixel, ia);
                                      save_dh = 2;
                                      break;
                              }
@@ -880,7 +880,7 @@ namespace Tetra_Master
                                  case 1:
                                      
                                      _Draw.SelectedWindow(offScreenGraphics, 11, 12, 243, 36, false);
-                                     offScreenGraphics.DrawImage(card_bitmap, new Rectangle(262, 58, 276, 86), 262, 58, 276, 86, GraphicsUnit.Point, ia);
+                                     offScreenGraphics.DrawImage(card_bitmap, new Rectangle(262, 58, 276, 86), 262, 58, 276, 86, GraphicsUnit.Pixel, ia);
 
                                      save_dh = 2;
                                      break;

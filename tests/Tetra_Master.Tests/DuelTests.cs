@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.WindowsCE.Forms;
+using Tetra_Master.Settings;
+using Xunit;
+
+namespace Tetra_Master.Tests
+{
+    /// <summary>
+    /// Whole duels played through Duel's own mouse handlers and timer ticks, the CPU's Random seeded.
+    /// </summary>
+    [Collection("Game")]
+    public class DuelTests : IDisposable
+    {
+        const BindingFlags NP = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        readonly int[] profile = Main.UserProfile, grid = Main.CardGrid;
+        readonly Dictionary<int, CardData> cards = Main.UserCards;
+        readonly Dictionary<int, DuelChoices> queue = Main.Queue;
+
+        public void Dispose()
+        {
+            Main.newData(grid, cards, profile);
+            Main.Queue = queue;
+        }
+
+        static DuelTests()
+        {
+            SystemSettings.ScreenOrientation = Microsoft.WindowsCE.Forms.ScreenOrientation.Angle270;
+            new PreLoader();
+        }
+
+        static T F<T>(Duel d, string name) { return (T)typeof(Duel).GetField(name, NP).GetValue(d); }
+
+        static void Call(Duel d, string name, params object[] args) { typeof(Duel).GetMethod(name, NP).Invoke(d, args); }
+
+        static void Mouse(Duel d, string what, int x, int y)
+        {
+            Call(d, "Duel_Mouse" + what, d, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        static void Tap(Duel d, int x, int y) { Mouse(d, "Down", x, y); Mouse(d, "Up", x, y); }
+
+        /// <summary>Opens the duel as its first Paint does, with the CPU's Random seeded.</summary>
+        static Duel Open(int seed)
+        {
+            Duel d = new Duel();
+            typeof(Duel).GetField("rand", NP).SetValue(d, new Random(seed));
+            Call(d, "Duel_Paint", d, null);
+            return d;
+        }
+
+        /// <summary>Ticks the enabled timers, as the message loop would, until none runs or a duel target is awaited.</summary>
+        static void Run(Duel d)
+        {
+            string[] timers = { "snap", "flash", "duel_actionT", "Turn_Timer" };
+            string[] ticks = { "snap_Tick", "flash_Tick", "duel_actionT_Tick", "Turn_Timer_Tick" };
+            for (bool ran = true; ran && !F<bool>(d, "Select_DuelCard"); )
+            {
+                ran = false;
+                for (int t = 0; t < 4 && !ran; t++)
+                    if (F<Timer>(d, timers[t]).Enabled)
+                    {
+                        Call(d, ticks[t], d, EventArgs.Empty);
+                        ran = true;
+                    }
+            }
+        }
+
+        /// <summary>The player drags hand card i onto a cell, then fights the first target offered.</summary>
+        static void Move(Duel d, int i, int cell)
+        {
+            int[] slot = PreLoader.Key(10, new int[] { -1, 3, 0, i });
+            int x = F<int[]>(d, "grid_x")[cell % 4] + 5, y = F<int[]>(d, "grid_y")[cell / 4] + 5;
+            Mouse(d, "Down", slot[0] + 5, slot[1] + 5);
+            Mouse(d, "Move", x, y);
+            Mouse(d, "Up", x, y);
+            Run(d);
+            if (F<bool>(d, "Select_DuelCard"))
+            {
+                int[,] targets = F<int[,]>(d, "Select_DCards");
+                for (int r = 0; r < 8; r++)
+                    if (targets[r, 0] != -1)
+                    {
+                        Tap(d, F<int[]>(d, "grid_x")[targets[r, 0] % 4] + 5, F<int[]>(d, "grid_y")[targets[r, 0] / 4] + 5);
+                        break;
+                    }
+                Run(d);
+            }
+        }
+
+        /// <summary>Plays the player's cards in hand order onto the first free cells until the duel ends.</summary>
+        static void PlayOut(Duel d, int moves)
+        {
+            Run(d);
+            for (int i = 0; i < 5 && moves > 0; i++)
+                if (F<Dictionary<int, BattleCard>>(d, "Y_Cards")[i].GridPlace == -1)
+                {
+                    Move(d, i, Array.IndexOf(F<string[]>(d, "grid_objects"), null));
+                    moves--;
+                }
+        }
+
+        [Fact]
+        public void WonCardsDuelTakesTheCardAcceptedWithYes()
+        {
+            SetUp(1, 0);
+            Duel d = Open(1);
+            PlayOut(d, 5);
+            Assert.Equal(1, F<int>(d, "result_type"));
+            // Window 5: drag a captured enemy card right, then "Accept?" Yes.
+            int s = 0;
+            while (F<Dictionary<int, BattleCard>>(d, "E_Cards")[s].Ownership != 0) s++;
+            Mouse(d, "Down", 90, 66 * (s + 1) + 5);
+            Mouse(d, "Move", 151, 66 * (s + 1) + 5);
+            Tap(d, 340, 370);
+            Assert.Equal(6, Main.UserCards.Count);
+            Assert.Equal(20 + s, Main.UserCards[5].CardFace);
+            Assert.Equal(1, Main.CardGrid[20 + s]);
+            Assert.Equal(new int[] { 0, 1, 1000, 1, 0, 1, 0, 0 }, Main.UserProfile);
+            Tap(d, 450, 280); // Home
+            Assert.True(d.IsDisposed);
+        }
+
+        [Fact]
+        public void SuspendedMoneyDuelResumesAndMovesTheWager()
+        {
+            SetUp(2, 300);
+            Duel d = Open(2);
+            PlayOut(d, 1);
+            Tap(d, 30, 420); // Menu
+            Tap(d, 300, 330); // its last entry suspends
+            Assert.True(d.IsDisposed);
+            Assert.NotEmpty(Main.Queue[0].Log);
+            Duel r = Open(3); // as Main's Continue opens it
+            PlayOut(r, 4); // only the four cards left in hand
+            Assert.Equal(1, F<int>(r, "result_type"));
+            Assert.Equal(new int[] { 0, 1, 1300, 1, 0, 1, 0, 0 }, Main.UserProfile);
+            Tap(r, 450, 280);
+            Assert.True(r.IsDisposed);
+        }
+
+        static BattleCard Card(int face, int own, int deck, int[] arrows, int[] stats)
+        {
+            return new BattleCard(face, deck, arrows, stats, new int[3], new int[3], own, 0, 0, -1);
+        }
+
+        /// <summary>A queued duel: the player's five strong cards (UserCards 0..4) against five weak ones.</summary>
+        static void SetUp(int wager, int amount)
+        {
+            Main.newData(new int[100], new Dictionary<int, CardData>(), new int[] { 0, 1, 1000, 0, 0, 0, 0, 0 });
+            DuelChoices q = new DuelChoices();
+            q.wager_type = wager;
+            q.wager_amount = amount;
+            for (int i = 0; i < 5; i++)
+            {
+                q.y_cards[i] = Card(10 + i, 0, i, new int[] { 0, 1, 0, 1, 0, 1, 0, 1 }, new int[] { 200, 0, 200, 200 });
+                Main.UserCards[i] = new CardData(10 + i, q.y_cards[i].Stats, q.y_cards[i].Arrows, 0, 0, 0);
+                Main.CardGrid[10 + i]++;
+                q.e_cards[i] = Card(20 + i, 1, 0, new int[] { 0, 1, 0, 0, 0, 1, 0, 0 }, new int[] { 10, 1, 10, 10 });
+            }
+            Main.Queue = new Dictionary<int, DuelChoices>();
+            Main.Queue[0] = q;
+        }
+    }
+}
