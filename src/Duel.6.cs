@@ -841,13 +841,12 @@ namespace Tetra_Master
                     break;
                 case 3:
                 case 4:
-                    // y step: card.Y + speed*step
-                    //      from yp to 266;
-                    //      from 211 to yp;
+                    // x step: card.X + speed*step
+                    //      from 85 to 266;
                     speed = (266 - move) / 4;
-                    // x step: card.Y - speed*step
-                    //      from 211 to y_p;
-                    step = (y_p[s_card] - 211) / 4;
+                    // y step: card.Y + step, toward the middle as in type 1
+                    //      from y_p to 211;
+                    step = (211 - y_p[s_card]) / 4;
                     break;
             }
             // X
