@@ -476,6 +476,7 @@ namespace Tetra_Master
             UserProfile = Data.UserProfile;
             UserCards = Data.UserCards;
             CardGrid = Data.CardGrid;
+            Queue = Data.Queue;
         }
 
         #endregion

@@ -266,6 +266,8 @@ namespace Tetra_Master.Settings
                                 string n_var_e = "-1";
                                 while (keep_going)
                                 {
+                                    end_line = false;
+                                    xml_val = "";
                                     switch (strings.Substring(i, 1))
                                     {
                                         case "b":
@@ -277,7 +279,7 @@ namespace Tetra_Master.Settings
                                                     i += 4;
                                                     break;
                                                 case "ce":
-                                                    i += 4;
+                                                    i += 3;
                                                     //this is our enemy cards                    
                                                     while (!end_line)
                                                     {
@@ -308,12 +310,12 @@ namespace Tetra_Master.Settings
                                                             int[] s3 = new int[3];
 
                                                             s1[0] = _Draw.XP_to_RStat(int.Parse(held1[0]));
-                                                            s1[2] = _Draw.XP_to_RStat(int.Parse(held1[2]));
-                                                            s1[3] = _Draw.XP_to_RStat(int.Parse(held1[3]));
+                                                            s1[2] = _Draw.XP_to_RStat(int.Parse(held1[1]));
+                                                            s1[3] = _Draw.XP_to_RStat(int.Parse(held1[2]));
 
                                                             s2[0] = int.Parse(held1[0]);
-                                                            s2[1] = int.Parse(held1[2]);
-                                                            s2[2] = int.Parse(held1[3]);
+                                                            s2[1] = int.Parse(held1[1]);
+                                                            s2[2] = int.Parse(held1[2]);
 
                                                             s3[0] = int.Parse(held2[0]);
                                                             s3[1] = int.Parse(held2[1]);
@@ -334,7 +336,7 @@ namespace Tetra_Master.Settings
                                                     i += 6;
                                                     break;
                                                 case "cu":
-                                                    i += 4;
+                                                    i += 3;
                                                     while (!end_line)
                                                     {
                                                         if (strings.Substring(i, 1) != "<")
@@ -364,12 +366,12 @@ namespace Tetra_Master.Settings
                                                             int[] s3 = new int[3];
 
                                                             s1[0] = _Draw.XP_to_RStat(int.Parse(held1[0]));
-                                                            s1[2] = _Draw.XP_to_RStat(int.Parse(held1[2]));
-                                                            s1[3] = _Draw.XP_to_RStat(int.Parse(held1[3]));
+                                                            s1[2] = _Draw.XP_to_RStat(int.Parse(held1[1]));
+                                                            s1[3] = _Draw.XP_to_RStat(int.Parse(held1[2]));
 
                                                             s2[0] = int.Parse(held1[0]);
-                                                            s2[1] = int.Parse(held1[2]);
-                                                            s2[2] = int.Parse(held1[3]);
+                                                            s2[1] = int.Parse(held1[1]);
+                                                            s2[2] = int.Parse(held1[2]);
 
                                                             s3[0] = int.Parse(held2[0]);
                                                             s3[1] = int.Parse(held2[1]);
@@ -380,15 +382,15 @@ namespace Tetra_Master.Settings
                                                             int t = int.Parse(temp[7]);
                                                             int u = int.Parse(temp[8]);
 
-                                                            BattleCard bc = new BattleCard(card_face, held, s1, s2, s3, o, e, t, u);
-                                                            duel_set.e_cards.Add(duel_set.e_cards.Count, bc);
+                                                            BattleCard bc = new BattleCard(card_face, card_face_id, held, s1, s2, s3, o, e, t, u);
+                                                            duel_set.y_cards.Add(duel_set.y_cards.Count, bc);
                                                             end_line = true;
                                                         }
                                                     }
                                                     i += 6;
                                                     break;
                                                 case "ks":
-                                                    i += 4;
+                                                    i += 3;
                                                     while (!end_line)
                                                     {
                                                         if (strings.Substring(i, 1) != "<")
@@ -424,13 +426,13 @@ namespace Tetra_Master.Settings
                                                     break;
                                                 default:
                                                     n_var_e = strings.Substring(i, 2);
-                                                    i += 4;
+                                                    i += 3;
                                                     duel_set = new DuelChoices();
                                                     break;
                                             }
                                             break;
                                         case "e":
-                                            i += 5;
+                                            i += 4;
                                             while (!end_line)
                                             {
                                                 if (strings.Substring(i, 1) != "<")
@@ -449,7 +451,7 @@ namespace Tetra_Master.Settings
                                             i += 6;
                                             break;
                                         case "s":
-                                            i += 5;
+                                            i += 4;
                                             while (!end_line)
                                             {
                                                 if (strings.Substring(i, 1) != "<")
@@ -482,7 +484,7 @@ namespace Tetra_Master.Settings
                                             i += 6;
                                             break;
                                         case "g":
-                                            i += 5;
+                                            i += 4;
                                             while (!end_line)
                                             {
                                                 if (strings.Substring(i, 1) != "<")
@@ -550,6 +552,7 @@ namespace Tetra_Master.Settings
                                                         }
                                                         else
                                                         {
+                                                            xml_val += "<";
                                                             switch (xml_val.Substring(0, 1))
                                                             {
                                                                 case "g":
@@ -619,6 +622,7 @@ namespace Tetra_Master.Settings
                                                                         else
                                                                         {
                                                                             int[,] k_set = new int[7, 3];
+                                                                            for (int ck = 0; ck < 7; ck++) k_set[ck, 0] = -1;
                                                                             string[] k_sets = curr_log.Split(',');
                                                                             for (int ck = 0; ck < k_sets.Length; ck++)
                                                                             {
@@ -647,7 +651,8 @@ namespace Tetra_Master.Settings
                                                                         }
                                                                         else
                                                                         {
-                                                                            int[,] k_set = new int[7, 3];
+                                                                            int[,] k_set = new int[8, 3];
+                                                                            for (int ck = 0; ck < 8; ck++) k_set[ck, 0] = -1;
                                                                             string[] k_sets = curr_log.Split(',');
                                                                             for (int ck = 0; ck < k_sets.Length; ck++)
                                                                             {
@@ -666,15 +671,15 @@ namespace Tetra_Master.Settings
                                                                     }
                                                                     break;
                                                                 case "/":
-                                                                    i++;
-                                                                    if (strings.Substring(i, 1) == "g")
+                                                                    if (xml_val.Substring(1, 1) == "g")
                                                                     {
                                                                         hehe = true; //this ends the loop for the current game entry
                                                                     }
-                                                                    i += 4;
                                                                     break;
 
                                                             }
+                                                            xml_val = "";
+                                                            i++;
 
                                                         }
                                                     }
@@ -693,14 +698,14 @@ namespace Tetra_Master.Settings
                                             if (strings.Substring(i, 3) == "bfo")
                                             {
                                                 keep_going = false;
-                                                i += 5;
+                                                i += 2;
                                             }
                                             else if (strings.Substring(i, 3) == ("b" + n_var_e))
                                             {
                                                 Profiles[counter0].Queue.Add(counter2, duel_set);
                                                 counter2++;
 
-                                                i += 5;
+                                                i += 4;
                                             }
                                             break;
                                         default:
