@@ -229,6 +229,34 @@ namespace Tetra_Master
 			t_buff = PreLoader.Key(9, new int[] { 3, 0, 0 });
 			g.FillRectangle(new SolidBrush(Color.FromArgb(16, 8, 8)), PreLoader.IR(t_buff));
 
+			t_buff = PreLoader.Key(9, new int[] { 3, 0, 5 });
+			GridTiles(g, CardGrid, t_buff[0], t_buff[1]);
+            int totalcards = 0;
+            int totaltypes = 0;
+			// Counts only positive entries. totaltypes is the number of distinct owned cards and
+			// totalcards is the sum of their counts, so a grid holding 3 of one card and 1 of
+			// another gives 4 cards and 2 types.
+			for(int count = 0; count < CardGrid.Length; count++)
+			{
+				if(CardGrid[count] > 0)
+				{
+                    totaltypes++;
+                    totalcards += CardGrid[count];
+				}
+			}
+            t_buff = PreLoader.Key(9, new int[] { 0, 5, 0 });
+			RImage Stock = PreLoader.GetSelectionItem(Constants.CardSelectionItems.stock);
+			g.DrawImage(Stock.ImageData, new Rectangle(t_buff[0], t_buff[2], Stock.Width, Stock.Height), 0, 0, Stock.Width, Stock.Height, GraphicsUnit.Pixel, ia);
+            _Draw.sNumbers(g, totalcards.ToString(), PreLoader.Key(9, new int[] { 0, 5, 1 }));
+			RImage Type = PreLoader.GetSelectionItem(Constants.CardSelectionItems.type);
+			g.DrawImage(Type.ImageData, new Rectangle(t_buff[1], t_buff[2], Type.Width, Type.Height), 0, 0, Type.Width, Type.Height, GraphicsUnit.Pixel, ia);
+            _Draw.sNumbers(g, totaltypes.ToString(), PreLoader.Key(9, new int[] { 0, 5, 2 }));
+        }
+        /// <summary>
+        /// The 100 tiles from beginx, beginy. CardViewGrid draws its own grid with it at its own spot.
+        /// </summary>
+        internal void GridTiles(Graphics g, int[] CardGrid, int beginx, int beginy)
+        {
 			int x = 0;
 			int y = 0;
 
@@ -239,9 +267,6 @@ namespace Tetra_Master
 				chillout -= 1;
 			}
             
-			t_buff = PreLoader.Key(9, new int[] { 3, 0, 5 });
-            int beginx = t_buff[0];
-            int beginy = t_buff[1];
 
 			// The grid is always 100 cells, so CardGrid must hold at least 100 entries or this
 			// loop throws.
@@ -342,26 +367,6 @@ namespace Tetra_Master
 					x++;
 				}
 			}
-            int totalcards = 0;
-            int totaltypes = 0;
-			// Counts only positive entries. totaltypes is the number of distinct owned cards and
-			// totalcards is the sum of their counts, so a grid holding 3 of one card and 1 of
-			// another gives 4 cards and 2 types.
-			for(int count = 0; count < CardGrid.Length; count++)
-			{
-				if(CardGrid[count] > 0)
-				{
-                    totaltypes++;
-                    totalcards += CardGrid[count];
-				}
-			}
-            t_buff = PreLoader.Key(9, new int[] { 0, 5, 0 });
-			RImage Stock = PreLoader.GetSelectionItem(Constants.CardSelectionItems.stock);
-			g.DrawImage(Stock.ImageData, new Rectangle(t_buff[0], t_buff[2], Stock.Width, Stock.Height), 0, 0, Stock.Width, Stock.Height, GraphicsUnit.Pixel, ia);
-            _Draw.sNumbers(g, totalcards.ToString(), PreLoader.Key(9, new int[] { 0, 5, 1 }));
-			RImage Type = PreLoader.GetSelectionItem(Constants.CardSelectionItems.type);
-			g.DrawImage(Type.ImageData, new Rectangle(t_buff[1], t_buff[2], Type.Width, Type.Height), 0, 0, Type.Width, Type.Height, GraphicsUnit.Pixel, ia);
-            _Draw.sNumbers(g, totaltypes.ToString(), PreLoader.Key(9, new int[] { 0, 5, 2 }));
         }
         //returns the RImage of number for grid
         private RImage CardNumber(int number)
@@ -749,7 +754,7 @@ namespace Tetra_Master
 		/// 120 gives 190 and 190 gives 500, because each bound is exclusive at the top. Any value
 		/// of 78650 or more shows 99200, and any negative value shows 50.
 		/// </summary>
-		private int xpCap(int xp)
+		internal static int xpCap(int xp)
 		{
 			if (xp < 50)
 			{

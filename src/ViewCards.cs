@@ -528,9 +528,7 @@ namespace Tetra_Master
                         else
                         {
                             chosenCard = choiceint + selected;
-                            // The tint x uses dxy[0] for both terms, while the redraw at 433 uses
-                            // dxy[0] and dxy[1].
-                            _Draw.Tint(CardLayer, 100, ((chosenCard + 1) * dxy[0]) + chosenCard * dxy[0],
+                            _Draw.Tint(CardLayer, 100, ((chosenCard + 1) * dxy[0]) + chosenCard * dxy[1],
                                 0, dxy[1], dxy[3]);
                             DrawCards(0);
                             DrawSelection();
