@@ -542,9 +542,9 @@ namespace Tetra_Master.Resources
                     index++;
                 }
             }
-            // This block is numbered along each row instead: ids 16 to 18 sit at y 0 and ids 19 to
-            // 21 at y 12, each 8 by 12 at x 224, 232 and 240.
-            for (int y = 0; y < 24; y += 12)
+            // This block is numbered along each row instead: the digits n0 to n8 (ids 16 to 24) sit
+            // three to a row at y 0, 12 and 24, each 8 by 12 at x 224, 232 and 240.
+            for (int y = 0; y < 36; y += 12)
             {
                 for (int x = 224; x < 248; x += 8)
                 {
@@ -552,7 +552,7 @@ namespace Tetra_Master.Resources
                     index++;
                 }
             }
-            // The last grid piece is id 22. index is not advanced after it.
+            // The last grid piece is n9, id 25. index is not advanced after it.
             insertGriditem(bitmap, index, 224, 36, 8, 12);
             bitmap.Dispose();
             System.GC.Collect();

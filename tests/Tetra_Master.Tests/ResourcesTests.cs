@@ -36,7 +36,7 @@ namespace Tetra_Master.Tests
             Assert.Equal(84, g.GetBack(5).Width);
             Assert.Equal(108, g.GetDuelInfo(Constants.DuelingInfo.NewCard).Width);
             Assert.Equal(22, g.GetSelectionItem(Constants.CardSelectionItems.G_Sphere).Width);
-            Assert.Equal(8, g.GetGriditem((Constants.GridItems)22).Width);
+            Assert.Equal(8, g.GetGriditem(Constants.GridItems.n9).Width);
             Assert.Equal(54, g.GetScoreNumber((Constants.ScoreNumbers)21).Width);
             Assert.Equal(22, g.GetNumLett(0).Height);
             Assert.Equal(22, g.GetGNumLett(0).Height);
