@@ -738,10 +738,11 @@ namespace Tetra_Master
             if (this.press == 0)
                 this.moveInit = 0;
             this.moved = false;
+            // A press on the Menu button, the area MouseUp leaves from.
             if (PreLoader.Key((byte)9, (MouseEventArgs)e, new int[3]
             {
          -1,
-         3,
+         2,
          0
             }))
                 this.leave = true;
