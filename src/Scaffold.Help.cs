@@ -1,7 +1,0 @@
-// TEMPORARY scaffold so the whole tree compiles while the missing classes are written. Each
-// helper deletes its own block here when its real file is in; the file (and the Microsoft.CSharp
-// reference it needs) goes when the last block goes. Nothing here may land in the final tree.
-namespace Tetra_Master
-{
-    public class Help : System.Windows.Forms.Form { public void Type(int t) { } }
-}
