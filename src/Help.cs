@@ -38,19 +38,20 @@ namespace Tetra_Master
             "and a duel can win you cards or money. Save often."
         };
         private string[] Dueling = new string[] {
-            "You and the opponent bring five cards each to a 4x4 board,",
-            "where some squares may be blocked. A coin decides who starts;",
-            "then each places one card a turn on an empty square.",
-            "A card has up to eight arrows. An arrow pointing at a foe's",
-            "card flips it to your side, if that card points no arrow back.",
-            "If it does, the two cards battle (you choose which, if more",
-            "than one): attack against defence, each with a random roll.",
-            "P cards attack physical defence, M magical, X the lower one;",
-            "A uses its best stat against the foe's weakest. The loser",
-            "changes sides, then its arrows take the cards they point at",
-            "(a combo) and the winner's arrows flip the rest. With all",
-            "cards down, the side holding more wins. The wager sets the",
-            "prize: cards, money, or none in a practice duel."
+            "You and the opponent bring five cards each to a 4x4",
+            "board, where some squares may be blocked. A coin decides",
+            "who starts; then each places one card a turn on an empty",
+            "square. A card has up to eight arrows. An arrow pointing",
+            "at a foe's card flips it to your side, if that card points",
+            "no arrow back. If it does, the two cards battle (you choose",
+            "which, if more than one): attack against defence, each",
+            "with a random roll. P cards attack physical defence, M",
+            "magical, X the lower one; A uses its best stat against the",
+            "foe's weakest. The loser changes sides, then its arrows",
+            "take the cards they point at (a combo) and the winner's",
+            "arrows flip the rest. With all cards down, the side holding",
+            "more wins. The wager sets the prize: cards, money, or none",
+            "in a practice duel."
         };
 
         private System.ComponentModel.IContainer components = null;
@@ -129,7 +130,7 @@ namespace Tetra_Master
                 _Draw.HorizontalBar(offScreenGraphics, 16, 88, 768, 2);
                 _Draw.WindowName(offScreenGraphics, 28, 84, Constants.WindowNames.help);
                 for (int i = 0; i < Lines.Length; i++)
-                    _Draw.Text(offScreenGraphics, Lines[i], 36, 114 + i * 26, 2);
+                    _Draw.Text(offScreenGraphics, Lines[i], 36, 114 + i * 24, 2);
             }
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
         }

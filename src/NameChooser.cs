@@ -127,7 +127,7 @@ namespace Tetra_Master
             _Draw.HorizontalBar(g, 218, 118, 425, 2);
             _Draw.WindowName(g, 230, 114, Constants.WindowNames.name);
 
-            _Draw.Window(g, 2, 75, 166, 562, 265, true);
+            _Draw.Window(g, 2, 75, 166, 568, 265, true);
             for (int k = 0; k < 60; k++)
                 _Draw.TButton(g, Letters.Substring(k, 1), 1, 1, KeyRect(k), false);
             for (int k = 60; k < 65; k++)
