@@ -23,10 +23,8 @@ namespace Tetra_Master
         private Graphics onScreenGraphics;
         private Bitmap offScreenBitmap;
 
-        /// <summary>
-        /// The two 10x3 grids, row by row: keys 0-29 the upper grid, 30-59 the lower. There is no
-        /// '<', as IO reads a saved name up to the next '<'.
-        /// </summary>
+        // The two 10x3 grids, row by row: keys 0-29 the upper grid, 30-59 the lower. There is no
+        // '<', as IO reads a saved name up to the next '<'.
         private const string Letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ.,-'abcdefghijklmnopqrstuvwxyz!?&:";
         /// <summary>
         /// The command column, keys 60-64. Key 65 is the Menu button.
