@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
 using Tetra_Master.Settings;
 using Xunit;
 
@@ -115,6 +117,36 @@ namespace Tetra_Master.Tests
             for (int a = 0; a < 8; a++) cells[a] = s[a, 0];
             Assert.Equal(new int[] { 2, -1, -1, -1, -1, 11, 10, 6 }, cells);
             Assert.Equal(1, s[5, 1]);
+        }
+    }
+
+    [Collection("Game")]
+    public class DuelFlashTests
+    {
+        static DuelFlashTests() { new PreLoader(); }
+
+        static int LastFrame(Func<int, bool> flash)
+        {
+            int step = 0;
+            while (!flash(step) && step < 50) step++;
+            return step;
+        }
+
+        /// <summary>
+        /// Duel turns the card on frame 7 (flip), 6 (duel loser) or 5 (combo) and waits for true,
+        /// in the level-up flash with a blocking loop.
+        /// </summary>
+        [Fact]
+        public void FlashesEndAfterTheFrameTheCardTurnsOn()
+        {
+            DuelItems d = new DuelItems();
+            d.Load();
+            Bitmap card = new Bitmap(84, 102);
+            Graphics g = Graphics.FromImage(card);
+            Assert.Equal(11, LastFrame(s => d.Flash_Image(g, card, true, s)));
+            Assert.Equal(10, LastFrame(s => d.Flash_Image(g, card, false, s)));
+            Assert.Equal(9, LastFrame(s => d.Flash_Image(g, card, s, 7)));
+            d.Dispose();
         }
     }
 }
