@@ -143,14 +143,14 @@ namespace Tetra_Master.Tests
         [Fact]
         public void SavedPlayerLoadsBackWithCardsAndQueue()
         {
-            Player(0, "Vivi", 3);
+            Player(0, "Ada", 3);
             Main.Profiles = new Dictionary<int, ProfileData>();
             string cards = Text(Main.UserCards), queue = Text(Main.Queue);
             new IO().Save();
 
             ProfileData p = Load()[0];
             Assert.Equal(0, p.ProfileNumber);
-            Assert.Equal("Vivi", p.Username);
+            Assert.Equal("Ada", p.Username);
             Assert.Equal(Main.GameSettings, p.GameSettings);
             Assert.Equal(Main.UserProfile, p.UserProfile);
             Assert.Equal(Main.CardGrid, p.CardGrid);
@@ -210,31 +210,31 @@ namespace Tetra_Master.Tests
         [Fact]
         public void DoubleTapSavesToAnEmptyBlockAndOverwritesAUsedOneOnYes()
         {
-            Player(0, "Vivi", 2);
+            Player(0, "Ada", 2);
             Main.Profiles = new Dictionary<int, ProfileData>();
             SaveLoad f = Open(false);
             Tap(f, 300, 140);
             Tap(f, 300, 140);
-            Assert.Equal("Vivi", Load()[0].Username);
+            Assert.Equal("Ada", Load()[0].Username);
             Tap(f, 380, 160);                   // Continue
             Assert.False(f.Visible);
 
-            Main.UserName = "Eiko";
+            Main.UserName = "Cy";
             f = Open(false);
             Tap(f, 300, 140);
             Tap(f, 300, 140);
-            Assert.Equal("Vivi", Load()[0].Username);
+            Assert.Equal("Ada", Load()[0].Username);
             Tap(f, 300, 300);                   // Yes
             Dictionary<int, ProfileData> p = Load();
             Assert.Single(p);
-            Assert.Equal("Eiko", p[0].Username);
+            Assert.Equal("Cy", p[0].Username);
             Tap(f, 380, 160);
         }
 
         [Fact]
         public void DoubleTapLoadsASavedBlockWithItsQueueAndKeepsTheOthers()
         {
-            SaveAll("Vivi", "Zidane");
+            SaveAll("Ada", "Ben");
             string first = Text(Main.Profiles[0].UserCards) + Text(Main.Profiles[0].Queue);
             Main.UserName = "";
             Main.Queue = new Dictionary<int, DuelChoices>();
@@ -249,24 +249,24 @@ namespace Tetra_Master.Tests
             Assert.False(f.Visible);
 
             Assert.Equal(1, Main.profile_id);
-            Assert.Equal("Zidane", Main.UserName);
+            Assert.Equal("Ben", Main.UserName);
             Assert.Equal(3, Main.UserCards.Count);
             Assert.Equal(2, Main.Queue[0].Log.Count);   // what Continue on the Duel menu needs
             new IO().Save();
             ProfileData kept = Load().Values.First(p => p.ProfileNumber == 0);
-            Assert.Equal("Vivi", kept.Username);
+            Assert.Equal("Ada", kept.Username);
             Assert.Equal(first, Text(kept.UserCards) + Text(kept.Queue));
         }
 
         [Fact]
         public void SlidingABlockLeftTwiceDeletesExactlyThatProfile()
         {
-            SaveAll("Vivi", "Zidane", "Eiko");
+            SaveAll("Ada", "Ben", "Cy");
             SaveLoad f = Open(false);
             Slide(f, 270);
             Assert.Equal(3, Load().Count);      // the first slide only shows the prompt
             Slide(f, 270);
-            Assert.Equal(new[] { "Vivi", "Eiko" }, Main.Profiles.Values.Select(p => p.Username));
+            Assert.Equal(new[] { "Ada", "Cy" }, Main.Profiles.Values.Select(p => p.Username));
             Assert.Equal(new[] { 0, 2 }, Load().Values.Select(p => p.ProfileNumber));
             Tap(f, 650, 30);                    // Menu, then Home
             Tap(f, 450, 300);
