@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 
@@ -16,8 +15,6 @@ namespace Tetra_Master.Resources
         /// </summary>
         public Bitmap CreateNativeBuffer(Bitmap source, Rectangle area, bool transparent)
         {
-            if (!new Rectangle(0, 0, source.Width, source.Height).Contains(area))
-                throw new ArgumentException("area lies outside the sheet");
             return source.Clone(area, PixelFormat.Format32bppArgb);
         }
         public void DisposeBuffer(Bitmap buffer)
