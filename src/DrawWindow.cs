@@ -614,6 +614,22 @@ namespace Tetra_Master
         }
 
         /// <summary>
+        /// A new card of the face, made the way IO makes one: the face's stats with the three
+        /// battle stats worked out from its (zero) experience, and a fresh set of arrows.
+        /// </summary>
+        public CardData NewCard(int face, Random rand)
+        {
+            int[] stats = Max_Stat(face);
+            stats[0] = XP_to_RStat(0);
+            stats[2] = XP_to_RStat(0);
+            stats[3] = XP_to_RStat(0);
+            int[] arrows = new int[8];
+            for (int a = 0; a < 8; a++)
+                arrows[a] = rand.Next(0, 2);
+            return new CardData(face, stats, arrows, 0, 0, 0);
+        }
+
+        /// <summary>
         /// The price of a card. No price list is in the tree, so this is its plainest form: 100
         /// for each face band of c_Image up to the card's own, 10 per top level, 20 per level of
         /// power and defences and 100 per step of type.

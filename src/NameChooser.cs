@@ -269,16 +269,7 @@ namespace Tetra_Master
             int[] grid = new int[100];
             for (int face = 0; face < 5; face++)
             {
-                int[] stats = _Draw.Max_Stat(face);
-                stats[0] = _Draw.XP_to_RStat(0);
-                stats[2] = _Draw.XP_to_RStat(0);
-                stats[3] = _Draw.XP_to_RStat(0);
-
-                int[] arrows = new int[8];
-                for (int h = 0; h < 8; h++)
-                    arrows[h] = rand.Next(0, 2);
-
-                cards.Add(cards.Count, new CardData(face, stats, arrows, 0, 0, 0));
+                cards.Add(cards.Count, _Draw.NewCard(face, rand));
                 grid[face]++;
             }
             Main.makeNewGame(cards, grid);

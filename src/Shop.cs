@@ -97,22 +97,6 @@ namespace Tetra_Master
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
         }
 
-        /// <summary>
-        /// A new card of the face, made the way IO makes one: the face's stats with the three
-        /// battle stats worked out from its (zero) experience, and a fresh set of arrows.
-        /// </summary>
-        private CardData Cast(int face)
-        {
-            int[] stats = _Draw.Max_Stat(face);
-            stats[0] = _Draw.XP_to_RStat(0);
-            stats[2] = _Draw.XP_to_RStat(0);
-            stats[3] = _Draw.XP_to_RStat(0);
-            int[] arrows = new int[8];
-            for (int a = 0; a < 8; a++)
-                arrows[a] = rand.Next(0, 2);
-            return new CardData(face, stats, arrows, 0, 0, 0);
-        }
-
         private void Shop_MouseDown(object sender, MouseEventArgs e)
         {
             press = 0; moved = false;
@@ -171,11 +155,11 @@ namespace Tetra_Master
             {
                 case 1:
                     if (!moved && PreLoader.Key(6, e, new int[] { 0, 0 }))
-                        offer = Cast(first + (e.Y - PreLoader.Key(6, new int[] { 0, 0 })[1]) / 36);
+                        offer = _Draw.NewCard(first + (e.Y - PreLoader.Key(6, new int[] { 0, 0 })[1]) / 36, rand);
                     break;
                 case 2:// Recast
                     if (PreLoader.Key(6, e, new int[] { 2, 1 }))
-                        offer = Cast(offer.CardFace);
+                        offer = _Draw.NewCard(offer.CardFace, rand);
                     break;
                 case 3:
                     if (PreLoader.Key(6, e, new int[] { 2, 2 }))
@@ -196,7 +180,7 @@ namespace Tetra_Master
                         Main.UserCards.Add(Main.UserCards.Count, offer);
                         Main.CardGrid[offer.CardFace]++;
                         // The sold card is not offered again, so no two owned cards share one.
-                        offer = Cast(offer.CardFace);
+                        offer = _Draw.NewCard(offer.CardFace, rand);
                         w = 0;
                     }
                     break;
@@ -205,7 +189,7 @@ namespace Tetra_Master
                     {
                         Trade_buy trade = new Trade_buy();
                         trade.SetUp(Main.UserCards, Main.CardGrid, Main.UserProfile, offer.CardFace, offer.Stats, offer.Arrows);
-                        offer = Cast(offer.CardFace);
+                        offer = _Draw.NewCard(offer.CardFace, rand);
                         w = 0;
                         trade.Show();
                     }
