@@ -18,7 +18,8 @@ namespace Tetra_Master
     {
         #region Form Code
         private DrawWindow _Draw = new DrawWindow();
-        private Bitmap BackgroundBitmap; private Graphics Background;
+        private Bitmap BackgroundBitmap;
+        private Graphics Background;
         private Graphics offScreenGraphics;
         private Graphics onScreenGraphics;
         private Bitmap offScreenBitmap;
