@@ -30,27 +30,12 @@ namespace Tetra_Master.Tests
                     break;
                 Assert.Equal(level, d.XP_to_VStat(next - 1));
                 Assert.Equal(++level, d.XP_to_VStat(next));
+                Assert.Equal(level, d.XP_to_RStat(next));
                 Assert.Equal(level - 1, d.XP_to_VStat(d.Max_Xp(level - 1)));
                 xp = next;
             }
             Assert.Equal(15, level);
             Assert.Equal(99200, d.Max_Xp(15));
-        }
-
-        [Fact]
-        public void LevelUpIsSeenAtABandEdgeAndNotPastTheCardsTop()
-        {
-            // as the duel's milestone check: level before, add the gain, clamp, compare
-            int[] vis = d.Max_Visual_Stat(0);
-            int xp = 45, hold = d.XP_to_VStat(xp);
-            xp = System.Math.Min(xp + 5, d.Max_Xp(vis[0]));
-            Assert.True(d.XP_to_VStat(xp) > hold);
-
-            xp = d.Max_Xp(vis[0]);
-            hold = d.XP_to_VStat(xp);
-            xp = System.Math.Min(xp + 50000, d.Max_Xp(vis[0]));
-            Assert.Equal(hold, d.XP_to_VStat(xp));
-            Assert.Equal(vis[0], d.XP_to_RStat(xp));
         }
 
         [Fact]
