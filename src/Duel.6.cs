@@ -507,7 +507,15 @@ namespace Tetra_Master
                         Window_Type = 8;
                         intro_fade = -1;
                         break;
-                    case 1: this.SaveHistory(); intro_fade = -2; break;
+                    case 1:
+                        this.SaveHistory(); intro_fade = -2;
+                        // The one button of this state, which a release ends the duel on
+                        _Draw.Window(offScreenGraphics, 2, 247, 165, 306, 146, true);
+                        _Draw.Text(offScreenGraphics, "Duel history saved", 277, 195, 2, false);
+                        _Draw.Window(offScreenGraphics, 1, 363, 255, 74, 36, true);
+                        _Draw.Text(offScreenGraphics, "OK", 389, 265, 2, false);
+                        onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
+                        break;
                     case 2: end = true; break;
                 } 
             // Next and leave run after all drawing, once per call.

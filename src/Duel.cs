@@ -70,6 +70,8 @@ namespace Tetra_Master {
             if (s.Log.Count > 0) {
                 log_step = s.Log.Count;
                 Log = s.Log;
+                // The resumed duel owns the log now; the queue keeps it again only if suspended
+                s.Log = new Dictionary<int, Settings.DuelLog>();
                 bricks = s.bricks;
                 grid_objects = s.grid_objects;
             }

@@ -140,6 +140,7 @@ namespace Tetra_Master.Tests
             Assert.Equal(new int[] { 0, 1, 1300, 1, 0, 1, 0, 0 }, Main.UserProfile);
             Tap(r, 450, 280);
             Assert.True(r.IsDisposed);
+            Assert.Empty(Main.Queue[0].Log); // no Continue for a finished duel
         }
 
         static BattleCard Card(int face, int own, int deck, int[] arrows, int[] stats)
