@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging; //attributes
 using System.Collections.Generic; //Dictionary
-using Microsoft.WindowsCE.Forms;
+using Microsoft.WindowsCE.Forms; //controle orientação
 using ScreenOrientation = Microsoft.WindowsCE.Forms.ScreenOrientation;
 using System.Threading;
 using System.Windows.Forms;
