@@ -65,7 +65,7 @@ namespace Tetra_Master
                 {
                     if (this.button_sel == 0)
                     {
-                        this._Draw.SButton(this.offScreenGraphics, "Menu", this.t_buffer, true);
+                        this._Draw.SButton(this.offScreenGraphics, "Menu", PreLoader.Key(10, new int[] { 0, 0 }), true);
                         this.button_sel = 1;
                         this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                     }
