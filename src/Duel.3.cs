@@ -157,7 +157,9 @@ namespace Tetra_Master
                         if ((85 + (e.X - ex_enter)) < 85)
                             drag_card = false;
 
-                        if (this.s_card == -1)
+                        // Only a held press drags: the stylus never moves unpressed, but a desktop
+                        // hover (no button) would pick the card under it or the one just declined.
+                        if (this.s_card == -1 || e.Button == MouseButtons.None)
                             drag_card = false;
                       
                         if (drag_card)
