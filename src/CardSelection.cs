@@ -986,7 +986,9 @@ namespace Tetra_Master
               1
                     }), GraphicsUnit.Pixel);
             }
-            if (this.moveInit == 0 && !this.Dual_Ready)
+            // Moving browses the grid only with a held press, as the stylus does; a desktop hover
+            // took the type under it without selecting it, so the tap on it then did nothing.
+            if (this.moveInit == 0 && !this.Dual_Ready && e.Button != MouseButtons.None)
             {
                 this.index = this._cardgrid.GridIndex(e.X, e.Y);
                 if (this.index != this.indexB && this.index != -200)
