@@ -65,7 +65,7 @@ namespace Tetra_Master
                 {
                     if (this.button_sel == 0)
                     {
-                        this._Draw.SButton(this.offScreenGraphics, "Menu", this.t_buffer, true);
+                        this._Draw.SButton(this.offScreenGraphics, "Menu", PreLoader.Key(10, new int[] { 0, 0 }), true);
                         this.button_sel = 1;
                         this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                     }
@@ -157,7 +157,9 @@ namespace Tetra_Master
                         if ((85 + (e.X - ex_enter)) < 85)
                             drag_card = false;
 
-                        if (this.s_card == -1)
+                        // Only a held press drags: the stylus never moves unpressed, but a desktop
+                        // hover (no button) would pick the card under it or the one just declined.
+                        if (this.s_card == -1 || e.Button == MouseButtons.None)
                             drag_card = false;
                       
                         if (drag_card)
