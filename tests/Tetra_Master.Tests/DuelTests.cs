@@ -43,6 +43,9 @@ namespace Tetra_Master.Tests
 
         static void Tap(Duel d, int x, int y) { Mouse(d, "Down", x, y); Mouse(d, "Up", x, y); }
 
+        /// <summary>A desktop mouse moving with no button held, which the stylus never does.</summary>
+        static void Hover(Duel d, int x, int y) { Call(d, "Duel_MouseMove", d, new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
+
         /// <summary>Opens the duel as its first Paint does, with the CPU's Random seeded.</summary>
         static Duel Open(int seed)
         {
@@ -108,13 +111,21 @@ namespace Tetra_Master.Tests
         {
             SetUp(1, 0);
             Duel d = Open(1);
+            Hover(d, 30, 420); // the Menu button's hover frame
             PlayOut(d, 5);
             Assert.Equal(1, F<int>(d, "result_type"));
-            // Window 5: drag a captured enemy card right, then "Accept?" Yes.
+            // Window 5: drag a captured enemy card right, "Accept?" No; a hover over it then picks
+            // nothing; drag it again, Yes.
             int s = 0;
             while (F<Dictionary<int, BattleCard>>(d, "E_Cards")[s].Ownership != 0) s++;
-            Mouse(d, "Down", 90, 66 * (s + 1) + 5);
-            Mouse(d, "Move", 151, 66 * (s + 1) + 5);
+            int y = 66 * (s + 1) + 5;
+            Mouse(d, "Down", 90, y);
+            Mouse(d, "Move", 151, y);
+            Tap(d, 420, 370);
+            Hover(d, 151, y);
+            Assert.Equal(5, F<int>(d, "Window_Type"));
+            Mouse(d, "Down", 90, y);
+            Mouse(d, "Move", 151, y);
             Tap(d, 340, 370);
             Assert.Equal(6, Main.UserCards.Count);
             Assert.Equal(20 + s, Main.UserCards[5].CardFace);
