@@ -396,8 +396,6 @@ namespace Tetra_Master
             {
                 if (User_action)
                 {
-                    flash_stepper = 0;
-
                     //Cards
                     if (this.on_card) //Release from card
                     {

@@ -154,6 +154,26 @@ namespace Tetra_Master.Tests
             Assert.Empty(Main.Queue[0].Log); // no Continue for a finished duel
         }
 
+        [Fact]
+        public void ATapDuringAFlipKeepsTheCapture()
+        {
+            SetUp(1, 0);
+            Duel d = Open(1);
+            Run(d);
+            // Hand card 0 beside the CPU's first card flips it: the CPU's cards point only up and down.
+            string[] g = F<string[]>(d, "grid_objects");
+            int e = Array.FindIndex(g, o => o != null && o[0] == 'e'), cell = e % 4 > 0 && g[e - 1] == null ? e - 1 : e + 1;
+            int[] slot = PreLoader.Key(10, new int[] { -1, 3, 0, 0 });
+            Mouse(d, "Down", slot[0] + 5, slot[1] + 5);
+            Mouse(d, "Move", F<int[]>(d, "grid_x")[cell % 4] + 5, F<int[]>(d, "grid_y")[cell / 4] + 5);
+            Mouse(d, "Up", F<int[]>(d, "grid_x")[cell % 4] + 5, F<int[]>(d, "grid_y")[cell / 4] + 5);
+            while (F<Timer>(d, "snap").Enabled) Call(d, "snap_Tick", d, EventArgs.Empty);
+            for (int k = 0; k < 9; k++) Call(d, "flash_Tick", d, EventArgs.Empty); // past frame 7, which turns it
+            Tap(d, 400, 5);
+            while (F<Timer>(d, "flash").Enabled) Call(d, "flash_Tick", d, EventArgs.Empty);
+            Assert.Equal(0, F<Dictionary<int, BattleCard>>(d, "E_Cards")[g[e][2] - '0'].Ownership);
+        }
+
         static BattleCard Card(int face, int own, int deck, int[] arrows, int[] stats)
         {
             return new BattleCard(face, deck, arrows, stats, new int[3], new int[3], own, 0, 0, -1);
