@@ -647,6 +647,8 @@ namespace Tetra_Master
             }
             else
             {
+                // No turn switch follows the last move, so it is logged here for the history.
+                Log.Add(log_step, now_step);
                 int[] count_cards = new int[2];
                 end_stat = new int[2];
                 // Only placed cards are counted. Ownership 0 is the player and any other value is

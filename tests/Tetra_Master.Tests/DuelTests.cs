@@ -114,6 +114,8 @@ namespace Tetra_Master.Tests
             Hover(d, 30, 420); // the Menu button's hover frame
             PlayOut(d, 5);
             Assert.Equal(1, F<int>(d, "result_type"));
+            Dictionary<int, DuelLog> log = F<Dictionary<int, DuelLog>>(d, "Log");
+            Assert.Equal(0, log[log.Count - 1].side); // the player's last move is in the history too
             // Window 5: drag a captured enemy card right, "Accept?" No; a hover over it then picks
             // nothing; drag it again, Yes.
             int s = 0;
