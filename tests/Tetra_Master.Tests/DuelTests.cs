@@ -43,6 +43,9 @@ namespace Tetra_Master.Tests
 
         static void Tap(Duel d, int x, int y) { Mouse(d, "Down", x, y); Mouse(d, "Up", x, y); }
 
+        /// <summary>A desktop mouse moving with no button held, which the stylus never does.</summary>
+        static void Hover(Duel d, int x, int y) { Call(d, "Duel_MouseMove", d, new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
+
         /// <summary>Opens the duel as its first Paint does, with the CPU's Random seeded.</summary>
         static Duel Open(int seed)
         {
@@ -108,13 +111,23 @@ namespace Tetra_Master.Tests
         {
             SetUp(1, 0);
             Duel d = Open(1);
+            Hover(d, 30, 420); // the Menu button's hover frame
             PlayOut(d, 5);
             Assert.Equal(1, F<int>(d, "result_type"));
-            // Window 5: drag a captured enemy card right, then "Accept?" Yes.
+            Dictionary<int, DuelLog> log = F<Dictionary<int, DuelLog>>(d, "Log");
+            Assert.Equal(0, log[log.Count - 1].side); // the player's last move is in the history too
+            // Window 5: drag a captured enemy card right, "Accept?" No; a hover over it then picks
+            // nothing; drag it again, Yes.
             int s = 0;
             while (F<Dictionary<int, BattleCard>>(d, "E_Cards")[s].Ownership != 0) s++;
-            Mouse(d, "Down", 90, 66 * (s + 1) + 5);
-            Mouse(d, "Move", 151, 66 * (s + 1) + 5);
+            int y = 66 * (s + 1) + 5;
+            Mouse(d, "Down", 90, y);
+            Mouse(d, "Move", 151, y);
+            Tap(d, 420, 370);
+            Hover(d, 151, y);
+            Assert.Equal(5, F<int>(d, "Window_Type"));
+            Mouse(d, "Down", 90, y);
+            Mouse(d, "Move", 151, y);
             Tap(d, 340, 370);
             Assert.Equal(6, Main.UserCards.Count);
             Assert.Equal(20 + s, Main.UserCards[5].CardFace);
@@ -141,6 +154,26 @@ namespace Tetra_Master.Tests
             Tap(r, 450, 280);
             Assert.True(r.IsDisposed);
             Assert.Empty(Main.Queue[0].Log); // no Continue for a finished duel
+        }
+
+        [Fact]
+        public void ATapDuringAFlipKeepsTheCapture()
+        {
+            SetUp(1, 0);
+            Duel d = Open(1);
+            Run(d);
+            // Hand card 0 beside the CPU's first card flips it: the CPU's cards point only up and down.
+            string[] g = F<string[]>(d, "grid_objects");
+            int e = Array.FindIndex(g, o => o != null && o[0] == 'e'), cell = e % 4 > 0 && g[e - 1] == null ? e - 1 : e + 1;
+            int[] slot = PreLoader.Key(10, new int[] { -1, 3, 0, 0 });
+            Mouse(d, "Down", slot[0] + 5, slot[1] + 5);
+            Mouse(d, "Move", F<int[]>(d, "grid_x")[cell % 4] + 5, F<int[]>(d, "grid_y")[cell / 4] + 5);
+            Mouse(d, "Up", F<int[]>(d, "grid_x")[cell % 4] + 5, F<int[]>(d, "grid_y")[cell / 4] + 5);
+            while (F<Timer>(d, "snap").Enabled) Call(d, "snap_Tick", d, EventArgs.Empty);
+            for (int k = 0; k < 9; k++) Call(d, "flash_Tick", d, EventArgs.Empty); // past frame 7, which turns it
+            Tap(d, 400, 5);
+            while (F<Timer>(d, "flash").Enabled) Call(d, "flash_Tick", d, EventArgs.Empty);
+            Assert.Equal(0, F<Dictionary<int, BattleCard>>(d, "E_Cards")[g[e][2] - '0'].Ownership);
         }
 
         static BattleCard Card(int face, int own, int deck, int[] arrows, int[] stats)
