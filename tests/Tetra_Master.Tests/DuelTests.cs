@@ -72,14 +72,20 @@ namespace Tetra_Master.Tests
             }
         }
 
-        /// <summary>The player drags hand card i onto a cell, then fights the first target offered.</summary>
-        static void Move(Duel d, int i, int cell)
+        /// <summary>The player drags hand card i onto a cell.</summary>
+        static void Drop(Duel d, int i, int cell)
         {
             int[] slot = PreLoader.Key(10, new int[] { -1, 3, 0, i });
             int x = F<int[]>(d, "grid_x")[cell % 4] + 5, y = F<int[]>(d, "grid_y")[cell / 4] + 5;
             Mouse(d, "Down", slot[0] + 5, slot[1] + 5);
             Mouse(d, "Move", x, y);
             Mouse(d, "Up", x, y);
+        }
+
+        /// <summary>The player drops hand card i onto a cell, then fights the first target offered.</summary>
+        static void Move(Duel d, int i, int cell)
+        {
+            Drop(d, i, cell);
             Run(d);
             if (F<bool>(d, "Select_DuelCard"))
             {
@@ -165,10 +171,7 @@ namespace Tetra_Master.Tests
             // Hand card 0 beside the CPU's first card flips it: the CPU's cards point only up and down.
             string[] g = F<string[]>(d, "grid_objects");
             int e = Array.FindIndex(g, o => o != null && o[0] == 'e'), cell = e % 4 > 0 && g[e - 1] == null ? e - 1 : e + 1;
-            int[] slot = PreLoader.Key(10, new int[] { -1, 3, 0, 0 });
-            Mouse(d, "Down", slot[0] + 5, slot[1] + 5);
-            Mouse(d, "Move", F<int[]>(d, "grid_x")[cell % 4] + 5, F<int[]>(d, "grid_y")[cell / 4] + 5);
-            Mouse(d, "Up", F<int[]>(d, "grid_x")[cell % 4] + 5, F<int[]>(d, "grid_y")[cell / 4] + 5);
+            Drop(d, 0, cell);
             while (F<Timer>(d, "snap").Enabled) Call(d, "snap_Tick", d, EventArgs.Empty);
             for (int k = 0; k < 9; k++) Call(d, "flash_Tick", d, EventArgs.Empty); // past frame 7, which turns it
             Tap(d, 400, 5);
