@@ -736,11 +736,14 @@ namespace Tetra_Master
         /// </summary>
         private void Switch_Turns()
         {
-            // Update log
-            Log.Add(log_step, now_step);
+            // Update log; when the computer opens the duel, its first turn has no player's step to log
+            if (duel_starter || !Users_Turn || Log.Count > 0)
+            {
+                Log.Add(log_step, now_step);
+                log_step++;
+            }
             // Each turn gets a fresh log entry, keyed by the running step counter.
             now_step = new DuelLog();
-            log_step++;
 
             // Check to see if the enemy plays now
             if (Users_Turn)

@@ -121,7 +121,9 @@ namespace Tetra_Master.Tests
             PlayOut(d, 5);
             Assert.Equal(1, F<int>(d, "result_type"));
             Dictionary<int, DuelLog> log = F<Dictionary<int, DuelLog>>(d, "Log");
-            Assert.Equal(0, log[log.Count - 1].side); // the player's last move is in the history too
+            // The CPU opens this duel: its move is step 0, then the sides alternate to the player's last move.
+            for (int m = 0; m < log.Count; m++) Assert.Equal((m + 1) % 2, log[m].side);
+            Assert.Equal(0, log[log.Count - 1].side);
             // Window 5: drag a captured enemy card right, "Accept?" No; a hover over it then picks
             // nothing; drag it again, Yes.
             int s = 0;
