@@ -35,8 +35,10 @@ namespace Tetra_Master.Resources
             mSize.Height = data.Height;
             Transparent = tp;
 
-            // A bitmap already held is released before being replaced, but the Graphics made for
-            // it is not disposed here.
+            // A bitmap already held is released before being replaced, together with the
+            // Graphics made for it.
+            if (mGraphics != null)
+               mGraphics.Dispose();
             if(ImageData != null)
             {
                ImageData.Dispose();
