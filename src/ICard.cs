@@ -210,7 +210,8 @@ namespace Tetra_Master
             RImage rimage = PreLoader.GetBack(Constants.CardBacks.clearB);
             if (blankBack)
             {
-                g.FillRectangle(new SolidBrush(Color.FromArgb(8, 8, 8)), x, y, rimage.Width, rimage.Height);
+                using (SolidBrush b = new SolidBrush(Color.FromArgb(8, 8, 8)))
+                    g.FillRectangle(b, x, y, rimage.Width, rimage.Height);
             }
 
             BlankCard(g, x, y, number);

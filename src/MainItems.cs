@@ -38,7 +38,8 @@ namespace Tetra_Master
         {
            // Clears the full 800x480 surface first so nothing from the previous screen shows
            // through the background.
-           g.FillRectangle(new System.Drawing.SolidBrush(Color.FromArgb(8, 8, 8)), 0, 0, 800, 480);
+           using (SolidBrush b = new SolidBrush(Color.FromArgb(8, 8, 8)))
+              g.FillRectangle(b, 0, 0, 800, 480);
            _Draw.Background(g, 0);
 
            _Draw.TButton(g, "Exit", 2, 1, PreLoader.Key(0, new int[]{0, 0}), false);
