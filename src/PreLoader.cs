@@ -1863,7 +1863,7 @@ namespace Tetra_Master {
                                                         key = new int[] { 588, 52, 84, 102 };
                                                         break;
                                                     case 2:
-                                                        key = new int[] { 694, 125, 854, 102 };
+                                                        key = new int[] { 694, 125, 84, 102 };
                                                         break;
                                                     case 3:
                                                         key = new int[] { 588, 197, 84, 102 };
