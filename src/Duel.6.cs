@@ -263,13 +263,14 @@ namespace Tetra_Master
             #endregion
         }
         /// <summary>
-        /// Redraws the user's cards that follow the given one on the card layer.
+        /// Redraws the given user card and the ones that follow it on the card layer.
         /// </summary>
         /// <param name="card">Index of the updated card.</param>
         private void Update_CardLayer(int card)
         {
-            // Rows match Check_Upgrades (66 per slot from 132); card 4 has no successor so nothing
-            // is redrawn for it.
+            _Card.DrawCard(card_layer, 631, 66 * (card + 1), Y_Cards[card]);
+            // Rows match Check_Upgrades (66 per slot from 66). The cards below overlap this one,
+            // so they are drawn again over it; card 4 has none below.
             switch (card)
             {
                 case 0: _Card.DrawCard(card_layer, 631, 132, Y_Cards[1]); 
