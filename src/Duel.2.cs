@@ -622,7 +622,8 @@ namespace Tetra_Master
                                 mcard_graphics.DrawImage(card_bitmap, new Rectangle(0, 0, 84, 102), t_buffer[0], t_buffer[1], 84, 102, GraphicsUnit.Pixel, ia);
 
                                 // Clean up the old card
-                                card_layer.FillRectangle(new SolidBrush(this.BackColor), new Rectangle(t_buffer[0], t_buffer[1], 84, 102));
+                                using (SolidBrush clear = new SolidBrush(this.BackColor))
+                                    card_layer.FillRectangle(clear, new Rectangle(t_buffer[0], t_buffer[1], 84, 102));
                             }
                         }
                     } // A user card has been selected or dropped

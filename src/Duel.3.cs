@@ -543,10 +543,10 @@ namespace Tetra_Master
                         {
                             this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
 
-                            // The brush is created on every release and never disposed.
                             SolidBrush bob = new SolidBrush(this.BackColor);
 
                             this.card_layer.FillRectangle(bob, new Rectangle(85, 66, 84, 366));
+                            bob.Dispose();
 
                             // All five hand slots are redrawn so the strip clears the dragged copy
                             // and shows every card back in its slot.

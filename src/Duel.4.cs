@@ -361,6 +361,7 @@ namespace Tetra_Master
 								SolidBrush shady = new SolidBrush(Color.FromArgb(24,16,16));
 								offScreenGraphics.FillRectangle(shady,arr_o);
 								offScreenGraphics.FillRectangle(shady,arr_i);
+								shady.Dispose();
 							}
 						}
 					}

@@ -876,7 +876,8 @@ namespace Tetra_Master
                 }
 
                 // Clear hand layer and add enemy cards
-                card_layer.FillRectangle(new SolidBrush(BackColor), 29, 34, 172, 222);
+                using (SolidBrush clear = new SolidBrush(BackColor))
+                    card_layer.FillRectangle(clear, 29, 34, 172, 222);
                 if (hold > 0)
                 {
                     _Card.DrawCard(card_layer, 29, 34, 2);

@@ -788,6 +788,7 @@ namespace Tetra_Master
                 System.Drawing.Brush g = new System.Drawing.SolidBrush(this.BackColor);
                 // The enemy column at x 85 is cleared from y 66 down 366 pixels before redrawing.
                 card_layer.FillRectangle(g, new Rectangle(85, 66, 84, 366));
+                g.Dispose();
                 // Redraw all cards in the new rol
                 for (int i = 0; i < 5; i++)
                     if (i != card)
@@ -819,6 +820,7 @@ namespace Tetra_Master
                 // Just fill a background cards.
                 System.Drawing.Brush g = new System.Drawing.SolidBrush(this.BackColor);
                 card_layer.FillRectangle(g, new Rectangle(85, 66, 84, 366));
+                g.Dispose();
                 // Redraw all cards in the new rol
                 for (int i = 0; i < 5; i++)
                         _Card.DrawCard(card_layer, 85, y_p[i], E_Cards[i]);
@@ -882,6 +884,7 @@ namespace Tetra_Master
             System.Drawing.Brush g = new System.Drawing.SolidBrush(BackColor);
             // Clears the help window drawn by First_Select.
             card_layer.FillRectangle(g, new Rectangle(269, 16, 262, 52));
+            g.Dispose();
             // Animated movement
             for (int i = 0; i < 4; i++)
             {

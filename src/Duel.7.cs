@@ -263,6 +263,7 @@ namespace Tetra_Master
 
                 break;
             }
+            delete.Dispose();
         }
 
         private void User_Lost(int type)
@@ -409,6 +410,7 @@ namespace Tetra_Master
                     break;
             }
 
+            delete.Dispose();
             End_Duel(0, 0);
         }
 

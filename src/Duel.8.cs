@@ -210,6 +210,7 @@ namespace Tetra_Master
                 offScreenGraphics.DrawImage(card_bitmap, new Rectangle(0, 0, 800, 480), 0, 0, 800, 480, GraphicsUnit.Pixel, ia);
                 onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
             }
+            brush.Dispose();
             // Only reached after all five enemy cards have been handed over.
             End_Duel(1, 0);
         }

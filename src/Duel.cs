@@ -292,6 +292,8 @@ namespace Tetra_Master {
 
             offScreenGraphics.DrawImage(tBG, 0, 0);
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
+            tBGg.Dispose();
+            tBG.Dispose();
 
             // Writes the player's hand back into the shared queue entry so it holds the same
             // dictionary this duel changes.
