@@ -263,13 +263,14 @@ namespace Tetra_Master
             #endregion
         }
         /// <summary>
-        /// Redraws the user's cards that follow the given one on the card layer.
+        /// Redraws the given user card and the ones that follow it on the card layer.
         /// </summary>
         /// <param name="card">Index of the updated card.</param>
         private void Update_CardLayer(int card)
         {
-            // Rows match Check_Upgrades (66 per slot from 132); card 4 has no successor so nothing
-            // is redrawn for it.
+            _Card.DrawCard(card_layer, 631, 66 * (card + 1), Y_Cards[card]);
+            // Rows match Check_Upgrades (66 per slot from 66). The cards below overlap this one,
+            // so they are drawn again over it; card 4 has none below.
             switch (card)
             {
                 case 0: _Card.DrawCard(card_layer, 631, 132, Y_Cards[1]); 
@@ -787,6 +788,7 @@ namespace Tetra_Master
                 System.Drawing.Brush g = new System.Drawing.SolidBrush(this.BackColor);
                 // The enemy column at x 85 is cleared from y 66 down 366 pixels before redrawing.
                 card_layer.FillRectangle(g, new Rectangle(85, 66, 84, 366));
+                g.Dispose();
                 // Redraw all cards in the new rol
                 for (int i = 0; i < 5; i++)
                     if (i != card)
@@ -818,6 +820,7 @@ namespace Tetra_Master
                 // Just fill a background cards.
                 System.Drawing.Brush g = new System.Drawing.SolidBrush(this.BackColor);
                 card_layer.FillRectangle(g, new Rectangle(85, 66, 84, 366));
+                g.Dispose();
                 // Redraw all cards in the new rol
                 for (int i = 0; i < 5; i++)
                         _Card.DrawCard(card_layer, 85, y_p[i], E_Cards[i]);
@@ -881,6 +884,7 @@ namespace Tetra_Master
             System.Drawing.Brush g = new System.Drawing.SolidBrush(BackColor);
             // Clears the help window drawn by First_Select.
             card_layer.FillRectangle(g, new Rectangle(269, 16, 262, 52));
+            g.Dispose();
             // Animated movement
             for (int i = 0; i < 4; i++)
             {
