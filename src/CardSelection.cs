@@ -780,12 +780,12 @@ namespace Tetra_Master
              index + 1
                     }))
                     {
-                        this.removeC = index;
+                        this.removeC = index + 1;
                         index = 6;
                     }
                 }
-                // removeC is never above 5 here, since the loop above stops at index 5. A value of
-                // 0 means no hand slot was hit, and then the tap is not counted.
+                // removeC is the slot number 1-5 that MouseUp checks. A value of 0 means no hand
+                // slot was hit, and then the tap is not counted.
                 if (this.removeC > 0)
                     ++this.press;
                 if (this.press == 1)

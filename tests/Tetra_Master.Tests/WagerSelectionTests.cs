@@ -178,6 +178,10 @@ namespace Tetra_Master.Tests
             AddCard(s, 7, 0);
             AddCard(s, 12, 0);
             AddCard(s, 33, 0);
+            Tap(s, 440, 290); // No, then a double tap on hand slot 1 takes its card out
+            Tap(s, 630, 100);
+            Tap(s, 630, 100);
+            AddCard(s, 0, 0); // back into slot 1: a card still in the hand would come out instead
             Tap(s, 340, 290); // Yes
 
             Dictionary<int, BattleCard> hand = Main.Queue[0].y_cards;
