@@ -154,9 +154,8 @@ namespace Tetra_Master
 			RImage rt = new RImage();
 			int fill = 0;
 			// Edges are tiled in steps of corner pixels, with the last piece clipped to what is
-			// left. When corner is 0 the step never advances, so this is only safe for the res
-			// values that set it.
-			for (int y = 0; y < height; y += corner)
+			// left. With corner 0 (res 2 and 3) there are no edge pieces and only the fill is drawn.
+			for (int y = 0; y < height && corner > 0; y += corner)
 			{
 				fill = corner;
 				if ((height - y) < corner)
@@ -170,7 +169,7 @@ namespace Tetra_Master
 				rt.ImageData = PreLoader.GetSelectionItem(Constants.CardSelectionItems.miniRight).ImageData;
 				g.DrawImage(rt.ImageData, new Rectangle(left + (window[2] - 15), top + (corner - 1) + y, corner - 1, fill), new Rectangle(0, 0, corner - 1, fill), GraphicsUnit.Pixel);
 			}
-			for (int x = 0; x < width; x += corner)
+			for (int x = 0; x < width && corner > 0; x += corner)
 			{
 				fill = corner;
 				if ((width - x) < corner)
