@@ -880,9 +880,8 @@ namespace Tetra_Master
 				return index;
 			// Column and row are found by stepping the origin t_buff[2] at a time and testing
 			// against a cell width of t_buff[3]. The index is column * 10 + row, the same layout
-			// as GridPaint. A point in a gap between cells leaves index at column * 10 with found
-			// still false; the next column then overwrites it, or the method returns it as it
-			// stands.
+			// as GridPaint. A point in a gap between cells leaves found false, and then -200 is
+			// returned as for a point outside the grid.
 			for (int in_x = 0; in_x < 10; in_x++)
 			{
 				if (gridX >= x && gridX <= x + t_buff[3] && !found)
@@ -903,7 +902,7 @@ namespace Tetra_Master
 				}
 				x += t_buff[2];
 			}
-			return index;
+			return found ? index : -200;
 		}
 	}
 }

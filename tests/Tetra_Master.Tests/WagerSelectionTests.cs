@@ -151,6 +151,7 @@ namespace Tetra_Master.Tests
             if (row == 0)
             {
                 Tap(s, x, y);
+                Tap(s, x, y + 24); // the gap under the cell picks no type
                 Tap(s, 460, 350);
             }
             Tap(s, 460, 170 + 108 * row);
