@@ -1407,11 +1407,11 @@ namespace Tetra_Master
                 this.moved_ammount = 0;
             bool flag1 = true;
             bool flag2 = false;
-            // The two operands are identical, so this difference is always zero: flag2 is always
-            // true and flag1 starts false. The only cases that still animate are the two overrides
-            // below, when the list has three or fewer entries or choiceint is 0, and only while
-            // moved_ammount is non-zero.
-            if (this.moved_ammount / (this.t_buff[1] + 2) - this.moved_ammount / (this.t_buff[1] + 2) == 0)
+            // flag2 marks the slide as done once moved_ammount reaches its target: a full row down
+            // for neg_one, else 0 (a full row up was reset to 0 above). The two overrides below
+            // keep sliding while moved_ammount is non-zero with three or fewer entries or at
+            // choiceint 0, where neg_one is never set.
+            if (this.moved_ammount - (this.neg_one ? this.t_buff[1] : 0) == 0)
                 flag2 = true;
             if (flag2)
                 flag1 = false;
@@ -1434,7 +1434,7 @@ namespace Tetra_Master
                     }
                     else
                     {
-                        if (this.r_buff.Y + this.moved_ammount < num)
+                        if (this.t_buff[1] + this.moved_ammount < num)
                             num = this.t_buff[1] + this.moved_ammount;
                         if (this.CardGrid[this.indexB] < 4)
                         {

@@ -195,5 +195,39 @@ namespace Tetra_Master.Tests
                 Assert.Equal(0, hand[k].Ownership);
             }
         }
+
+        /// <summary>
+        /// Drags the list of five copies up 70 pixels, then 30: the first slides on to the next
+        /// row, the second slides back, and no frame is drawn past a full row.
+        /// </summary>
+        [Fact]
+        public void DraggedListSnapsToARow()
+        {
+            Main.UserCards = new Dictionary<int, CardData>();
+            Main.CardGrid = new int[100];
+            for (int k = 0; k < 5; k++)
+                Main.UserCards.Add(k, new CardData(0, new int[4], new int[8], k, 0, 0));
+            Main.CardGrid[0] = 5;
+            MoneyDuel(500);
+            CardSelection s = Open<CardSelection>();
+            Tap(s, 87, 146);
+            Tap(s, 460, 350);
+
+            const BindingFlags NP = BindingFlags.NonPublic | BindingFlags.Instance;
+            FieldInfo offset = typeof(CardSelection).GetField("moved_ammount", NP);
+            foreach (int y in new[] { 330, 370 })
+            {
+                Mouse(s, "OnMouseDown", 460, 400);
+                Mouse(s, "OnMouseMove", 460, y);
+                Mouse(s, "OnMouseUp", 460, y);
+                while (((System.Windows.Forms.Timer)typeof(CardSelection).GetField("Selection_Snap", NP).GetValue(s)).Enabled)
+                {
+                    typeof(CardSelection).GetMethod("Selection_Snap_Tick", NP).Invoke(s, new object[] { s, EventArgs.Empty });
+                    Assert.InRange((int)offset.GetValue(s), -108, 0);
+                }
+            }
+            Assert.Equal(0, (int)offset.GetValue(s));
+            Assert.Equal(1, (int)typeof(CardSelection).GetField("choiceint", NP).GetValue(s));
+        }
     }
 }
