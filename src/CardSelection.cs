@@ -705,16 +705,15 @@ namespace Tetra_Master
             }
         }
         /// <summary>
-        /// Clears hand slot BlankS (0..4). An empty slot is ignored. The list is rebuilt first, so
-        /// the untint uses the hand as it was. The slot is cleared afterward, and the Duel button
-        /// is removed.
+        /// Clears hand slot BlankS (0..4). An empty slot is ignored. The slot is cleared first, so
+        /// the rebuilt list shows the removed card untinted, and the Duel button is removed.
         /// </summary>
         private void removeCard(int BlankS)
         {
             if (this.cardDisplay[BlankS] == -1)
                 return;
-            this.findSelectableCards();
             this.cardDisplay[BlankS] = -1;
+            this.findSelectableCards();
             this.Dual_Enabled = false;
             this.Background.FillRectangle((Brush) new SolidBrush(this.BackColor), PreLoader.Key((byte) 9, 0, new int[3]
             {
