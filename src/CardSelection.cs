@@ -459,7 +459,9 @@ namespace Tetra_Master
            3,
            1
                 }));
-                this.FaderSquare.FillRegion((Brush) new SolidBrush(Color.FromArgb(this.fInt, 0, 0)), region);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(this.fInt, 0, 0)))
+                    this.FaderSquare.FillRegion(brush, region);
+                region.Dispose();
                 this.offScreenGraphics.DrawImage((Image)this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, num1, num1), 0, 0, num1, num1, GraphicsUnit.Pixel, this.ia);
                 if (this.fUp)
                     this.fInt += 40;
@@ -694,7 +696,8 @@ namespace Tetra_Master
                 {
                     this.Dual_Ready = false;
                     this.Dual_Enabled = false;
-                    this.Background.FillRectangle((Brush) new SolidBrush(this.BackColor), PreLoader.Key((byte) 9, 0, new int[3]
+                    using (SolidBrush brush = new SolidBrush(this.BackColor))
+                        this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
                     {
                 0,
                 2,
@@ -715,7 +718,8 @@ namespace Tetra_Master
             this.cardDisplay[BlankS] = -1;
             this.findSelectableCards();
             this.Dual_Enabled = false;
-            this.Background.FillRectangle((Brush) new SolidBrush(this.BackColor), PreLoader.Key((byte) 9, 0, new int[3]
+            using (SolidBrush brush = new SolidBrush(this.BackColor))
+                this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
             {
          0,
          2,
