@@ -1518,7 +1518,7 @@ namespace Tetra_Master
         }
         /// <summary>
         /// Stops both timers before disposing the bitmaps their handlers draw with, then closes the
-        /// form. BlackBack_b, Blackback and the list strip are not disposed here.
+        /// form. The list strip exists only once a list has been opened.
         /// </summary>
         private void Leave()
         {
@@ -1536,6 +1536,12 @@ namespace Tetra_Master
             this.Layer3_Bitmap.Dispose();
             this.FaderSquare.Dispose();
             this.FaderSquare_Bitmap.Dispose();
+            this.Blackback.Dispose();
+            this.BlackBack_b.Dispose();
+            if (this.SelectionCards != null)
+                this.SelectionCards.Dispose();
+            if (this.SelectionCards_Bitmap != null)
+                this.SelectionCards_Bitmap.Dispose();
             this.offScreenGraphics.Dispose();
             this.onScreenGraphics.Dispose();
             this.offScreenBitmap.Dispose();
