@@ -149,8 +149,9 @@ namespace Tetra_Master
 					}
 			}
 
-			g.FillRectangle(new SolidBrush(Color.FromArgb(33, 24, 24)),
-                new Rectangle(left + corner2 / 2, top + corner / 2, window[2] - corner2 * 2, window[3] - corner * 2));
+			using (SolidBrush brush = new SolidBrush(Color.FromArgb(33, 24, 24)))
+				g.FillRectangle(brush,
+					new Rectangle(left + corner2 / 2, top + corner / 2, window[2] - corner2 * 2, window[3] - corner * 2));
 			RImage rt = new RImage();
 			int fill = 0;
 			// Edges are tiled in steps of corner pixels, with the last piece clipped to what is
@@ -226,7 +227,8 @@ namespace Tetra_Master
 
 			//fill
 			t_buff = PreLoader.Key(9, new int[] { 3, 0, 0 });
-			g.FillRectangle(new SolidBrush(Color.FromArgb(16, 8, 8)), PreLoader.IR(t_buff));
+			using (SolidBrush brush = new SolidBrush(Color.FromArgb(16, 8, 8)))
+				g.FillRectangle(brush, PreLoader.IR(t_buff));
 
 			t_buff = PreLoader.Key(9, new int[] { 3, 0, 5 });
 			GridTiles(g, CardGrid, t_buff[0], t_buff[1]);
@@ -445,8 +447,8 @@ namespace Tetra_Master
                     GraphicsUnit.Pixel);
             }
 
-            SolidBrush blockFill = new SolidBrush(Color.FromArgb(33, 24, 24));
-            g.FillRectangle(blockFill, PreLoader.Key(9, 0, new int[] { 3, 1, 6 }));
+            using (SolidBrush blockFill = new SolidBrush(Color.FromArgb(33, 24, 24)))
+                g.FillRectangle(blockFill, PreLoader.Key(9, 0, new int[] { 3, 1, 6 }));
 
             //number level come from
             line = PreLoader.GetSelectionItem(Constants.CardSelectionItems.LWLD);
@@ -553,7 +555,8 @@ namespace Tetra_Master
 								new Rectangle(0, 0, Fill, t_buff[2]), GraphicsUnit.Pixel);
 						}
 						//block and bar
-						g.FillRectangle(new SolidBrush(Color.FromArgb(33, 24, 24)), PreLoader.Key(9, 0, new int[] { 1, 1, 3 }));
+						using (SolidBrush brush = new SolidBrush(Color.FromArgb(33, 24, 24)))
+							g.FillRectangle(brush, PreLoader.Key(9, 0, new int[] { 1, 1, 3 }));
 						// Draws an empty scrollbar with amount and position set to zero, as a
 						// placeholder until DrawProgress is called with real values.
 						_Draw.DrawScrollBar(g, PreLoader.Key(9, new int[] { -1, -3 }), 0, 0, false);
@@ -632,8 +635,9 @@ namespace Tetra_Master
 						}
 						//block
                         t_buff = PreLoader.Key(9, new int[] { 1, 2, 4 });
-						g.FillRectangle(new SolidBrush(Color.FromArgb(33, 24, 24)), new Rectangle(t_buff[0], moveForBlock + t_buff[1],
-							 t_buff[2], t_buff[3]));
+						using (SolidBrush brush = new SolidBrush(Color.FromArgb(33, 24, 24)))
+							g.FillRectangle(brush, new Rectangle(t_buff[0], moveForBlock + t_buff[1],
+								 t_buff[2], t_buff[3]));
 
                         _Draw.Text(g, "Power:", PreLoader.Key(9, new int[] { 1, 2, 5, moveForBlock }));
 						
@@ -689,7 +693,8 @@ namespace Tetra_Master
             // The fill rectangle comes from the layout table and is only shifted down to the
             // chosen slot.
             r_buff.Y += moveForBlock;
-			g.FillRectangle(new SolidBrush(Color.FromArgb(33, 24, 24)), r_buff);
+			using (SolidBrush brush = new SolidBrush(Color.FromArgb(33, 24, 24)))
+				g.FillRectangle(brush, r_buff);
 
 			int[] sides = PreLoader.Key(9, new int[] { 1, 3, 4 });
 			block = PreLoader.GetSelectionItem(Constants.CardSelectionItems.miniLeft);
