@@ -459,7 +459,9 @@ namespace Tetra_Master
            3,
            1
                 }));
-                this.FaderSquare.FillRegion((Brush) new SolidBrush(Color.FromArgb(this.fInt, 0, 0)), region);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(this.fInt, 0, 0)))
+                    this.FaderSquare.FillRegion(brush, region);
+                region.Dispose();
                 this.offScreenGraphics.DrawImage((Image)this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, num1, num1), 0, 0, num1, num1, GraphicsUnit.Pixel, this.ia);
                 if (this.fUp)
                     this.fInt += 40;
@@ -694,7 +696,8 @@ namespace Tetra_Master
                 {
                     this.Dual_Ready = false;
                     this.Dual_Enabled = false;
-                    this.Background.FillRectangle((Brush) new SolidBrush(this.BackColor), PreLoader.Key((byte) 9, 0, new int[3]
+                    using (SolidBrush brush = new SolidBrush(this.BackColor))
+                        this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
                     {
                 0,
                 2,
@@ -705,18 +708,18 @@ namespace Tetra_Master
             }
         }
         /// <summary>
-        /// Clears hand slot BlankS (0..4). An empty slot is ignored. The list is rebuilt first, so
-        /// the untint uses the hand as it was. The slot is cleared afterward, and the Duel button
-        /// is removed.
+        /// Clears hand slot BlankS (0..4). An empty slot is ignored. The slot is cleared first, so
+        /// the rebuilt list shows the removed card untinted, and the Duel button is removed.
         /// </summary>
         private void removeCard(int BlankS)
         {
             if (this.cardDisplay[BlankS] == -1)
                 return;
-            this.findSelectableCards();
             this.cardDisplay[BlankS] = -1;
+            this.findSelectableCards();
             this.Dual_Enabled = false;
-            this.Background.FillRectangle((Brush) new SolidBrush(this.BackColor), PreLoader.Key((byte) 9, 0, new int[3]
+            using (SolidBrush brush = new SolidBrush(this.BackColor))
+                this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
             {
          0,
          2,
@@ -780,12 +783,12 @@ namespace Tetra_Master
              index + 1
                     }))
                     {
-                        this.removeC = index;
+                        this.removeC = index + 1;
                         index = 6;
                     }
                 }
-                // removeC is never above 5 here, since the loop above stops at index 5. A value of
-                // 0 means no hand slot was hit, and then the tap is not counted.
+                // removeC is the slot number 1-5 that MouseUp checks. A value of 0 means no hand
+                // slot was hit, and then the tap is not counted.
                 if (this.removeC > 0)
                     ++this.press;
                 if (this.press == 1)
@@ -1407,11 +1410,11 @@ namespace Tetra_Master
                 this.moved_ammount = 0;
             bool flag1 = true;
             bool flag2 = false;
-            // The two operands are identical, so this difference is always zero: flag2 is always
-            // true and flag1 starts false. The only cases that still animate are the two overrides
-            // below, when the list has three or fewer entries or choiceint is 0, and only while
-            // moved_ammount is non-zero.
-            if (this.moved_ammount / (this.t_buff[1] + 2) - this.moved_ammount / (this.t_buff[1] + 2) == 0)
+            // flag2 marks the slide as done once moved_ammount reaches its target: a full row down
+            // for neg_one, else 0 (a full row up was reset to 0 above). The two overrides below
+            // keep sliding while moved_ammount is non-zero with three or fewer entries or at
+            // choiceint 0, where neg_one is never set.
+            if (this.moved_ammount - (this.neg_one ? this.t_buff[1] : 0) == 0)
                 flag2 = true;
             if (flag2)
                 flag1 = false;
@@ -1434,7 +1437,7 @@ namespace Tetra_Master
                     }
                     else
                     {
-                        if (this.r_buff.Y + this.moved_ammount < num)
+                        if (this.t_buff[1] + this.moved_ammount < num)
                             num = this.t_buff[1] + this.moved_ammount;
                         if (this.CardGrid[this.indexB] < 4)
                         {
@@ -1515,7 +1518,7 @@ namespace Tetra_Master
         }
         /// <summary>
         /// Stops both timers before disposing the bitmaps their handlers draw with, then closes the
-        /// form. BlackBack_b, Blackback and the list strip are not disposed here.
+        /// form. The list strip exists only once a list has been opened.
         /// </summary>
         private void Leave()
         {
@@ -1533,6 +1536,12 @@ namespace Tetra_Master
             this.Layer3_Bitmap.Dispose();
             this.FaderSquare.Dispose();
             this.FaderSquare_Bitmap.Dispose();
+            this.Blackback.Dispose();
+            this.BlackBack_b.Dispose();
+            if (this.SelectionCards != null)
+                this.SelectionCards.Dispose();
+            if (this.SelectionCards_Bitmap != null)
+                this.SelectionCards_Bitmap.Dispose();
             this.offScreenGraphics.Dispose();
             this.onScreenGraphics.Dispose();
             this.offScreenBitmap.Dispose();

@@ -151,6 +151,7 @@ namespace Tetra_Master.Tests
             if (row == 0)
             {
                 Tap(s, x, y);
+                Tap(s, x, y + 24); // the gap under the cell picks no type
                 Tap(s, 460, 350);
             }
             Tap(s, 460, 170 + 108 * row);
@@ -178,6 +179,10 @@ namespace Tetra_Master.Tests
             AddCard(s, 7, 0);
             AddCard(s, 12, 0);
             AddCard(s, 33, 0);
+            Tap(s, 440, 290); // No, then a double tap on hand slot 1 takes its card out
+            Tap(s, 630, 100);
+            Tap(s, 630, 100);
+            AddCard(s, 0, 0); // back into slot 1: a card still in the hand would come out instead
             Tap(s, 340, 290); // Yes
 
             Dictionary<int, BattleCard> hand = Main.Queue[0].y_cards;
@@ -189,6 +194,40 @@ namespace Tetra_Master.Tests
                 Assert.Equal(hand[k].Main_DeckNumber, hand[k].PowerXP);
                 Assert.Equal(0, hand[k].Ownership);
             }
+        }
+
+        /// <summary>
+        /// Drags the list of five copies up 70 pixels, then 30: the first slides on to the next
+        /// row, the second slides back, and no frame is drawn past a full row.
+        /// </summary>
+        [Fact]
+        public void DraggedListSnapsToARow()
+        {
+            Main.UserCards = new Dictionary<int, CardData>();
+            Main.CardGrid = new int[100];
+            for (int k = 0; k < 5; k++)
+                Main.UserCards.Add(k, new CardData(0, new int[4], new int[8], k, 0, 0));
+            Main.CardGrid[0] = 5;
+            MoneyDuel(500);
+            CardSelection s = Open<CardSelection>();
+            Tap(s, 87, 146);
+            Tap(s, 460, 350);
+
+            const BindingFlags NP = BindingFlags.NonPublic | BindingFlags.Instance;
+            FieldInfo offset = typeof(CardSelection).GetField("moved_ammount", NP);
+            foreach (int y in new[] { 330, 370 })
+            {
+                Mouse(s, "OnMouseDown", 460, 400);
+                Mouse(s, "OnMouseMove", 460, y);
+                Mouse(s, "OnMouseUp", 460, y);
+                while (((System.Windows.Forms.Timer)typeof(CardSelection).GetField("Selection_Snap", NP).GetValue(s)).Enabled)
+                {
+                    typeof(CardSelection).GetMethod("Selection_Snap_Tick", NP).Invoke(s, new object[] { s, EventArgs.Empty });
+                    Assert.InRange((int)offset.GetValue(s), -108, 0);
+                }
+            }
+            Assert.Equal(0, (int)offset.GetValue(s));
+            Assert.Equal(1, (int)typeof(CardSelection).GetField("choiceint", NP).GetValue(s));
         }
     }
 }
