@@ -109,15 +109,15 @@ namespace Tetra_Master
                     }
                     else
                     {
-                        // The tens digit goes at x=98 and the units at x=90, the same slot a
-                        // single digit uses. For 12, the 1 goes at x=98 and the 2 at x=90.
+                        // The tens digit goes at x=90 and the units at x=98, the same slot a
+                        // single digit uses. For 12, the 1 goes at x=90 and the 2 at x=98.
                         string temp_n = number_n.ToString();
                         int sn = int.Parse(temp_n.Substring(0, 1));
                         int sn2 = int.Parse(temp_n.Substring(1, 1));
                         Image t_Image = CardNumber(sn).ImageData;
-                        g.DrawImage(t_Image, new Rectangle(98, 133 + (pos * 36), 8, 12), 0, 0, 8, 12, GraphicsUnit.Pixel, ia);
-                        t_Image = CardNumber(sn2).ImageData;
                         g.DrawImage(t_Image, new Rectangle(90, 133 + (pos * 36), 8, 12), 0, 0, 8, 12, GraphicsUnit.Pixel, ia);
+                        t_Image = CardNumber(sn2).ImageData;
+                        g.DrawImage(t_Image, new Rectangle(98, 133 + (pos * 36), 8, 12), 0, 0, 8, 12, GraphicsUnit.Pixel, ia);
                     }
                 }
                 pos++;

@@ -236,7 +236,8 @@ namespace Tetra_Master
                     if (flip.Contains(e.X, e.Y))
                     {
                         tickNow = Environment.TickCount ;
-                        if (tickNow - tickInt < 600)
+                        // A row below the last owned face holds nothing to choose.
+                        if (tickNow - tickInt < 600 && card_l + selected - 1 < card_names)
                         {
                             // card_s is the highlighted row relative to the first visible row
                             // card_l, so the chosen face is Card_Names[card_l + card_s]. A new
@@ -253,7 +254,8 @@ namespace Tetra_Master
                     if (flip.Contains(e.X, e.Y))
                     {
                         tickNow = Environment.TickCount;
-                        if (tickNow - tickInt < 600)
+                        // A cell below the last owned copy of the face holds no card to offer.
+                        if (tickNow - tickInt < 600 && info_l + selected - 1 < CardGrid[Card_Names[card_l + card_s]])
                         {
                           
                             info_s = selected - 1;
@@ -536,7 +538,7 @@ namespace Tetra_Master
             // Toggles the selected card in or out of the offer
             bool add = false; int num = -1;
 
-            for (int a = 0; a < chosen.Count; a++)
+            foreach (int a in chosen.Keys)
             {
                 int[] check = null;
                 if (chosen.TryGetValue(a, out check))
@@ -670,8 +672,7 @@ namespace Tetra_Master
         /// <summary>
         /// Rebuilds the collection without the offered cards. For each card, numbers[face] counts
         /// the earlier cards of the same face, so a card is dropped when some chosen entry for that
-        /// face has as many earlier entries of that face as numbers holds. The match is by position
-        /// among chosen entries, not by the stored copy index in check[1].
+        /// face has that count as its copy index in check[1], as TR and the offer window read it.
         /// </summary>
         private Dictionary<int, CardData> Return_Cards()
         {
@@ -682,7 +683,6 @@ namespace Tetra_Master
             foreach (CardData card in Cards.Values)
             {
                 yes = false;
-                int[] temp = new int[100];
                 foreach (int[] check in chosen.Values)
                 {
                     if (!yes)
@@ -690,15 +690,11 @@ namespace Tetra_Master
                         if (check[0] == card.CardFace)
                         {
                            
-                            // temp counts chosen entries of this face seen so far in the current
-                            // pass; it is reset for every card, while numbers keeps growing across
-                            // cards.
-                            if (temp[check[0]] == numbers[check[0]])
+                            if (check[1] == numbers[check[0]])
                             {
                                 yes = true;
                             }
                         }
-                        temp[check[0]]++;
                     }
                 }
                 

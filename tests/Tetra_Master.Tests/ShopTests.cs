@@ -80,18 +80,23 @@ namespace Tetra_Master.Tests
         [Fact]
         public void TradeSwapsTheOfferedCopiesForTheCardAndKeepsAllInStep()
         {
-            Player(0, 99, 3, new int[] { 15, 3, 15, 15 });
+            Player(0, 99, 2, new int[] { 15, 3, 15, 15 });
+            CardData kept = Main.UserCards[0];
             Shop shop = OpenDialog(1);
             Trade_buy trade = Application.OpenForms.OfType<Trade_buy>().Last();
+            Tap(trade, "Trade_buy", 200, 170);   // an empty card row and an empty copy cell
+            Tap(trade, "Trade_buy", 450, 400);
             Tap(trade, "Trade_buy", 200, 130);   // face 99 in the card list
-            Tap(trade, "Trade_buy", 450, 180);   // its first and second copies into the offer
-            Tap(trade, "Trade_buy", 450, 290);
+            // Second copy in, first in, second out, first out (keyed past the count), second in.
+            foreach (int y in new[] { 290, 180, 290, 180, 290 })
+                Tap(trade, "Trade_buy", 450, y);
             Tap(trade, "Trade_buy", 450, 40);    // Buy, then confirm in the offer window
             Tap(trade, "Trade_buy", 420, 400);
 
             Assert.True(trade.IsDisposed);
             Assert.Equal(new[] { 99, 1 }, Main.UserCards.Values.Select(c => c.CardFace));
-            int offered = 2 * _Draw.Price(99, new int[] { 15, 3, 15, 15 });
+            Assert.Same(kept, Main.UserCards[0]);
+            int offered = _Draw.Price(99, new int[] { 15, 3, 15, 15 });
             Assert.Equal(offered - _Draw.Price(Main.UserCards[1]), Main.UserProfile[2]);
             AssertInStep();
             shop.Close();
