@@ -467,6 +467,8 @@ namespace Tetra_Master
                             indexB = index;
                             newFD = true;
                             selectedT.Enabled = true;
+                            Swid = false;
+                            chosenCard = -1;
                             choiceint = 0;
                             findSelectableCards();
                             DrawCards(0);
@@ -562,10 +564,14 @@ namespace Tetra_Master
                                     // The card is removed by index and the type count is
                                     // decremented so that Main.CardGrid stays consistent with
                                     // Main.UserCards. The strip is then rebuilt because the
-                                    // indices in cardDisplay are now stale.
+                                    // indices in cardDisplay are now stale, and no card stays
+                                    // picked.
                                     Main.UserCards.Remove(cardDisplay[chosenCard]);
                                     Main.CardGrid[indexB] -= 1;
                                     Main.UserCards = _Draw.FixCards(Main.UserCards);
+                                    chosenCard = -1;
+                                    Swid = false;
+                                    selectedT.Enabled = true;
                                     _cardgrid.gridSquares(Background, Main.CardGrid);
                                     offScreenGraphics.DrawImage(BackgroundBitmap, PreLoader.Key(3, 0, new int[] { 4, 1 }), PreLoader.Key(3, 0, new int[] { 4, 1 }), GraphicsUnit.Pixel);
                                     findSelectableCards();
@@ -601,6 +607,8 @@ namespace Tetra_Master
                                     Main.CardGrid[indexB] -= 1;
                                     Main.UserCards = _Draw.FixCards(Main.UserCards);
                                     chosenCard = -1;
+                                    Swid = false;
+                                    selectedT.Enabled = true;
                                     choicen = false;
                                     widd = 0;
                                     _cardgrid.gridSquares(Background, Main.CardGrid);
@@ -823,6 +831,7 @@ namespace Tetra_Master
                 }
                 // The red level pulses by steps of 40 between 0 and 240, reversing direction when
                 // a step would leave 0..255.
+                f_Box.Dispose();
                 f_Box = new SolidBrush(Color.FromArgb(fInt, 0, 0));
                 if (Swid != true)
                 {
@@ -861,6 +870,7 @@ namespace Tetra_Master
         {
             selectedT.Enabled = false;
             timer1.Enabled = false;
+            SelectionSnap.Enabled = false;
         #region Form Controls
         if (CardBitmap != null) { 
         CardBitmap.Dispose(); 
@@ -873,6 +883,8 @@ namespace Tetra_Master
         offScreenGraphics.Dispose();
         onScreenGraphics.Dispose();
         offScreenBitmap.Dispose();
+        Background.Dispose();
+        BackgroundBitmap.Dispose();
         ia.Dispose();
         #endregion
         #region Free Managed Resources

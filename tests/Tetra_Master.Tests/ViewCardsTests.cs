@@ -19,18 +19,17 @@ namespace Tetra_Master.Tests
             return new CardData(face, new int[] { 1, 0, 1, 1 }, new int[8], xp, xp, xp);
         }
 
-        static void Tap(ViewCards v, int x, int y)
+        static void Mouse(ViewCards v, int x, int y, params string[] steps)
         {
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-            foreach (string h in new string[] { "ViewCards_MouseDown", "ViewCards_MouseUp" })
-                typeof(ViewCards).GetMethod(h, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { v, e });
+            foreach (string h in steps)
+                typeof(ViewCards).GetMethod("ViewCards_Mouse" + h, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { v, e });
         }
 
-        /// <summary>
-        /// Two copies of face 12 between other cards; the second copy (strip slot 1) goes by the
-        /// action bar and its confirm's Yes, as a player does it.
-        /// </summary>
-        void PickAndConfirm(int actionX, out CardData sold, out int money)
+        static void Tap(ViewCards v, int x, int y) { Mouse(v, x, y, "Down", "Up"); }
+
+        /// <summary>Two copies of face 12 between other cards, face 12's strip shown.</summary>
+        static ViewCards Show12()
         {
             Main.UserProfile = new int[8];
             Main.UserProfile[2] = 500;
@@ -40,17 +39,44 @@ namespace Tetra_Master.Tests
             Main.UserCards.Add(0, Card(12, 10));
             Main.UserCards.Add(1, Card(3, 20));
             Main.UserCards.Add(2, Card(12, 300));
-            sold = Main.UserCards[2];
             ViewCards v = new ViewCards();
             typeof(ViewCards).GetMethod("ViewCards_Paint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { v, null });
             int[] cell = new CardViewGrid().Highlight(12);
             Tap(v, cell[0] + 14, cell[1] + 14);   // show face 12's copies
+            return v;
+        }
+
+        /// <summary>
+        /// The second copy (strip slot 1) goes by the action bar and its confirm's Yes, as a
+        /// player does it.
+        /// </summary>
+        void PickAndConfirm(int actionX, out CardData sold, out int money)
+        {
+            ViewCards v = Show12();
+            sold = Main.UserCards[2];
             Tap(v, 590, 350);                     // pick strip slot 1
             Tap(v, actionX, 320);                 // Trade-in or Sell
             Tap(v, 60, 190);                      // Yes
             money = Main.UserProfile[2];
+            Tap(v, actionX, 320);                 // no card is picked now: the bar's place
+            Tap(v, 700, 100);                     // and a tap elsewhere act on none
             Tap(v, 50, 30);                       // exit
             Assert.True(v.IsDisposed);
+        }
+
+        [Fact]
+        public void APressDraggedOntoAnotherTypeDropsThePickAndExitStopsTheSnap()
+        {
+            ViewCards v = Show12();
+            Tap(v, 590, 350);                     // pick strip slot 1
+            int[] cell = new CardViewGrid().Highlight(3);
+            Mouse(v, 700, 100, "Down");
+            Mouse(v, cell[0] + 14, cell[1] + 14, "Move", "Up");
+            Mouse(v, 590, 350, "Down");           // a drag of face 3's strip, then exit at once
+            Mouse(v, 500, 350, "Move", "Up");
+            Tap(v, 50, 30);
+            Assert.True(v.IsDisposed);
+            for (int i = 0; i < 20; i++) { System.Threading.Thread.Sleep(10); Application.DoEvents(); }   // no snap tick after exit
         }
 
         void AssertRemoved(CardData sold)
