@@ -21,14 +21,16 @@ namespace Tetra_Master
         }
 
         /// <summary>
-        /// Disposes the shared card renderer, the window drawer and the image attributes. The
-        /// object must not be used for drawing after this.
+        /// Disposes the shared card renderer, the window drawer, the image attributes and the
+        /// scratch bitmap. The object must not be used for drawing after this.
         /// </summary>
         public void Dispose()
         {
             _Card.Dispose();
             _Draw.Dispose();
             ia.Dispose();
+            if (AuxBitmap != null) { AuxBitmap.Dispose(); }
+            if (Aux != null) { Aux.Dispose(); }
             System.GC.Collect();
         }
 
@@ -441,8 +443,7 @@ namespace Tetra_Master
         #endregion
 
         /// <summary>
-        /// Scratch surface for greyed buttons. It is replaced on each use and is not freed in
-        /// Dispose.
+        /// Scratch surface for greyed buttons. It is replaced on each use and freed in Dispose.
         /// </summary>
         Bitmap AuxBitmap;
         Graphics Aux;
