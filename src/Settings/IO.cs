@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
 using System.IO;
+using System.Globalization;
 
 using System.Security.Cryptography;
 
@@ -463,7 +464,7 @@ namespace Tetra_Master.Settings
                                                 {
                                                     string[] nums = xml_val.Split(',');
 
-                                                    duel_set.skill = double.Parse(nums[0]);
+                                                    duel_set.skill = double.Parse(nums[0], CultureInfo.InvariantCulture);
 
                                                     duel_set.wager_type = int.Parse(nums[1]);
 
@@ -940,7 +941,7 @@ namespace Tetra_Master.Settings
 
                         //settings
                         save += "<sts>";
-                        save += kvp.Value.skill.ToString() + ",";
+                        save += kvp.Value.skill.ToString(CultureInfo.InvariantCulture) + ",";
                         save += kvp.Value.wager_type.ToString() + ",";
                         save += kvp.Value.wager_amount.ToString() + ",";
                         save += kvp.Value.spool[0].ToString() + "." + kvp.Value.spool[1].ToString();
@@ -1206,7 +1207,7 @@ namespace Tetra_Master.Settings
 
                         //settings
                         save += "<sts>";
-                        save += kvp.Value.skill.ToString() + ",";
+                        save += kvp.Value.skill.ToString(CultureInfo.InvariantCulture) + ",";
                         save += kvp.Value.wager_type.ToString() + ",";
                         save += kvp.Value.wager_amount.ToString() + ",";
                         save += kvp.Value.spool[0].ToString() + "." + kvp.Value.spool[1].ToString();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -21,7 +22,7 @@ namespace Tetra_Master.Tests
         static readonly string dir = new FileInfo(typeof(IO).Assembly.GetModules()[0].FullyQualifiedName).Directory.FullName;
         static readonly string file = dir + "\\Settings\\Users.txt";
 
-        readonly object[] kept = { Main.profile_id, Main.UserName, Main.GameSettings, Main.UserProfile, Main.UserCards, Main.CardGrid, Main.Queue, Main.Profiles, Main.FirstLoad };
+        readonly object[] kept = { Main.profile_id, Main.UserName, Main.GameSettings, Main.UserProfile, Main.UserCards, Main.CardGrid, Main.Queue, Main.Profiles, Main.FirstLoad, CultureInfo.CurrentCulture };
 
         public SaveLoadTests()
         {
@@ -42,6 +43,7 @@ namespace Tetra_Master.Tests
             Main.Queue = (Dictionary<int, DuelChoices>)kept[6];
             Main.Profiles = (Dictionary<int, ProfileData>)kept[7];
             Main.FirstLoad = (bool)kept[8];
+            CultureInfo.CurrentCulture = (CultureInfo)kept[9];
         }
 
         static DrawWindow d = new DrawWindow();
@@ -143,6 +145,7 @@ namespace Tetra_Master.Tests
         [Fact]
         public void SavedPlayerLoadsBackWithCardsAndQueue()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a comma as decimal separator
             Player(0, "Ada", 3);
             Main.Profiles = new Dictionary<int, ProfileData>();
             string cards = Text(Main.UserCards), queue = Text(Main.Queue);
