@@ -654,14 +654,14 @@ namespace Tetra_Master {
 
 									if (!d_blocks) {
 										if (b_has == 1) {
-											// A nearly horizontal swipe (slope below 0.05 and
-											// under 80 px of vertical drift) turns the drag into a
-											// horizontal block slide; a vertical drag gives a
-											// negative or large slope and stays a scroll. With no
+											// A nearly horizontal swipe (slope below 0.05 either
+											// way and under 80 px of vertical drift) turns the drag
+											// into a horizontal block slide; a vertical drag gives
+											// a large slope up or down and stays a scroll. With no
 											// x movement the division gives infinity or NaN, which
 											// fails the test.
 											double slope = (double)((moveNow[1] - moveInit[1])) / (double)((moveNow[0] - moveInit[0]));
-											if (slope < 0.05 && (moveNow[1] - moveInit[1]) < 80) {
+											if (Math.Abs(slope) < 0.05 && (moveNow[1] - moveInit[1]) < 80) {
 												b_has++;
 												DisplayProfiles(0);
 												r_Blocks[1] = ChosenFile;

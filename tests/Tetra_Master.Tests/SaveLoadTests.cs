@@ -193,6 +193,11 @@ namespace Tetra_Master.Tests
             Mouse(f, "Move", 560, y);
             Mouse(f, "Move", 250, y);
             Mouse(f, "Up", 250, y);
+            Snap(f);
+        }
+
+        static void Snap(SaveLoad f)
+        {
             FieldInfo snap = typeof(SaveLoad).GetField("SelectionSnap", BindingFlags.NonPublic | BindingFlags.Instance);
             MethodInfo tick = typeof(SaveLoad).GetMethod("SelectionSnap_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
             while (((Timer)snap.GetValue(f)).Enabled)
@@ -266,6 +271,12 @@ namespace Tetra_Master.Tests
         {
             SaveAll("Ada", "Ben", "Cy");
             SaveLoad f = Open(false);
+            Tap(f, 714, 438);                   // down arrow: Ben's block on top
+            Mouse(f, "Down", 600, 150);         // a drag down over it, drifting left, scrolls back to Ada
+            Mouse(f, "Move", 599, 180);
+            Mouse(f, "Move", 598, 250);
+            Mouse(f, "Up", 598, 250);
+            Snap(f);
             Slide(f, 270);
             Assert.Equal(3, Load().Count);      // the first slide only shows the prompt
             Slide(f, 270);
