@@ -148,7 +148,12 @@ namespace Tetra_Master {
 
 			t_buff = PreLoader.Key(2, new int[] { 3, 0, 0 });
 			// The profile strip holds MX_sb block rows plus the extra height from t_buff[3], so
-			// every visible row can be copied out without reading past the bitmap.
+			// every visible row can be copied out without reading past the bitmap. The strip of
+			// the last paint is released first.
+			if (Profiles_bitmap != null) {
+				ProfileGs.Dispose();
+				Profiles_bitmap.Dispose();
+			}
 			Profiles_bitmap = new Bitmap(t_buff[0], (t_buff[1] * MX_sb) + t_buff[3]); //Max of 9 block positions.
 			ProfileGs = Graphics.FromImage(Profiles_bitmap);
 			ProfileGs.Clear(BackColor);

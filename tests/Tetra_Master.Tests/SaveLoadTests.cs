@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -221,6 +222,9 @@ namespace Tetra_Master.Tests
             Player(0, "Ada", 2);
             Main.Profiles = new Dictionary<int, ProfileData>();
             SaveLoad f = Open(false);
+            Bitmap strip = (Bitmap)typeof(SaveLoad).GetField("Profiles_bitmap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+            f.Refresh();                        // a repaint releases the last paint's profile strip
+            Assert.Throws<ArgumentException>(() => strip.Width);
             Tap(f, 300, 140);
             Tap(f, 300, 140);
             Assert.Equal("Ada", Load()[0].Username);
