@@ -136,12 +136,15 @@ namespace Tetra_Master
 
         private void return_main_Click(object sender, System.EventArgs e)
         {
-           // Timers are stopped before ia is released so no tick runs against disposed resources
-           // while the form closes.
+           // Timers are stopped before ia and the buffers are released so no tick runs against
+           // disposed resources while the form closes.
            timer1.Enabled = false;
            BlinkingArrowsTimer.Enabled = false;
 
            ia.Dispose();
+           offScreenGraphics.Dispose();
+           onScreenGraphics.Dispose();
+           offScreenBitmap.Dispose();
            GC.Collect();
            this.Close();
         }
