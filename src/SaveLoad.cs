@@ -330,7 +330,7 @@ namespace Tetra_Master {
 			// which slot row of Profiles_bitmap the first visible block is drawn from.
 			pullST = (int)((((double)choiceint / 9) - (int)(((double)choiceint / 9))) * 10);
 			if (choiceint > 0) PreviousArrow = true;
-			if ((choiceint + 2) < totalP) MoreArrow = true;
+			if ((choiceint + 3) < totalP) MoreArrow = true;
 
 			t_buff = PreLoader.Key(2, new int[] { 3, 0, 0 });
 			
@@ -991,6 +991,8 @@ namespace Tetra_Master {
 						onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(307, 136, 160, 50), new Rectangle(307, 136, 160, 50), GraphicsUnit.Pixel);
 						Thread.Sleep(80);
 					}
+					x.Dispose();
+					buffer.Dispose();
 
 					state = 2;
 				} else {
@@ -1080,6 +1082,8 @@ namespace Tetra_Master {
 			// The loop stops at 48 px, so the full 50 px button is drawn once more here.
 			offScreenGraphics.DrawImage(buffer, new Rectangle(307, 184 - 50, 160, 50), 0, 0, 160, 50, GraphicsUnit.Pixel, ia);
 			onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(307, 136, 160, 50), new Rectangle(307, 136, 160, 50), GraphicsUnit.Pixel);
+			x.Dispose();
+			buffer.Dispose();
 
 			state = 2;
 		} //end SFile();
