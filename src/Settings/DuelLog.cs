@@ -88,9 +88,9 @@ namespace Tetra_Master.Settings
 						_temp += this.combo_places[i, 1] + ".";
 						_temp += this.combo_places[i, 2];
 					}
-					// A comma goes only before a following used slot, so e.g. slots 0 and 1 give
-					// "a.b.c,d.e.f" with no trailing comma.
-					if (i < 6 && this.combo_places[(i + 1), 0] != -1)
+					// A comma goes only between used slots, so e.g. slots 0 and 1, or 1 and 3, give
+					// "a.b.c,d.e.f" with no leading or trailing comma.
+					if (i < 6 && this.combo_places[(i + 1), 0] != -1 && _temp != "<cbo>")
 					{
 						_temp += ",";
 					}
@@ -113,7 +113,7 @@ namespace Tetra_Master.Settings
 						_temp += this.flip_places[i, 1] + ".";
 						_temp += this.flip_places[i, 2];
 					}
-					if (i < 7 && this.flip_places[(i + 1), 0] != -1)
+					if (i < 7 && this.flip_places[(i + 1), 0] != -1 && _temp != "<flp>")
 					{
 						_temp += ",";
 					}
