@@ -92,24 +92,26 @@ namespace Tetra_Master.Settings
             ASCIIEncoding AE = new ASCIIEncoding();
             byte[] key = AE.GetBytes(password);
 
-            FileStream fsToDecrypt = new FileStream(inputFile, FileMode.Open);
+            // The file is closed even when a damaged file fails to decrypt.
+            using (FileStream fsToDecrypt = new FileStream(inputFile, FileMode.Open))
+            {
+                RijndaelManaged RMCrypto = new RijndaelManaged();
 
-            RijndaelManaged RMCrypto = new RijndaelManaged();
+                CryptoStream csToDecrypt = new CryptoStream(fsToDecrypt, RMCrypto.CreateDecryptor(key, key), CryptoStreamMode.Read);
 
-            CryptoStream csToDecrypt = new CryptoStream(fsToDecrypt, RMCrypto.CreateDecryptor(key, key), CryptoStreamMode.Read);
+                byte[] arrToDecrypt = new byte[fsToDecrypt.Length];
 
-            byte[] arrToDecrypt = new byte[fsToDecrypt.Length];
+                csToDecrypt.Read(arrToDecrypt, 0, arrToDecrypt.Length);
 
-            csToDecrypt.Read(arrToDecrypt, 0, arrToDecrypt.Length);
+                string retu = "";
 
-            string retu = "";
+                retu = AE.GetString(arrToDecrypt, 0, arrToDecrypt.Length);
 
-            retu = AE.GetString(arrToDecrypt, 0, arrToDecrypt.Length);
+                csToDecrypt.Close();
+                fsToDecrypt.Close();
 
-            csToDecrypt.Close();
-            fsToDecrypt.Close();
-
-            return retu;
+                return retu;
+            }
         }
 
         public void Load()
