@@ -148,7 +148,12 @@ namespace Tetra_Master {
 
 			t_buff = PreLoader.Key(2, new int[] { 3, 0, 0 });
 			// The profile strip holds MX_sb block rows plus the extra height from t_buff[3], so
-			// every visible row can be copied out without reading past the bitmap.
+			// every visible row can be copied out without reading past the bitmap. The strip of
+			// the last paint is released first.
+			if (Profiles_bitmap != null) {
+				ProfileGs.Dispose();
+				Profiles_bitmap.Dispose();
+			}
 			Profiles_bitmap = new Bitmap(t_buff[0], (t_buff[1] * MX_sb) + t_buff[3]); //Max of 9 block positions.
 			ProfileGs = Graphics.FromImage(Profiles_bitmap);
 			ProfileGs.Clear(BackColor);
@@ -325,7 +330,7 @@ namespace Tetra_Master {
 			// which slot row of Profiles_bitmap the first visible block is drawn from.
 			pullST = (int)((((double)choiceint / 9) - (int)(((double)choiceint / 9))) * 10);
 			if (choiceint > 0) PreviousArrow = true;
-			if ((choiceint + 2) < totalP) MoreArrow = true;
+			if ((choiceint + 3) < totalP) MoreArrow = true;
 
 			t_buff = PreLoader.Key(2, new int[] { 3, 0, 0 });
 			
@@ -654,14 +659,14 @@ namespace Tetra_Master {
 
 									if (!d_blocks) {
 										if (b_has == 1) {
-											// A nearly horizontal swipe (slope below 0.05 and
-											// under 80 px of vertical drift) turns the drag into a
-											// horizontal block slide; a vertical drag gives a
-											// negative or large slope and stays a scroll. With no
+											// A nearly horizontal swipe (slope below 0.05 either
+											// way and under 80 px of vertical drift) turns the drag
+											// into a horizontal block slide; a vertical drag gives
+											// a large slope up or down and stays a scroll. With no
 											// x movement the division gives infinity or NaN, which
 											// fails the test.
 											double slope = (double)((moveNow[1] - moveInit[1])) / (double)((moveNow[0] - moveInit[0]));
-											if (slope < 0.05 && (moveNow[1] - moveInit[1]) < 80) {
+											if (Math.Abs(slope) < 0.05 && (moveNow[1] - moveInit[1]) < 80) {
 												b_has++;
 												DisplayProfiles(0);
 												r_Blocks[1] = ChosenFile;
@@ -986,6 +991,8 @@ namespace Tetra_Master {
 						onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(307, 136, 160, 50), new Rectangle(307, 136, 160, 50), GraphicsUnit.Pixel);
 						Thread.Sleep(80);
 					}
+					x.Dispose();
+					buffer.Dispose();
 
 					state = 2;
 				} else {
@@ -1075,6 +1082,8 @@ namespace Tetra_Master {
 			// The loop stops at 48 px, so the full 50 px button is drawn once more here.
 			offScreenGraphics.DrawImage(buffer, new Rectangle(307, 184 - 50, 160, 50), 0, 0, 160, 50, GraphicsUnit.Pixel, ia);
 			onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(307, 136, 160, 50), new Rectangle(307, 136, 160, 50), GraphicsUnit.Pixel);
+			x.Dispose();
+			buffer.Dispose();
 
 			state = 2;
 		} //end SFile();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
 using System.IO;
+using System.Globalization;
 
 using System.Security.Cryptography;
 
@@ -91,24 +92,26 @@ namespace Tetra_Master.Settings
             ASCIIEncoding AE = new ASCIIEncoding();
             byte[] key = AE.GetBytes(password);
 
-            FileStream fsToDecrypt = new FileStream(inputFile, FileMode.Open);
+            // The file is closed even when a damaged file fails to decrypt.
+            using (FileStream fsToDecrypt = new FileStream(inputFile, FileMode.Open))
+            {
+                RijndaelManaged RMCrypto = new RijndaelManaged();
 
-            RijndaelManaged RMCrypto = new RijndaelManaged();
+                CryptoStream csToDecrypt = new CryptoStream(fsToDecrypt, RMCrypto.CreateDecryptor(key, key), CryptoStreamMode.Read);
 
-            CryptoStream csToDecrypt = new CryptoStream(fsToDecrypt, RMCrypto.CreateDecryptor(key, key), CryptoStreamMode.Read);
+                byte[] arrToDecrypt = new byte[fsToDecrypt.Length];
 
-            byte[] arrToDecrypt = new byte[fsToDecrypt.Length];
+                csToDecrypt.Read(arrToDecrypt, 0, arrToDecrypt.Length);
 
-            csToDecrypt.Read(arrToDecrypt, 0, arrToDecrypt.Length);
+                string retu = "";
 
-            string retu = "";
+                retu = AE.GetString(arrToDecrypt, 0, arrToDecrypt.Length);
 
-            retu = AE.GetString(arrToDecrypt, 0, arrToDecrypt.Length);
+                csToDecrypt.Close();
+                fsToDecrypt.Close();
 
-            csToDecrypt.Close();
-            fsToDecrypt.Close();
-
-            return retu;
+                return retu;
+            }
         }
 
         public void Load()
@@ -463,7 +466,7 @@ namespace Tetra_Master.Settings
                                                 {
                                                     string[] nums = xml_val.Split(',');
 
-                                                    duel_set.skill = double.Parse(nums[0]);
+                                                    duel_set.skill = double.Parse(nums[0], CultureInfo.InvariantCulture);
 
                                                     duel_set.wager_type = int.Parse(nums[1]);
 
@@ -940,7 +943,7 @@ namespace Tetra_Master.Settings
 
                         //settings
                         save += "<sts>";
-                        save += kvp.Value.skill.ToString() + ",";
+                        save += kvp.Value.skill.ToString(CultureInfo.InvariantCulture) + ",";
                         save += kvp.Value.wager_type.ToString() + ",";
                         save += kvp.Value.wager_amount.ToString() + ",";
                         save += kvp.Value.spool[0].ToString() + "." + kvp.Value.spool[1].ToString();
@@ -1206,7 +1209,7 @@ namespace Tetra_Master.Settings
 
                         //settings
                         save += "<sts>";
-                        save += kvp.Value.skill.ToString() + ",";
+                        save += kvp.Value.skill.ToString(CultureInfo.InvariantCulture) + ",";
                         save += kvp.Value.wager_type.ToString() + ",";
                         save += kvp.Value.wager_amount.ToString() + ",";
                         save += kvp.Value.spool[0].ToString() + "." + kvp.Value.spool[1].ToString();

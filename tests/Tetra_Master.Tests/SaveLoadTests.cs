@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -21,7 +23,7 @@ namespace Tetra_Master.Tests
         static readonly string dir = new FileInfo(typeof(IO).Assembly.GetModules()[0].FullyQualifiedName).Directory.FullName;
         static readonly string file = dir + "\\Settings\\Users.txt";
 
-        readonly object[] kept = { Main.profile_id, Main.UserName, Main.GameSettings, Main.UserProfile, Main.UserCards, Main.CardGrid, Main.Queue, Main.Profiles, Main.FirstLoad };
+        readonly object[] kept = { Main.profile_id, Main.UserName, Main.GameSettings, Main.UserProfile, Main.UserCards, Main.CardGrid, Main.Queue, Main.Profiles, Main.FirstLoad, CultureInfo.CurrentCulture };
 
         public SaveLoadTests()
         {
@@ -42,6 +44,7 @@ namespace Tetra_Master.Tests
             Main.Queue = (Dictionary<int, DuelChoices>)kept[6];
             Main.Profiles = (Dictionary<int, ProfileData>)kept[7];
             Main.FirstLoad = (bool)kept[8];
+            CultureInfo.CurrentCulture = (CultureInfo)kept[9];
         }
 
         static DrawWindow d = new DrawWindow();
@@ -143,6 +146,7 @@ namespace Tetra_Master.Tests
         [Fact]
         public void SavedPlayerLoadsBackWithCardsAndQueue()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a comma as decimal separator
             Player(0, "Ada", 3);
             Main.Profiles = new Dictionary<int, ProfileData>();
             string cards = Text(Main.UserCards), queue = Text(Main.Queue);
@@ -190,6 +194,11 @@ namespace Tetra_Master.Tests
             Mouse(f, "Move", 560, y);
             Mouse(f, "Move", 250, y);
             Mouse(f, "Up", 250, y);
+            Snap(f);
+        }
+
+        static void Snap(SaveLoad f)
+        {
             FieldInfo snap = typeof(SaveLoad).GetField("SelectionSnap", BindingFlags.NonPublic | BindingFlags.Instance);
             MethodInfo tick = typeof(SaveLoad).GetMethod("SelectionSnap_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
             while (((Timer)snap.GetValue(f)).Enabled)
@@ -213,6 +222,9 @@ namespace Tetra_Master.Tests
             Player(0, "Ada", 2);
             Main.Profiles = new Dictionary<int, ProfileData>();
             SaveLoad f = Open(false);
+            Bitmap strip = (Bitmap)typeof(SaveLoad).GetField("Profiles_bitmap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+            f.Refresh();                        // a repaint releases the last paint's profile strip
+            Assert.Throws<ArgumentException>(() => strip.Width);
             Tap(f, 300, 140);
             Tap(f, 300, 140);
             Assert.Equal("Ada", Load()[0].Username);
@@ -263,6 +275,12 @@ namespace Tetra_Master.Tests
         {
             SaveAll("Ada", "Ben", "Cy");
             SaveLoad f = Open(false);
+            Tap(f, 714, 438);                   // down arrow: Ben's block on top
+            Mouse(f, "Down", 600, 150);         // a drag down over it, drifting left, scrolls back to Ada
+            Mouse(f, "Move", 599, 180);
+            Mouse(f, "Move", 598, 250);
+            Mouse(f, "Up", 598, 250);
+            Snap(f);
             Slide(f, 270);
             Assert.Equal(3, Load().Count);      // the first slide only shows the prompt
             Slide(f, 270);
