@@ -59,11 +59,11 @@ namespace Tetra_Master
         int skill = 0;
 
         /// <summary>
-        /// sa is the selected tab, sb the button within it, and sc the button from the previous
-        /// move event. Only sc has an explicit initializer, but all three are fields and so start
+        /// sel_tab is the selected tab, sel_button the button within it, and last_button the button from the previous
+        /// move event. Only last_button has an explicit initializer, but all three are fields and so start
         /// at 0 anyway.
         /// </summary>
-        int sa, sb, sc = 0;
+        int sel_tab, sel_button, last_button = 0;
 
         static public bool FileExists = false, ProfileExists = false;
 
@@ -331,7 +331,7 @@ namespace Tetra_Master
         void DrawScreen()
         {
             // Lets see with the transparent colors
-            switch(sa)
+            switch(sel_tab)
             {
                 // About
                 case 2:
@@ -401,7 +401,7 @@ namespace Tetra_Master
             // Alpha passed to Transparentize for options that cannot be used at the moment.
             int trans = 80;
 
-            switch (sa)
+            switch (sel_tab)
             {
                 case 3: // File
 
@@ -553,7 +553,7 @@ namespace Tetra_Master
         #region Mouse Events
 
         /// <summary>
-        /// Turns a tap into a tab index (sa) and a button within the open tab (sb). Buttons of the
+        /// Turns a tap into a tab index (sel_tab) and a button within the open tab (sel_button). Buttons of the
         /// open tab (previous_sel) are tested first; the tab strip is only hit-tested when no
         /// button was hit.
         /// </summary>
@@ -561,8 +561,8 @@ namespace Tetra_Master
         {
             Layer.Clear(this.BackColor);
 
-            sa = 0;
-            sb = 0;
+            sel_tab = 0;
+            sel_button = 0;
 
             switch (previous_sel)
             {
@@ -575,18 +575,18 @@ namespace Tetra_Master
                         {
                             if (PreLoader.Key(0, e, new int[] { 1, 0, 1 }))
                             {
-                                sb = 1; // Back
+                                sel_button = 1; // Back
                             }
                             else
                             {
-                                sb = 2; // Toggle
+                                sel_button = 2; // Toggle
                             }
                         }
                         else
                         {
                             // A tap outside the About box acts like a toggle and closes it, the
                             // same as a tap inside that is not on Back.
-                            sb = 2;
+                            sel_button = 2;
                         }
                     }
                     break;
@@ -595,20 +595,20 @@ namespace Tetra_Master
 
                     // Load
                     if (PreLoader.Key(0, e, new int[] { 1, 1, 0 }))
-                        sb = 1;
+                        sel_button = 1;
 
                     // New
                     if (PreLoader.Key(0, e, new int[] { 1, 1, 1 }))
-                        sb = 2;
+                        sel_button = 2;
 
                     // Save
                     if (PreLoader.Key(0, e, new int[] { 1, 1, 2 }))
-                        sb = 3;
+                        sel_button = 3;
 
                     // Fade the others in event new/save
 
-                    if (sb > 0)
-                        _Main.File_B(Layer, sb, FileExists, ProfileExists);
+                    if (sel_button > 0)
+                        _Main.File_B(Layer, sel_button, FileExists, ProfileExists);
 
                     break;
                     
@@ -616,20 +616,20 @@ namespace Tetra_Master
 
                     // Exchange Button
                     if (PreLoader.Key(0, e, new int[] { 1, 2, 0 }))
-                        sb = 1;
+                        sel_button = 1;
 
                     // Shop : 'You Have'
                     if (PreLoader.Key(0, e, new int[] { 1, 2, 1 }))
-                        sb = 2;
+                        sel_button = 2;
 
                     // Buy Pack
                     if (PreLoader.Key(0, e, new int[] { 1, 2, 2 }))
-                        sb = 3;
+                        sel_button = 3;
 
                     // Fade the others in event of Buy/Exchange
 
-                    if (sb > 0)
-                        _Main.Shop_B(Layer, sb);
+                    if (sel_button > 0)
+                        _Main.Shop_B(Layer, sel_button);
 
                     break;
 
@@ -637,84 +637,84 @@ namespace Tetra_Master
 
                     // Sell Cards
                     if (PreLoader.Key(0, e, new int[] { 1, 3, 0 }))
-                        sb = 1;
+                        sel_button = 1;
 
                     // View Cards : 'You Have'
                     if (PreLoader.Key(0, e, new int[] { 1, 3, 1 }))
-                        sb = 2;
+                        sel_button = 2;
 
                     // Advanced Display
                     if (PreLoader.Key(0, e, new int[] { 1, 3, 2 }))
-                        sb = 3;
+                        sel_button = 3;
 
                     // Fade the others in event of Card Selling / Advanced Display
 
-                    if (sb > 0)
-                        _Main.View_B(Layer, sb);
+                    if (sel_button > 0)
+                        _Main.View_B(Layer, sel_button);
 
                     break;
                 case 6:
 
                     // Rules
                     if (PreLoader.Key(0, e, new int[] { 1, 4, 0 }))
-                        sb = 1;
+                        sel_button = 1;
 
                     // Computer
                     if (PreLoader.Key(0, e, new int[] { 1, 4, 1 }))
-                        sb = 2;
+                        sel_button = 2;
 
                     // Player
                     if (PreLoader.Key(0, e, new int[] { 1, 4, 2 }))
-                        sb = 3;
+                        sel_button = 3;
 
                     // Duel : '<cheat>'
                     if (PreLoader.Key(0, e, new int[] { 1, 4, 3 }))
-                        sb = 4;
+                        sel_button = 4;
 
                     // Fade the others in event of Computer, Player, Back
 
-                    if (sb > 0)
-                        _Main.Duel_B(Layer, sb);
+                    if (sel_button > 0)
+                        _Main.Duel_B(Layer, sel_button);
 
                     break;
                 case 7:
 
                     // Back
                     if (PreLoader.Key(0, e, new int[] { 1, 5, 0 }))
-                        sb = 1;
+                        sel_button = 1;
 
                     // Restore Options : 'Back'
                     if (PreLoader.Key(0, e, new int[] { 1, 5, 1 }))
-                        sb = 2;
+                        sel_button = 2;
 
-                    if (sb > 0)
-                        _Main.Options_B(Layer, sb);
+                    if (sel_button > 0)
+                        _Main.Options_B(Layer, sel_button);
                     break;
 
                 case 8:
 
                     // Tutorial
                     if (PreLoader.Key(0, e, new int[] { 1, 6, 0 }))
-                        sb = 1;
+                        sel_button = 1;
 
                     // F.A.Q
                     if (PreLoader.Key(0, e, new int[] { 1, 6, 1 }))
-                        sb = 2;
+                        sel_button = 2;
 
-                    if (sb > 0)
-                        _Main.Help_B(Layer, sb);
+                    if (sel_button > 0)
+                        _Main.Help_B(Layer, sel_button);
                     break;
             }
 
-            if (sb == 0)
+            if (sel_button == 0)
             {
                 // Exit
                 if (PreLoader.Key(0, e, new int[] { 0, 0 }))
-                    sa = 1;
+                    sel_tab = 1;
 
                 if (PreLoader.Key(0, e, new int[] { 0, 1 }))
                 {
-                    sa = 2; // Highlight clicked
+                    sel_tab = 2; // Highlight clicked
 
                     _Main.About_B(Layer, VERSION);
                 }
@@ -723,14 +723,14 @@ namespace Tetra_Master
 
                 if (PreLoader.Key(0, e, new int[] { 0, 2 }) && !about_open)
                 {
-                    sa = 3; // Highlight clicked
+                    sel_tab = 3; // Highlight clicked
 
                     _Main.File_B(Layer, 0, FileExists, ProfileExists);
                 }
 
                 if (PreLoader.Key(0, e, new int[] { 0, 3 }) && !about_open)
                 {
-                    sa = 4; // Highlight clicked
+                    sel_tab = 4; // Highlight clicked
 
                     _Main.Shop_B(Layer, 0);
                 }
@@ -739,49 +739,49 @@ namespace Tetra_Master
                 // Main_Paint passes to Basebackground as can_use_cards and full_deck.
                 if (PreLoader.Key(0, e, new int[] { 0, 4 }) && !about_open && UserCards.Count > 0)
                 {
-                    sa = 5; // Highlight clicked
+                    sel_tab = 5; // Highlight clicked
 
                     _Main.View_B(Layer, 0);
                 }
 
                 if (PreLoader.Key(0, e, new int[] { 0, 5 }) && !about_open && UserCards.Count > 4)
                 {
-                    sa = 6; // Highlight clicked
+                    sel_tab = 6; // Highlight clicked
 
                     _Main.Duel_B(Layer, 0);
                 }
 
                 if (PreLoader.Key(0, e, new int[] { 0, 6 }) && !about_open)
                 {
-                    sa = 7; // Highlight clicked
+                    sel_tab = 7; // Highlight clicked
 
                     _Main.Options_B(Layer, 0);
                 }
 
                 if (PreLoader.Key(0, e, new int[] { 0, 7 }) && !about_open)
                 {
-                    sa = 8; // Highlight clicked
+                    sel_tab = 8; // Highlight clicked
 
                     _Main.Help_B(Layer, 0);
                 }
             }
 
             // Tapping the tab that is already open closes it and redraws the plain background.
-            if (sa == previous_sel)
+            if (sel_tab == previous_sel)
             {
                 // Gets rid of the tab
-                sa = 0;
+                sel_tab = 0;
                 previous_sel = 0;
                 Layer.Clear(this.BackColor);
                 DrawScreen();
             }
-            else if (sa == 0)
+            else if (sel_tab == 0)
             {
-                // A button of the open tab was hit. sa is restored to that tab so DrawScreen and
+                // A button of the open tab was hit. sel_tab is restored to that tab so DrawScreen and
                 // MouseUp handle it as part of the tab.
-                if(sb != 0)
+                if(sel_button != 0)
                 {
-                    sa = previous_sel;
+                    sel_tab = previous_sel;
                     DrawScreen();
                 }
             }
@@ -800,29 +800,29 @@ namespace Tetra_Master
         }
 
         /// <summary>
-        /// sc keeps the button hovered on the last move event. Layer is only redrawn when the
+        /// last_button keeps the button hovered on the last move event. Layer is only redrawn when the
         /// hovered button changes, which keeps redraws rare on the device.
         /// </summary>
         private void Main_MouseMove(object sender, MouseEventArgs e)
         {
-            sc = sb;
+            last_button = sel_button;
 
-            sb = 0;
+            sel_button = 0;
 
             int should_redraw = 0;
 
             // Low-Power Draw option
-            switch (sa)
+            switch (sel_tab)
             {
                 case 2:
                     if (about_open)
                     {
                         if (PreLoader.Key(0, e,  new int[] { 1, 0, 1 }))
                         {
-                            sb = 1;
+                            sel_button = 1;
                         }
                         else
-                            sb = 2;
+                            sel_button = 2;
                     }
                     break;
 
@@ -832,25 +832,25 @@ namespace Tetra_Master
                     // not taken from PreLoader.Key and must be kept in step with the drawn buttons
                     // by hand.
                     if (new Rectangle(71, 159, 86, 44).Contains(e.X, e.Y))
-                        sb = 1;
+                        sel_button = 1;
                     if (new Rectangle(162, 105, 78, 44).Contains(e.X, e.Y))
-                        sb = 2;
+                        sel_button = 2;
                     if (new Rectangle(245, 159, 88, 44).Contains(e.X, e.Y))
-                        sb = 3;
+                        sel_button = 3;
 
-                    if (sb > 0)
+                    if (sel_button > 0)
                     {
-                        if (sb != sc)
+                        if (sel_button != last_button)
                         {
-                            _Main.File_B(Layer, sb, FileExists, ProfileExists);
-                            sc = sb;
+                            _Main.File_B(Layer, sel_button, FileExists, ProfileExists);
+                            last_button = sel_button;
                             should_redraw = 1;
                         }
                     }
-                    else if (sc > 0)
+                    else if (last_button > 0)
                     {
                         _Main.File_B(Layer, 0, FileExists, ProfileExists);
-                        sc = 0;
+                        last_button = 0;
 
                         should_redraw = 1;
                     }
@@ -860,25 +860,25 @@ namespace Tetra_Master
                 // Shop
                 case 4:
                     if (new Rectangle(470, 159, 76, 44).Contains(e.X, e.Y))
-                        sb = 1;
+                        sel_button = 1;
                     if (new Rectangle(533, 105, 136, 44).Contains(e.X, e.Y))
-                        sb = 2;
+                        sel_button = 2;
                     if (new Rectangle(656, 159, 68, 44).Contains(e.X, e.Y))
-                        sb = 3;
+                        sel_button = 3;
 
-                    if (sb > 0)
+                    if (sel_button > 0)
                     {
-                        if (sb != sc)
+                        if (sel_button != last_button)
                         {
-                            _Main.Shop_B(Layer, sb);
-                            sc = sb;
+                            _Main.Shop_B(Layer, sel_button);
+                            last_button = sel_button;
                             should_redraw = 1;
                         }
                     }
-                    else if (sc > 0)
+                    else if (last_button > 0)
                     {
                         _Main.Shop_B(Layer, 0);
-                        sc = 0;
+                        last_button = 0;
 
                         should_redraw = 1;
                     }
@@ -889,25 +889,25 @@ namespace Tetra_Master
                 case 5:
 
                     if (new Rectangle(49, 278, 100, 44).Contains(e.X, e.Y))
-                        sb = 1;
+                        sel_button = 1;
                     if (new Rectangle(152, 332, 100, 44).Contains(e.X, e.Y))
-                        sb = 2;
+                        sel_button = 2;
                     if (new Rectangle(253, 278, 124, 44).Contains(e.X, e.Y))
-                        sb = 3;
+                        sel_button = 3;
 
-                    if (sb > 0)
+                    if (sel_button > 0)
                     {
-                        if (sb != sc)
+                        if (sel_button != last_button)
                         {
-                            _Main.View_B(Layer, sb);
-                            sc = sb;
+                            _Main.View_B(Layer, sel_button);
+                            last_button = sel_button;
                             should_redraw = 1;
                         }
                     }
-                    else if (sc > 0)
+                    else if (last_button > 0)
                     {
                         _Main.View_B(Layer, 0);
-                        sc = 0;
+                        last_button = 0;
 
                         should_redraw = 1;
                     }
@@ -917,27 +917,27 @@ namespace Tetra_Master
                 // Duel
                 case 6:
                     if (new Rectangle(445, 278, 106, 44).Contains(e.X, e.Y))
-                        sb = 1;
+                        sel_button = 1;
                     if (new Rectangle(539, 332, 124, 44).Contains(e.X, e.Y))
-                        sb = 2;
+                        sel_button = 2;
                     if (new Rectangle(651, 278, 106, 44).Contains(e.X, e.Y))
-                        sb = 3;
+                        sel_button = 3;
                     if (new Rectangle(529, 224, 144, 44).Contains(e.X, e.Y))
-                        sb = 4;
+                        sel_button = 4;
 
-                    if (sb > 0)
+                    if (sel_button > 0)
                     {
-                        if (sb != sc)
+                        if (sel_button != last_button)
                         {
-                            _Main.Duel_B(Layer, sb);
-                            sc = sb;
+                            _Main.Duel_B(Layer, sel_button);
+                            last_button = sel_button;
                             should_redraw = 1;
                         }
                     }
-                    else if (sc > 0)
+                    else if (last_button > 0)
                     {
                         _Main.Duel_B(Layer, 0);
-                        sc = 0;
+                        last_button = 0;
 
                         should_redraw = 1;
                     }
@@ -948,23 +948,23 @@ namespace Tetra_Master
                 case 7:
 
                     if (new Rectangle(153, 420, 90, 44).Contains(e.X, e.Y))
-                        sb = 1;
+                        sel_button = 1;
                     if (new Rectangle(256, 366, 116, 44).Contains(e.X, e.Y))
-                        sb = 2;
+                        sel_button = 2;
                     
-                    if (sb > 0)
+                    if (sel_button > 0)
                     {
-                        if (sb != sc)
+                        if (sel_button != last_button)
                         {
-                            _Main.Options_B(Layer, sb);
-                            sc = sb;
+                            _Main.Options_B(Layer, sel_button);
+                            last_button = sel_button;
                             should_redraw = 1;
                         }
                     }
-                    else if (sc > 0)
+                    else if (last_button > 0)
                     {
                         _Main.Options_B(Layer, 0);
-                        sc = 0;
+                        last_button = 0;
                         should_redraw = 1;
                     }
 
@@ -973,23 +973,23 @@ namespace Tetra_Master
                 // Help
                 case 8:
                     if (new Rectangle(410, 366, 110, 44).Contains(e.X, e.Y))
-                        sb = 1;
+                        sel_button = 1;
                     if (new Rectangle(514, 420, 122, 44).Contains(e.X, e.Y))
-                        sb = 2;
+                        sel_button = 2;
 
-                    if (sb > 0)
+                    if (sel_button > 0)
                     {
-                        if (sb != sc)
+                        if (sel_button != last_button)
                         {
-                            _Main.Help_B(Layer, sb);
-                            sc = sb;
+                            _Main.Help_B(Layer, sel_button);
+                            last_button = sel_button;
                             should_redraw = 1;
                         }
                     }
-                    else if (sc > 0)
+                    else if (last_button > 0)
                     {
                         _Main.Help_B(Layer, 0);
-                        sc = 0;
+                        last_button = 0;
                         should_redraw = 1;
                     }
 
@@ -1003,12 +1003,12 @@ namespace Tetra_Master
         }
 
         /// <summary>
-        /// Acts on the sa/sb pair set by MouseDown and MouseMove. A button only fires if the finger
-        /// is released while it is still the one recorded in sb.
+        /// Acts on the sel_tab/sel_button pair set by MouseDown and MouseMove. A button only fires if the finger
+        /// is released while it is still the one recorded in sel_button.
         /// </summary>
         private void Main_MouseUp(object sender, MouseEventArgs e)
         {
-            switch (sa)
+            switch (sel_tab)
             {
                 case 1: // Exit
 
@@ -1042,10 +1042,10 @@ namespace Tetra_Master
 
                     if (about_open)
                     {
-                        if (sb == 1)
+                        if (sel_button == 1)
                         {
                             about_open = false;
-                            sa = 0;
+                            sel_tab = 0;
                             previous_sel = 0;
 
                             Layer.Clear(this.BackColor);
@@ -1055,10 +1055,10 @@ namespace Tetra_Master
                             display.Show();
                         }
 
-                        if (sb == 2)
+                        if (sel_button == 2)
                         {
                             about_open = false;
-                            sa = 0;
+                            sel_tab = 0;
                             previous_sel = 0;
 
                             Layer.Clear(this.BackColor);
@@ -1073,7 +1073,7 @@ namespace Tetra_Master
                 case 3: // File
 
                     {
-                        switch (sb)
+                        switch (sel_button)
                         {
                             case 1: // Load
 
@@ -1117,7 +1117,7 @@ namespace Tetra_Master
                 case 4: // Shop
 
                     {
-                        switch (sb)
+                        switch (sel_button)
                         {
                             case 1: // Exchange
 
@@ -1140,7 +1140,7 @@ namespace Tetra_Master
                 case 5: // View
 
                     {
-                        switch (sb)
+                        switch (sel_button)
                         {
                             case 1: // View Cards
 
@@ -1162,7 +1162,7 @@ namespace Tetra_Master
                     
                 case 6: // Duel
                           
-                    switch(sb)
+                    switch(sel_button)
                     {
                         case 1: // Rule Selection
 
@@ -1189,7 +1189,7 @@ namespace Tetra_Master
                     
                 case 7: // Options
 
-                    switch (sb)
+                    switch (sel_button)
                     {
                         case 1: // Restore Option
                             break;
@@ -1205,14 +1205,14 @@ namespace Tetra_Master
                     break;
                     
                 case 8: // Help
-                    if (sb == 1) // Tutorial
+                    if (sel_button == 1) // Tutorial
                     {
                         Help display_t = new Help();
                         display_t.Type(1);
 
                         display_t.Show();
                     }
-                    if (sb == 2) // F.A.Q
+                    if (sel_button == 2) // F.A.Q
                     {
                         Help display_f = new Help();
                         display_f.Type(2);
@@ -1226,8 +1226,8 @@ namespace Tetra_Master
 
             // Only the tabs 2 to 8 are remembered; Exit (1) and no hit (0) leave the previous tab
             // unchanged.
-            if (sa > 1 && sa < 9)
-                previous_sel = sa;
+            if (sel_tab > 1 && sel_tab < 9)
+                previous_sel = sel_tab;
 
             // If a child form opened above and took focus, the tab is treated as closed. The next
             // tap then starts from the bare menu.
