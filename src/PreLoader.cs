@@ -108,7 +108,7 @@ namespace Tetra_Master {
         /// <summary>
         /// A single shared instance backs every static Get method below.
         /// </summary>
-        private static gameResources _gl = new gameResources();
+        private static gameResources _resources = new gameResources();
         public static RImage buff;
         private ScreenOrientation res_bak;
 
@@ -162,7 +162,7 @@ namespace Tetra_Master {
             // CheckImages runs before the screen checks, and its code is then overwritten, so a
             // screen-size problem always wins over an image problem. Only 3 counts as success
             // here.
-            result = _gl.CheckImages();
+            result = _resources.CheckImages();
             // Only res 0 (800x480 in either orientation) passes. Every other detected size becomes
             // 5 and unmatched sizes become 4, whatever CheckImages returned.
             if (res == -1) result = 4;
@@ -199,23 +199,23 @@ namespace Tetra_Master {
         }
 
         /// <summary>
-        /// The order of these loads is kept as shown. Each one fills a part of _gl that the
+        /// The order of these loads is kept as shown. Each one fills a part of _resources that the
         /// matching Get method reads.
         /// </summary>
         private void p_Load() {
-            _gl.LoadCards();
-            _gl.LoadWindows();
-            _gl.LoadAnimationItems();
-            _gl.LoadCardFeatures();
-            _gl.LoadCardBacks();
-            _gl.LoadDuelInfo();
-            _gl.LoadSelectionItems();
-            _gl.LoadGridItems();
-            _gl.LoadScoreNumbers();
-            _gl.LoadNumbersLetters();
-            _gl.LoadGNumbersLetters();
-            _gl.LoadMNumbersLetters();
-            _gl.LoadWindowNames();
+            _resources.LoadCards();
+            _resources.LoadWindows();
+            _resources.LoadAnimationItems();
+            _resources.LoadCardFeatures();
+            _resources.LoadCardBacks();
+            _resources.LoadDuelInfo();
+            _resources.LoadSelectionItems();
+            _resources.LoadGridItems();
+            _resources.LoadScoreNumbers();
+            _resources.LoadNumbersLetters();
+            _resources.LoadGNumbersLetters();
+            _resources.LoadMNumbersLetters();
+            _resources.LoadWindowNames();
         }
 
         #region gameResources methods
@@ -224,115 +224,115 @@ namespace Tetra_Master {
         /// </summary>
         /// <param name="index">Constants.CardId</param>
         /// <returns></returns>
-        public static RImage GetCard(int index) { return _gl.GetCard(index); }
+        public static RImage GetCard(int index) { return _resources.GetCard(index); }
         /// <summary>
         /// gameResources.GetWindows(Constants.WindowsId)
         /// </summary>
         /// <param name="index">Constants.WindowsId</param>
         /// <returns></returns>
-        public static RImage GetWindow(Constants.WindowsId index) { return _gl.GetWindow(index); }
+        public static RImage GetWindow(Constants.WindowsId index) { return _resources.GetWindow(index); }
         /// <summary>
         /// gameResources.GetAnimationItem(Constants.AnimationItems)
         /// </summary>
         /// <param name="index">Constants.AnimationItems</param>
         /// <returns></returns>
-        public static RImage GetAnimationItem(Constants.AnimationItems index) { return _gl.GetAnimationItem(index); }
+        public static RImage GetAnimationItem(Constants.AnimationItems index) { return _resources.GetAnimationItem(index); }
         /// <summary>
         /// gameResources.GetAnimationItem(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
-        public static RImage GetAnimationItem(int index) { return _gl.GetAnimationItem(index); }
+        public static RImage GetAnimationItem(int index) { return _resources.GetAnimationItem(index); }
         /// <summary>
         /// gameResources.GetFeaturess(Constants.CardStats)
         /// </summary>
         /// <param name="index">Constants.CardStats</param>
         /// <returns></returns>
-        public static RImage Getfeature(Constants.CardStats index) { return _gl.Getfeature(index); }
+        public static RImage Getfeature(Constants.CardStats index) { return _resources.Getfeature(index); }
         /// <summary>
         /// gameResources.GetFeatures(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
-        public static RImage Getfeature(int index) { return _gl.Getfeature(index); }
+        public static RImage Getfeature(int index) { return _resources.Getfeature(index); }
         /// <summary>
         /// gameResources.GetBack(Constants.CardBacks)
         /// </summary>
         /// <param name="index">Constants.CardBacks</param>
         /// <returns></returns>
-        public static RImage GetBack(Constants.CardBacks index) { return _gl.GetBack(index); }
+        public static RImage GetBack(Constants.CardBacks index) { return _resources.GetBack(index); }
         /// <summary>
         /// gameResources.GetBack(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
-        public static RImage GetBack(int index) { return _gl.GetBack(index); }
+        public static RImage GetBack(int index) { return _resources.GetBack(index); }
         /// <summary>
         /// gameResources.GetDuelInfo(Constants.DuelingInfo)
         /// </summary>
         /// <param name="index">Constants.DuelingInfo</param>
         /// <returns></returns>
-        public static RImage GetDuelInfo(Constants.DuelingInfo index) { return _gl.GetDuelInfo(index); }
+        public static RImage GetDuelInfo(Constants.DuelingInfo index) { return _resources.GetDuelInfo(index); }
         /// <summary>
         /// gameResources.GetSelectionItem(Constants.CardSelectionItems)
         /// </summary>
         /// <param name="index">Constants.CardSelectionItems</param>
         /// <returns></returns>
-        public static RImage GetSelectionItem(Constants.CardSelectionItems index) { return _gl.GetSelectionItem(index); }
+        public static RImage GetSelectionItem(Constants.CardSelectionItems index) { return _resources.GetSelectionItem(index); }
         /// <summary>
         /// gameResources.GetGItem(Constants.GridItems)
         /// </summary>
         /// <param name="index">Constants.GridItems</param>
         /// <returns></returns>
-        public static RImage GetGriditem(Constants.GridItems index) { return _gl.GetGriditem(index); }
+        public static RImage GetGriditem(Constants.GridItems index) { return _resources.GetGriditem(index); }
         /// <summary>
         /// gameResources.GetScoreNumber(Constants.ScoreNumbers)
         /// </summary>
         /// <param name="index">Constants.ScoreNumbers</param>
         /// <returns></returns>
-        public static RImage GetScoreNumber(Constants.ScoreNumbers index) { return _gl.GetScoreNumber(index); }
+        public static RImage GetScoreNumber(Constants.ScoreNumbers index) { return _resources.GetScoreNumber(index); }
         /// <summary>
         /// gameResources.GetNumLett(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
-        public static RImage GetNumLett(int index) { return _gl.GetNumLett(index); }
+        public static RImage GetNumLett(int index) { return _resources.GetNumLett(index); }
         /// <summary>
         /// gameResources.GetNumLett(Constants.NumLetts)
         /// </summary>
         /// <param name="index">Constants.NumLetts</param>
         /// <returns></returns>
-        public static RImage GetNumLett(Constants.NumLetts index) { return _gl.GetNumLett(index); }
+        public static RImage GetNumLett(Constants.NumLetts index) { return _resources.GetNumLett(index); }
         /// <summary>
         /// garneResources.GetGNumLett(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
-        public static RImage GetGNumLett(int index) { return _gl.GetGNumLett(index); }
+        public static RImage GetGNumLett(int index) { return _resources.GetGNumLett(index); }
         /// <summary>
         /// gameResources.GetGNumLett(Constants.GNumLetts)
         /// </summary>
         /// <param name="index">Constants.GNumLetts</param>
         /// <returns></returns>
-        public static RImage GetGNumLett(Constants.GNumLetts index) { return _gl.GetGNumLett(index); }
+        public static RImage GetGNumLett(Constants.GNumLetts index) { return _resources.GetGNumLett(index); }
         /// <summary>
         /// gameResources.GetMNumLett(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
-        public static RImage GetMNumLett(int index) { return _gl.GetMNumLett(index); }
+        public static RImage GetMNumLett(int index) { return _resources.GetMNumLett(index); }
         /// <summary>
         /// gameResources.GetMNumLett(Constants.Mini)
         /// </summary>
         /// <param name="index">Constants.Mini</param>
         /// <returns></returns>
-        public static RImage GetMNumLett(Constants.Mini index) { return _gl.GetMNumLett(index); }
+        public static RImage GetMNumLett(Constants.Mini index) { return _resources.GetMNumLett(index); }
         /// <summary>
         /// gameResources.GetWindowNames(Constants.WindowNames)
         /// </summary>
         /// <param name="index">Constants.WindowNames</param>
         /// <returns></returns>
-        public static RImage GetWindowName(Constants.WindowNames index) { return _gl.GetWindowName(index); }
+        public static RImage GetWindowName(Constants.WindowNames index) { return _resources.GetWindowName(index); }
         #endregion
 
         #region key stuff
@@ -2389,10 +2389,10 @@ namespace Tetra_Master {
 
         /// <summary>
         /// The shared resources are disposed for the whole program. Any later Get call goes through
-        /// a disposed _gl.
+        /// a disposed _resources.
         /// </summary>
         public static void exit() {
-            _gl.Dispose();
+            _resources.Dispose();
             // A collection is forced after disposal.
             GC.Collect();
         }
