@@ -27,7 +27,7 @@ namespace Tetra_Master
         /// Holds the symbol index chosen in the stat loop. It is a field, so a stat value that no
         /// case matches reuses the previous symbol.
         /// </summary>
-        private int _f;
+        private int _symbol;
         private DrawWindow _Draw = new DrawWindow();
         private Color kTransparentColor = Color.FromArgb(255, 255, 255);
         private ImageAttributes ia = new ImageAttributes();
@@ -116,19 +116,19 @@ namespace Tetra_Master
                     switch (stats[i])
                     {
                         case 1:
-                            _f = 16;
+                            _symbol = 16;
                             break;
 
                         case 0:
-                            _f = 17;
+                            _symbol = 17;
                             break;
 
                         case 2:
-                            _f = 18;
+                            _symbol = 18;
                             break;
 
                         case 3:
-                            _f = 10;
+                            _symbol = 10;
                             break;
                     }
                 }
@@ -137,56 +137,56 @@ namespace Tetra_Master
                     switch (_Draw.StatNum_to_Letter(stats[i]))
                     {
                         case "0":
-                            _f = 0;
+                            _symbol = 0;
                             break;
                         case "1":
-                            _f = 1;
+                            _symbol = 1;
                             break;
                         case "2":
-                            _f = 2;
+                            _symbol = 2;
                             break;
                         case "3":
-                            _f = 3;
+                            _symbol = 3;
                             break;
                         case "4":
-                            _f = 4;
+                            _symbol = 4;
                             break;
                         case "5":
-                            _f = 5;
+                            _symbol = 5;
                             break;
                         case "6":
-                            _f = 6;
+                            _symbol = 6;
                             break;
                         case "7":
-                            _f = 7;
+                            _symbol = 7;
                             break;
                         case "8":
-                            _f = 8;
+                            _symbol = 8;
                             break;
                         case "9":
-                            _f = 9;
+                            _symbol = 9;
                             break;
                         case "A":
-                            _f = 10;
+                            _symbol = 10;
                             break;
                         case "B":
-                            _f = 11;
+                            _symbol = 11;
                             break;
                         case "C":
-                            _f = 12;
+                            _symbol = 12;
                             break;
                         case "D":
-                            _f = 13;
+                            _symbol = 13;
                             break;
                         case "E":
-                            _f = 14;
+                            _symbol = 14;
                             break;
                         case "F":
-                            _f = 15;
+                            _symbol = 15;
                             break;
                     }
                 }
-                rimage = PreLoader.Getfeature(_f);
+                rimage = PreLoader.Getfeature(_symbol);
                 g.DrawImage(rimage.ImageData, new Rectangle(ix + Lx[i], iy + 76, 14, 14), 0, 0, 14, 14, GraphicsUnit.Pixel, ia);
             }
 
@@ -270,19 +270,19 @@ namespace Tetra_Master
                     switch (stats[i])
                     {
                         case 1:
-                            _f = 16;
+                            _symbol = 16;
                             break;
 
                         case 0:
-                            _f = 17;
+                            _symbol = 17;
                             break;
 
                         case 2:
-                            _f = 18;
+                            _symbol = 18;
                             break;
 
                         case 3:
-                            _f = 10;
+                            _symbol = 10;
                             break;
                     }
                 }
@@ -291,56 +291,56 @@ namespace Tetra_Master
                     switch (_Draw.StatNum_to_Letter(stats[i]))
                     {
                         case "0":
-                            _f = 0;
+                            _symbol = 0;
                             break;
                         case "1":
-                            _f = 1;
+                            _symbol = 1;
                             break;
                         case "2":
-                            _f = 2;
+                            _symbol = 2;
                             break;
                         case "3":
-                            _f = 3;
+                            _symbol = 3;
                             break;
                         case "4":
-                            _f = 4;
+                            _symbol = 4;
                             break;
                         case "5":
-                            _f = 5;
+                            _symbol = 5;
                             break;
                         case "6":
-                            _f = 6;
+                            _symbol = 6;
                             break;
                         case "7":
-                            _f = 7;
+                            _symbol = 7;
                             break;
                         case "8":
-                            _f = 8;
+                            _symbol = 8;
                             break;
                         case "9":
-                            _f = 9;
+                            _symbol = 9;
                             break;
                         case "A":
-                            _f = 10;
+                            _symbol = 10;
                             break;
                         case "B":
-                            _f = 11;
+                            _symbol = 11;
                             break;
                         case "C":
-                            _f = 12;
+                            _symbol = 12;
                             break;
                         case "D":
-                            _f = 13;
+                            _symbol = 13;
                             break;
                         case "E":
-                            _f = 14;
+                            _symbol = 14;
                             break;
                         case "F":
-                            _f = 15;
+                            _symbol = 15;
                             break;
                     }
                 }
-                rimage = PreLoader.Getfeature(_f);
+                rimage = PreLoader.Getfeature(_symbol);
                 g.DrawImage(rimage.ImageData, new Rectangle(Lx[i], 76, 14, 14), 0, 0, 14, 14, GraphicsUnit.Pixel, ia);
             }
 
@@ -368,19 +368,19 @@ namespace Tetra_Master
                     switch (Card.Stats[i])
                     {
                         case 1:
-                            _f = 16;
+                            _symbol = 16;
                             break;
 
                         case 0:
-                            _f = 17;
+                            _symbol = 17;
                             break;
 
                         case 2:
-                            _f = 18;
+                            _symbol = 18;
                             break;
 
                         case 3:
-                            _f = 10;
+                            _symbol = 10;
                             break;
                     }
                 }
@@ -389,56 +389,56 @@ namespace Tetra_Master
                     switch (_Draw.StatNum_to_Letter(Card.Stats[i]))
                     {
                         case "0":
-                            _f = 0;
+                            _symbol = 0;
                             break;
                         case "1":
-                            _f = 1;
+                            _symbol = 1;
                             break;
                         case "2":
-                            _f = 2;
+                            _symbol = 2;
                             break;
                         case "3":
-                            _f = 3;
+                            _symbol = 3;
                             break;
                         case "4":
-                            _f = 4;
+                            _symbol = 4;
                             break;
                         case "5":
-                            _f = 5;
+                            _symbol = 5;
                             break;
                         case "6":
-                            _f = 6;
+                            _symbol = 6;
                             break;
                         case "7":
-                            _f = 7;
+                            _symbol = 7;
                             break;
                         case "8":
-                            _f = 8;
+                            _symbol = 8;
                             break;
                         case "9":
-                            _f = 9;
+                            _symbol = 9;
                             break;
                         case "A":
-                            _f = 10;
+                            _symbol = 10;
                             break;
                         case "B":
-                            _f = 11;
+                            _symbol = 11;
                             break;
                         case "C":
-                            _f = 12;
+                            _symbol = 12;
                             break;
                         case "D":
-                            _f = 13;
+                            _symbol = 13;
                             break;
                         case "E":
-                            _f = 14;
+                            _symbol = 14;
                             break;
                         case "F":
-                            _f = 15;
+                            _symbol = 15;
                             break;
                     }
                 }
-                rimage = PreLoader.Getfeature(_f);
+                rimage = PreLoader.Getfeature(_symbol);
                 g.DrawImage(rimage.ImageData, new Rectangle(Lx[i], 76, 14, 14), 0, 0, 14, 14, GraphicsUnit.Pixel, ia);
             }
 
@@ -466,19 +466,19 @@ namespace Tetra_Master
                     switch (Card.Stats[i])
                     {
                         case 1:
-                            _f = 16;
+                            _symbol = 16;
                             break;
 
                         case 0:
-                            _f = 17;
+                            _symbol = 17;
                             break;
 
                         case 2:
-                            _f = 18;
+                            _symbol = 18;
                             break;
 
                         case 3:
-                            _f = 10;
+                            _symbol = 10;
                             break;
                     }
                 }
@@ -487,56 +487,56 @@ namespace Tetra_Master
                     switch (_Draw.StatNum_to_Letter(Card.Stats[i]))
                     {
                         case "0":
-                            _f = 0;
+                            _symbol = 0;
                             break;
                         case "1":
-                            _f = 1;
+                            _symbol = 1;
                             break;
                         case "2":
-                            _f = 2;
+                            _symbol = 2;
                             break;
                         case "3":
-                            _f = 3;
+                            _symbol = 3;
                             break;
                         case "4":
-                            _f = 4;
+                            _symbol = 4;
                             break;
                         case "5":
-                            _f = 5;
+                            _symbol = 5;
                             break;
                         case "6":
-                            _f = 6;
+                            _symbol = 6;
                             break;
                         case "7":
-                            _f = 7;
+                            _symbol = 7;
                             break;
                         case "8":
-                            _f = 8;
+                            _symbol = 8;
                             break;
                         case "9":
-                            _f = 9;
+                            _symbol = 9;
                             break;
                         case "A":
-                            _f = 10;
+                            _symbol = 10;
                             break;
                         case "B":
-                            _f = 11;
+                            _symbol = 11;
                             break;
                         case "C":
-                            _f = 12;
+                            _symbol = 12;
                             break;
                         case "D":
-                            _f = 13;
+                            _symbol = 13;
                             break;
                         case "E":
-                            _f = 14;
+                            _symbol = 14;
                             break;
                         case "F":
-                            _f = 15;
+                            _symbol = 15;
                             break;
                     }
                 }
-                rimage = PreLoader.Getfeature(_f);
+                rimage = PreLoader.Getfeature(_symbol);
                 g.DrawImage(rimage.ImageData, new Rectangle(Lx[i], 76, 14, 14), 0, 0, 14, 14, GraphicsUnit.Pixel, ia);
             }
 
