@@ -104,11 +104,11 @@ namespace Tetra_Master
            _Draw.Window(g, 2, t_buff, true);
 
            // Logo
-           Tetra_Master.Resources.RImage temp_AI = PreLoader.GetAnimationItem(Tetra_Master.Resources.Constants.AnimationItems.C6);
+           Tetra_Master.Resources.RImage logo = PreLoader.GetAnimationItem(Tetra_Master.Resources.Constants.AnimationItems.C6);
            t_buff = PreLoader.Key(0, new int[] { 1, 0, 1 });
            // The source rectangle uses the width and height from the layout entry, so a logo
            // larger than that entry is cropped rather than scaled.
-           g.DrawImage(temp_AI.ImageData, PreLoader.Key(0, 0, new int[] { 1, 0, 1 }), 0, 0, t_buff[2], t_buff[3], System.Drawing.GraphicsUnit.Pixel, ia);
+           g.DrawImage(logo.ImageData, PreLoader.Key(0, 0, new int[] { 1, 0, 1 }), 0, 0, t_buff[2], t_buff[3], System.Drawing.GraphicsUnit.Pixel, ia);
 
            // Info
            _Draw.Text(g, "Mobile Tetra Master", PreLoader.Key(0, new int[] { 1, 0, 2 }));
