@@ -25,15 +25,15 @@ namespace Tetra_Master.Resources
         }
 
         /// <summary>
-        /// The stored size always comes from the bitmap itself, so the Sz argument is ignored.
+        /// The stored size always comes from the bitmap itself, so the _size argument is ignored.
         /// </summary>
-        public void Set(int _id, System.Drawing.Point _O, System.Drawing.Rectangle Sz, bool tp, System.Drawing.Bitmap data)
+        public void Set(int _id, System.Drawing.Point _origin, System.Drawing.Rectangle _size, bool _transparent, System.Drawing.Bitmap data)
         {
             Id = _id;
-            Origin = _O;
+            Origin = _origin;
             mSize.Width = data.Width;
             mSize.Height = data.Height;
-            Transparent = tp;
+            Transparent = _transparent;
 
             // A bitmap already held is released before being replaced, together with the
             // Graphics made for it.
