@@ -110,12 +110,12 @@ namespace Tetra_Master {
         /// </summary>
         private static gameResources _resources = new gameResources();
         public static RImage buff;
-        private ScreenOrientation res_bak;
+        private ScreenOrientation orientation_bak;
 
         public PreLoader() {
             this.InitializeComponent();
             // The orientation at startup is stored here.
-            res_bak = SystemSettings.ScreenOrientation;
+            orientation_bak = SystemSettings.ScreenOrientation;
             //--------------------------------------------------------
             //checking screen size
             string LorP = Srn.Bounds.Width + "x" + Srn.Bounds.Height;
