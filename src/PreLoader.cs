@@ -226,7 +226,7 @@ namespace Tetra_Master {
         /// <returns></returns>
         public static RImage GetCard(int index) { return _resources.GetCard(index); }
         /// <summary>
-        /// gameResources.GetWindows(Constants.WindowsId)
+        /// gameResources.GetWindow(Constants.WindowsId)
         /// </summary>
         /// <param name="index">Constants.WindowsId</param>
         /// <returns></returns>
@@ -244,13 +244,13 @@ namespace Tetra_Master {
         /// <returns></returns>
         public static RImage GetAnimationItem(int index) { return _resources.GetAnimationItem(index); }
         /// <summary>
-        /// gameResources.GetFeaturess(Constants.CardStats)
+        /// gameResources.Getfeature(Constants.CardStats)
         /// </summary>
         /// <param name="index">Constants.CardStats</param>
         /// <returns></returns>
         public static RImage Getfeature(Constants.CardStats index) { return _resources.Getfeature(index); }
         /// <summary>
-        /// gameResources.GetFeatures(int)
+        /// gameResources.Getfeature(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
@@ -280,7 +280,7 @@ namespace Tetra_Master {
         /// <returns></returns>
         public static RImage GetSelectionItem(Constants.CardSelectionItems index) { return _resources.GetSelectionItem(index); }
         /// <summary>
-        /// gameResources.GetGItem(Constants.GridItems)
+        /// gameResources.GetGriditem(Constants.GridItems)
         /// </summary>
         /// <param name="index">Constants.GridItems</param>
         /// <returns></returns>
@@ -304,7 +304,7 @@ namespace Tetra_Master {
         /// <returns></returns>
         public static RImage GetNumLett(Constants.NumLetts index) { return _resources.GetNumLett(index); }
         /// <summary>
-        /// garneResources.GetGNumLett(int)
+        /// gameResources.GetGNumLett(int)
         /// </summary>
         /// <param name="index">int</param>
         /// <returns></returns>
@@ -328,7 +328,7 @@ namespace Tetra_Master {
         /// <returns></returns>
         public static RImage GetMNumLett(Constants.Mini index) { return _resources.GetMNumLett(index); }
         /// <summary>
-        /// gameResources.GetWindowNames(Constants.WindowNames)
+        /// gameResources.GetWindowName(Constants.WindowNames)
         /// </summary>
         /// <param name="index">Constants.WindowNames</param>
         /// <returns></returns>
