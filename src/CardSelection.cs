@@ -155,7 +155,7 @@ namespace Tetra_Master
             this.BackgroundBitmap = new Bitmap(this.Srn.Bounds.Width, this.Srn.Bounds.Height);
             this.Background = Graphics.FromImage((Image) this.BackgroundBitmap);
             this.Background.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[2]
+            this.t_buff = PreLoader.Key(9, new int[2]
             {
         -1,
         -1
@@ -163,7 +163,7 @@ namespace Tetra_Master
             this.BlackBack_b = new Bitmap(this.t_buff[0], this.t_buff[1]);
             this.Blackback = Graphics.FromImage((Image) this.BlackBack_b);
             this.Blackback.Clear(Color.Black);
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         -1,
         1,
@@ -172,7 +172,7 @@ namespace Tetra_Master
             this.Layer1_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
             this.Layer1 = Graphics.FromImage((Image) this.Layer1_Bitmap);
             this.Layer1.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         -1,
         1,
@@ -181,7 +181,7 @@ namespace Tetra_Master
             this.Layer2_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
             this.Layer2 = Graphics.FromImage((Image) this.Layer2_Bitmap);
             this.Layer2.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         -1,
         1,
@@ -190,7 +190,7 @@ namespace Tetra_Master
             this.Layer3_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
             this.Layer3 = Graphics.FromImage((Image) this.Layer3_Bitmap);
             this.Layer3.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[4]
+            this.t_buff = PreLoader.Key(9, new int[4]
             {
         -1,
         1,
@@ -276,7 +276,7 @@ namespace Tetra_Master
             new RImage();
             for (int index = 4; index < 9; ++index)
             {
-                this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                this.t_buff = PreLoader.Key(9, new int[3]
                 {
           0,
           0,
@@ -295,7 +295,7 @@ namespace Tetra_Master
             if (this.indexB < 0)
                 return;
             this.Layer1.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte)9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         0,
         1,
@@ -305,7 +305,7 @@ namespace Tetra_Master
             this._cardgrid.CardNameNumber(this.Layer1, this.indexB);
             this.DrawCards();
             this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-            this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+            this.r_buff = PreLoader.Key(9, 0, new int[3]
             {
         -1,
         1,
@@ -320,7 +320,7 @@ namespace Tetra_Master
             {
                 if (this.cardDisplay[index] != -1)
                 {
-                    this.t_buff = PreLoader.Key((byte)9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
             0,
             1,
@@ -339,7 +339,7 @@ namespace Tetra_Master
         private void DrawCards(int y_pos)
         {
             this.DrawSelection(1, 0);
-            this.r_buff = PreLoader.Key((byte)9, 0, new int[3]
+            this.r_buff = PreLoader.Key(9, 0, new int[3]
             {
         -1,
         1,
@@ -358,7 +358,7 @@ namespace Tetra_Master
             }
             if (this.CardGrid[this.indexB] - 3 == this.choiceint && y_pos < 0)
                 num1 = y_pos * -1;
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
          -1,
          1,
@@ -396,7 +396,7 @@ namespace Tetra_Master
                     this._cardgrid.AddButton(this.Layer3, iy, Convert.ToBoolean(num1));
                     this._cardgrid.DisplayStat(this.Layer3, iy, this.Cards[index].PowerXP, this.Cards[index].PhysXP, this.Cards[index].MagXP);
                     this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
             -1,
             1,
@@ -404,7 +404,7 @@ namespace Tetra_Master
                     });
                     this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     this.DrawCards(0);
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
             -1,
             1,
@@ -422,7 +422,7 @@ namespace Tetra_Master
         /// </summary>
         private void selectedT_Tick(object sender, EventArgs e)
         {
-            int num1 = PreLoader.Key((byte) 9, new int[4]
+            int num1 = PreLoader.Key(9, new int[4]
             {
          -1,
          1,
@@ -445,14 +445,14 @@ namespace Tetra_Master
                 this.FaderSquare.Clear(this.BackColor);
                 // The Xor of the outer and inner square rectangles leaves only a frame, so the
                 // card inside stays visible.
-                Region region = new Region(PreLoader.Key((byte) 9, 0, new int[4]
+                Region region = new Region(PreLoader.Key(9, 0, new int[4]
                 {
            -1,
            1,
            3,
            0
                 }));
-                region.Xor(PreLoader.Key((byte) 9, 0, new int[4]
+                region.Xor(PreLoader.Key(9, 0, new int[4]
                 {
            -1,
            1,
@@ -495,7 +495,7 @@ namespace Tetra_Master
         {
             if (this.bx > 0 && this.by > 0)
             {
-                int num = PreLoader.Key((byte) 9, new int[4]
+                int num = PreLoader.Key(9, new int[4]
                 {
            -1,
            1,
@@ -523,7 +523,7 @@ namespace Tetra_Master
             if (this.SelectionCards != null)
                 this.SelectionCards.Dispose();
             GC.Collect();
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
          -1,
          1,
@@ -543,7 +543,7 @@ namespace Tetra_Master
                 if (cardData.CardFace == this.indexB)
                 {
                     this.SelectableCards[length] = index1;
-                    this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
              -1,
              1,
@@ -554,11 +554,11 @@ namespace Tetra_Master
                     for (int index2 = 0; index2 < 5; ++index2)
                     {
                         if (this.cardDisplay[index2] == index1)
-                            _Draw.Tint(this.SelectionCards, 100, 0, this.t_buff[3] + this.t_buff[1] * length, PreLoader.Key((byte) 9, new int[2]
+                            _Draw.Tint(this.SelectionCards, 100, 0, this.t_buff[3] + this.t_buff[1] * length, PreLoader.Key(9, new int[2]
                             {
                 -1,
                 0
-                            })[0], PreLoader.Key((byte) 9, new int[2]
+                            })[0], PreLoader.Key(9, new int[2]
                             {
                 -1,
                 0
@@ -596,7 +596,7 @@ namespace Tetra_Master
                         this.cardDisplay[index1] = this.SelectableCards[this.choiceint + selected];
                         this.added = true;
                         this._cardgrid.AddButton(this.Layer3, selected, false);
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                 0,
                 1,
@@ -604,14 +604,14 @@ namespace Tetra_Master
                         });
                         _Card.DrawCard(this.Layer1, this.t_buff[0], this.t_buff[1], 0, this.Cards[this.cardDisplay[index1]].CardFace, this.Cards[this.cardDisplay[index1]].Stats, this.Cards[this.cardDisplay[index1]].Arrows);
                         this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-                        this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                        this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
                   -1,
                   1,
                   0
                         });
                         this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                 -1,
                 1,
@@ -619,7 +619,7 @@ namespace Tetra_Master
                         });
                         this._Draw.Tint(this.SelectionCards, 100, 0, this.t_buff[3] + (this.choiceint + selected) * this.t_buff[1], this.t_buff[0], this.t_buff[1] - this.t_buff[3]);
                         this.DrawCards(0);
-                        this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                        this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
                   -1,
                   1,
@@ -649,7 +649,7 @@ namespace Tetra_Master
                     this.Swid = false;
                     this.Dual_Ready = true;
                     this.Dual_Enabled = true;
-                    this._Draw.TButton(this.offScreenGraphics, "Duel", 2, 0, PreLoader.Key((byte) 9, new int[3]
+                    this._Draw.TButton(this.offScreenGraphics, "Duel", 2, 0, PreLoader.Key(9, new int[3]
                     {
              -1,
              2,
@@ -665,7 +665,7 @@ namespace Tetra_Master
                 {
                     if (this.cardDisplay[index] == this.SelectableCards[this.choiceint + selected])
                     {
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                  -1,
                  1,
@@ -674,7 +674,7 @@ namespace Tetra_Master
                         this._Card.DrawCard(this.SelectionCards, 0, this.t_buff[3] + (this.choiceint + selected) * this.t_buff[1], 0, this.Cards[this.cardDisplay[index]].CardFace, this.Cards[this.cardDisplay[index]].Stats, this.Cards[this.cardDisplay[index]].Arrows);
                         this._cardgrid.AddButton(this.Layer3, selected, true);
                         this.cardDisplay[index] = -1;
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                 0,
                 1,
@@ -697,7 +697,7 @@ namespace Tetra_Master
                     this.Dual_Ready = false;
                     this.Dual_Enabled = false;
                     using (SolidBrush brush = new SolidBrush(this.BackColor))
-                        this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
+                        this.Background.FillRectangle(brush, PreLoader.Key(9, 0, new int[3]
                     {
                 0,
                 2,
@@ -719,7 +719,7 @@ namespace Tetra_Master
             this.findSelectableCards();
             this.Dual_Enabled = false;
             using (SolidBrush brush = new SolidBrush(this.BackColor))
-                this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
+                this.Background.FillRectangle(brush, PreLoader.Key(9, 0, new int[3]
             {
          0,
          2,
@@ -742,14 +742,14 @@ namespace Tetra_Master
                 this.moveInit = 0;
             this.moved = false;
             // A press on the Menu button, the area MouseUp leaves from.
-            if (PreLoader.Key((byte)9, (MouseEventArgs)e, new int[3]
+            if (PreLoader.Key(9, (MouseEventArgs)e, new int[3]
             {
          -1,
          2,
          0
             }))
                 this.leave = true;
-            if (this.Swid && PreLoader.Key((byte)9, (MouseEventArgs)e, new int[3]
+            if (this.Swid && PreLoader.Key(9, (MouseEventArgs)e, new int[3]
             {
          2,
          0,
@@ -758,7 +758,7 @@ namespace Tetra_Master
             {
                 for (int index = 1; index < 4; ++index)
                 {
-                    if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
                     {
              2,
              0,
@@ -767,7 +767,7 @@ namespace Tetra_Master
                         this.selectedC = index;
                 }
             }
-            if (PreLoader.Key((byte) 9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
             {
          0,
          0,
@@ -776,7 +776,7 @@ namespace Tetra_Master
             {
                 for (int index = 0; index < 6; ++index)
                 {
-                    if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
                     {
              0,
              0,
@@ -794,7 +794,7 @@ namespace Tetra_Master
                 if (this.press == 1)
                     this.tickInt = Environment.TickCount;
             }
-            if (this.selectedGC && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.selectedGC && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
             {
          1,
          0,
@@ -809,7 +809,7 @@ namespace Tetra_Master
                 // Click_Area is stored relative to the touch point. Its X and Y are shifted by the
                 // touch position, so the rectangle places the allowed "no movement" zone around
                 // where the finger went down.
-                this.Click_Area = PreLoader.Key((byte) 9, 0, new int[2]
+                this.Click_Area = PreLoader.Key(9, 0, new int[2]
                 {
            -1,
            -1
@@ -821,7 +821,7 @@ namespace Tetra_Master
                 if (this.press == 1)
                     this.tickInt = Environment.TickCount;
             }
-            if (!this.selectedGC && this.selection && (!this.Dual_Ready && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (!this.selectedGC && this.selection && (!this.Dual_Ready && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
             {
          0,
          0,
@@ -858,7 +858,7 @@ namespace Tetra_Master
                     this.DrawCard();
                 }
             }
-            if (this.Dual_Enabled && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.Dual_Enabled && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
             {
          0,
          2,
@@ -869,7 +869,7 @@ namespace Tetra_Master
             // records which prompt button is held: 1 or 2.
             if (!this.Dual_Ready)
                 return;
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -879,7 +879,7 @@ namespace Tetra_Master
                 this.moveInit = 1;
                 this._cardgrid.ShowRequest(this.offScreenGraphics, 1);
             }
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -897,7 +897,7 @@ namespace Tetra_Master
 
         private void CardSelection_MouseMove(object sender, MouseEventArgs e)
         {
-            if (this.Swid && PreLoader.Key((byte)9, (MouseEventArgs) e, new int[3]
+            if (this.Swid && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
             {
          1,
          0,
@@ -906,7 +906,7 @@ namespace Tetra_Master
             {
                 this.moveNow = e.Y;
                 this.moveNum = 0;
-                int num1 = PreLoader.Key((byte) 9, new int[3]
+                int num1 = PreLoader.Key(9, new int[3]
                 {
            -1,
            1,
@@ -942,7 +942,7 @@ namespace Tetra_Master
                     if (this.moved)
                     {
                         this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-                        this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                        this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
               -1,
               1,
@@ -950,12 +950,12 @@ namespace Tetra_Master
                         });
                         this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                         this.DrawCards(this.moveNow - this.moveInit);
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
                 0
-                        }), PreLoader.Key((byte) 9, 0, new int[3]
+                        }), PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
@@ -964,12 +964,12 @@ namespace Tetra_Master
                         this.CleanStats = false;
                     }
                     else
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
                 1
-                        }), PreLoader.Key((byte) 9, 0, new int[3]
+                        }), PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
@@ -977,12 +977,12 @@ namespace Tetra_Master
                         }), GraphicsUnit.Pixel);
                 }
                 else
-                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               3,
               1
-                    }), PreLoader.Key((byte) 9, 0, new int[3]
+                    }), PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               3,
@@ -1009,7 +1009,7 @@ namespace Tetra_Master
             if (!this.Dual_Ready)
                 return;
             this.moveInit = 0;
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -1019,7 +1019,7 @@ namespace Tetra_Master
                 this.moveInit = 1;
                 this._cardgrid.ShowRequest(this.offScreenGraphics, 1);
             }
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -1048,7 +1048,7 @@ namespace Tetra_Master
         /// </summary>
         private void CardSelection_MouseUp(object sender, MouseEventArgs e)
         {
-            if (PreLoader.Key((byte) 9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
             {
          -1,
          2,
@@ -1070,7 +1070,7 @@ namespace Tetra_Master
                 return;
 
             this.tickNow = Environment.TickCount;
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         0,
                         0,
@@ -1086,7 +1086,7 @@ namespace Tetra_Master
                     {
                         for (int index = 1; index < 6; ++index)
                         {
-                            if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                            if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
                             {
                  0,
                  0,
@@ -1098,7 +1098,7 @@ namespace Tetra_Master
                     this.press = 0;
                 }
             }
-            if (this.selectedGC && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.selectedGC && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
             {
          1,
          0,
@@ -1115,7 +1115,7 @@ namespace Tetra_Master
                     {
                         for (int index = 1; index < 4; ++index)
                         {
-                            if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                            if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
                             {
                  1,
                  0,
@@ -1132,7 +1132,7 @@ namespace Tetra_Master
                     this.press = 0;
                 }
             }
-            if (this.Swid && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.Swid && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
             {
          2,
          0,
@@ -1141,7 +1141,7 @@ namespace Tetra_Master
             {
                 for (int index = 0; index < 3; ++index)
                 {
-                    if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
                     {
              2,
              0,
@@ -1156,14 +1156,14 @@ namespace Tetra_Master
             this.selectedC = 0;
             if (this.Dual_Ready)
             {
-                if (PreLoader.Key((byte)9, e, new int[3]
+                if (PreLoader.Key(9, e, new int[3]
                     {
                         -1,
                         4,
                         3
                 }) && this.moveInit == 2)
                 {
-                    this._Draw.TButton(this.Background, "Duel", 2, 0, PreLoader.Key((byte)9, new int[3]
+                    this._Draw.TButton(this.Background, "Duel", 2, 0, PreLoader.Key(9, new int[3]
                     {
                         -1,
                         2,
@@ -1176,7 +1176,7 @@ namespace Tetra_Master
                 // battle hand. All five slots are known to be filled because the prompt exists
                 // only at five cards. Each entry records its slot in DeckNumber and its key into
                 // Main.UserCards in Main_DeckNumber.
-                if (PreLoader.Key((byte)9, e, new int[3]
+                if (PreLoader.Key(9, e, new int[3]
                     {
                         -1,
                         4,
@@ -1209,7 +1209,7 @@ namespace Tetra_Master
             }
             // A release on the Duel button before the prompt is shown opens the prompt. moveInit 3
             // means the press began on that button.
-            if (this.Dual_Enabled && this.moveInit == 3 && !this.leave && PreLoader.Key((byte)9, e, new int[3]
+            if (this.Dual_Enabled && this.moveInit == 3 && !this.leave && PreLoader.Key(9, e, new int[3]
                 {
                         0,
                         2,
@@ -1306,13 +1306,13 @@ namespace Tetra_Master
                 if (this.Swid && new Rectangle(425, 123, 84, 318).Contains(m_events.X, m_events.Y))
                 {
                     this.chosenCard = 0;
-                    this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
              1,
              0,
              4
                     });
-                    int height = PreLoader.Key((byte) 9, new int[3]
+                    int height = PreLoader.Key(9, new int[3]
                     {
              1,
              0,
@@ -1350,7 +1350,7 @@ namespace Tetra_Master
             switch (layer)
             {
                 case 1:
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               1,
@@ -1359,7 +1359,7 @@ namespace Tetra_Master
                     this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 2:
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               1,
@@ -1368,7 +1368,7 @@ namespace Tetra_Master
                     this.offScreenGraphics.DrawImage((Image)this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 3:
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               1,
@@ -1377,7 +1377,7 @@ namespace Tetra_Master
                     this.offScreenGraphics.DrawImage((Image)this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 4:
-                    this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
              -1,
              1,
@@ -1398,7 +1398,7 @@ namespace Tetra_Master
 
         private void Selection_Snap_Tick(object sender, EventArgs e)
         {
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
          -1,
          1,
@@ -1461,12 +1461,12 @@ namespace Tetra_Master
                         num = this.t_buff[1] - this.moved_ammount;
                     this.DrawCards(this.moved_ammount + num);
                 }
-                this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                 {
            -1,
            3,
            2
-                }), PreLoader.Key((byte) 9, 0, new int[3]
+                }), PreLoader.Key(9, 0, new int[3]
                 {
            -1,
            3,
@@ -1482,12 +1482,12 @@ namespace Tetra_Master
                 {
                     ++this.choiceint;
                     this.DrawCards(0);
-                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
              2
-                    }), PreLoader.Key((byte) 9, 0, new int[3]
+                    }), PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
@@ -1498,12 +1498,12 @@ namespace Tetra_Master
                 {
                     --this.choiceint;
                     this.DrawCards(0);
-                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
              2
-                    }), PreLoader.Key((byte) 9, 0, new int[3]
+                    }), PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
