@@ -153,7 +153,7 @@ namespace Tetra_Master
             this.fUp = true;
             this.InitializeComponent();
             this.BackgroundBitmap = new Bitmap(this.Srn.Bounds.Width, this.Srn.Bounds.Height);
-            this.Background = Graphics.FromImage((Image) this.BackgroundBitmap);
+            this.Background = Graphics.FromImage(this.BackgroundBitmap);
             this.Background.Clear(this.BackColor);
             this.t_buff = PreLoader.Key(9, new int[2]
             {
@@ -161,7 +161,7 @@ namespace Tetra_Master
         -1
             });
             this.BlackBack_b = new Bitmap(this.t_buff[0], this.t_buff[1]);
-            this.Blackback = Graphics.FromImage((Image) this.BlackBack_b);
+            this.Blackback = Graphics.FromImage(this.BlackBack_b);
             this.Blackback.Clear(Color.Black);
             this.t_buff = PreLoader.Key(9, new int[3]
             {
@@ -170,7 +170,7 @@ namespace Tetra_Master
         0
             });
             this.Layer1_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.Layer1 = Graphics.FromImage((Image) this.Layer1_Bitmap);
+            this.Layer1 = Graphics.FromImage(this.Layer1_Bitmap);
             this.Layer1.Clear(this.BackColor);
             this.t_buff = PreLoader.Key(9, new int[3]
             {
@@ -179,7 +179,7 @@ namespace Tetra_Master
         1
             });
             this.Layer2_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.Layer2 = Graphics.FromImage((Image) this.Layer2_Bitmap);
+            this.Layer2 = Graphics.FromImage(this.Layer2_Bitmap);
             this.Layer2.Clear(this.BackColor);
             this.t_buff = PreLoader.Key(9, new int[3]
             {
@@ -188,7 +188,7 @@ namespace Tetra_Master
         2
             });
             this.Layer3_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.Layer3 = Graphics.FromImage((Image) this.Layer3_Bitmap);
+            this.Layer3 = Graphics.FromImage(this.Layer3_Bitmap);
             this.Layer3.Clear(this.BackColor);
             this.t_buff = PreLoader.Key(9, new int[4]
             {
@@ -198,10 +198,10 @@ namespace Tetra_Master
         0
             });
             this.FaderSquare_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.FaderSquare = Graphics.FromImage((Image) this.FaderSquare_Bitmap);
+            this.FaderSquare = Graphics.FromImage(this.FaderSquare_Bitmap);
             this.FaderSquare.Clear(this.BackColor);
             this.offScreenBitmap = new Bitmap(this.Srn.Bounds.Width, this.Srn.Bounds.Height);
-            this.offScreenGraphics = Graphics.FromImage((Image) this.offScreenBitmap);
+            this.offScreenGraphics = Graphics.FromImage(this.offScreenBitmap);
             this.offScreenGraphics.Clear(this.BackColor);
             this.onScreenGraphics = this.CreateGraphics();
             this.ia.SetColorKey(this.kTransparentColor, this.kTransparentColor);
@@ -242,22 +242,22 @@ namespace Tetra_Master
             {
                 this.DrawGrid();
                 this.firstLoad = false;
-                this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+                this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             }
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         private void Resumeback()
         {
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             this.DrawCard();
         }
         private void DrawEverything()
         {
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             this.DrawLayer(1);
             this.DrawCards(0);
             this.DrawLayer(3);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         public void DrawGrid()
         {
@@ -267,9 +267,9 @@ namespace Tetra_Master
             this.DrawBlanks();
             // Composing through the colour key and then copying back into Background bakes the
             // grid, stats and blank slots into one static base image.
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, this.Srn.Bounds, 0, 0, this.Srn.Bounds.Width, this.Srn.Bounds.Height, GraphicsUnit.Pixel, this.ia);
-            this.Background.DrawImage((Image)this.offScreenBitmap, 0, 0);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, this.Srn.Bounds, 0, 0, this.Srn.Bounds.Width, this.Srn.Bounds.Height, GraphicsUnit.Pixel, this.ia);
+            this.Background.DrawImage(this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         private void DrawBlanks()
         {
@@ -304,15 +304,15 @@ namespace Tetra_Master
             this._Card.DrawCard(this.Layer1, this.t_buff[0], this.t_buff[1], 0, this.indexB);
             this._cardgrid.CardNameNumber(this.Layer1, this.indexB);
             this.DrawCards();
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             this.r_buff = PreLoader.Key(9, 0, new int[3]
             {
         -1,
         1,
         0
             });
-            this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         private void DrawCards()
         {
@@ -345,7 +345,7 @@ namespace Tetra_Master
         1,
         1
             });
-            this.offScreenGraphics.DrawImage((Image)this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+            this.offScreenGraphics.DrawImage(this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
             // moved_ammount keeps the last offset drawn. Selection_Snap animates from it.
             this.moved_ammount = y_pos;
             int num1 = 0;
@@ -364,7 +364,7 @@ namespace Tetra_Master
          1,
          4
             });
-            this.offScreenGraphics.DrawImage((Image)this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5] + srcY, this.t_buff[0], this.t_buff[2] - num1), new Rectangle(0, this.choiceint * this.t_buff[1] - y_pos, this.t_buff[0], this.t_buff[2] - num1), GraphicsUnit.Pixel);
+            this.offScreenGraphics.DrawImage(this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5] + srcY, this.t_buff[0], this.t_buff[2] - num1), new Rectangle(0, this.choiceint * this.t_buff[1] - y_pos, this.t_buff[0], this.t_buff[2] - num1), GraphicsUnit.Pixel);
         }
         /// <summary>
         /// Window 1 draws the list frame and the scroll position. Window 2 draws the stat panel for
@@ -395,14 +395,14 @@ namespace Tetra_Master
                     }
                     this._cardgrid.AddButton(this.Layer3, iy, Convert.ToBoolean(num1));
                     this._cardgrid.DisplayStat(this.Layer3, iy, this.Cards[index].PowerXP, this.Cards[index].PhysXP, this.Cards[index].MagXP);
-                    this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+                    this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
                     this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
             -1,
             1,
             0
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     this.DrawCards(0);
                     this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
@@ -410,8 +410,8 @@ namespace Tetra_Master
             1,
             2
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
-                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                    this.offScreenGraphics.DrawImage(this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                     break;
             }
         }
@@ -462,7 +462,7 @@ namespace Tetra_Master
                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(this.fInt, 0, 0)))
                     this.FaderSquare.FillRegion(brush, region);
                 region.Dispose();
-                this.offScreenGraphics.DrawImage((Image)this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, num1, num1), 0, 0, num1, num1, GraphicsUnit.Pixel, this.ia);
+                this.offScreenGraphics.DrawImage(this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, num1, num1), 0, 0, num1, num1, GraphicsUnit.Pixel, this.ia);
                 if (this.fUp)
                     this.fInt += 40;
                 else
@@ -485,7 +485,7 @@ namespace Tetra_Master
                 this.BlankBlinking();
                 this.newFD = false;
             }
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, new Rectangle(this.bx, this.by, num1, num1), new Rectangle(this.bx, this.by, num1, num1), GraphicsUnit.Pixel);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, num1, num1), new Rectangle(this.bx, this.by, num1, num1), GraphicsUnit.Pixel);
 
         }
         /// <summary>
@@ -503,7 +503,7 @@ namespace Tetra_Master
            0
                 })[2] + 1;
                 this.FaderSquare.Clear(this.BackColor);
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, new Rectangle(this.bx, this.by, num, num), new Rectangle(this.bx, this.by, num, num), GraphicsUnit.Pixel);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, num, num), new Rectangle(this.bx, this.by, num, num), GraphicsUnit.Pixel);
             }
         }
         /// <summary>
@@ -533,7 +533,7 @@ namespace Tetra_Master
                 this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[3] + this.t_buff[1] * num);
             else
                 this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[2]);
-            this.SelectionCards = Graphics.FromImage((Image) this.SelectionCards_Bitmap);
+            this.SelectionCards = Graphics.FromImage(this.SelectionCards_Bitmap);
             SelectionCards.Clear(Color.FromArgb(33, 24, 24));
             this.SelectableCards = new int[num];
             CardData cardData = (CardData) null;
@@ -603,14 +603,14 @@ namespace Tetra_Master
                 index1 + 1
                         });
                         _Card.DrawCard(this.Layer1, this.t_buff[0], this.t_buff[1], 0, this.Cards[this.cardDisplay[index1]].CardFace, this.Cards[this.cardDisplay[index1]].Stats, this.Cards[this.cardDisplay[index1]].Arrows);
-                        this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+                        this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
                         this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
                   -1,
                   1,
                   0
                         });
-                        this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                        this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                         this.t_buff = PreLoader.Key(9, new int[3]
                         {
                 -1,
@@ -625,7 +625,7 @@ namespace Tetra_Master
                   1,
                   2
                         });
-                        this.offScreenGraphics.DrawImage((Image)this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                        this.offScreenGraphics.DrawImage(this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     }
                     else
                     {
@@ -657,7 +657,7 @@ namespace Tetra_Master
                     }), false);
                     this._cardgrid.ShowRequest(this.offScreenGraphics);
                 }
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             }
             else
             {
@@ -891,7 +891,7 @@ namespace Tetra_Master
             }
             if (this.moveInit <= 0)
                 return;
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             this.moveNow = this.moveInit;
         }
 
@@ -941,16 +941,16 @@ namespace Tetra_Master
                 {
                     if (this.moved)
                     {
-                        this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+                        this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
                         this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
               -1,
               1,
               0
                         });
-                        this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                        this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                         this.DrawCards(this.moveNow - this.moveInit);
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
+                        this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
@@ -964,7 +964,7 @@ namespace Tetra_Master
                         this.CleanStats = false;
                     }
                     else
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
+                        this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
@@ -977,7 +977,7 @@ namespace Tetra_Master
                         }), GraphicsUnit.Pixel);
                 }
                 else
-                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               3,
@@ -1033,11 +1033,11 @@ namespace Tetra_Master
             {
                 this.moveNow = 0;
                 this._cardgrid.ShowRequest(this.offScreenGraphics, 0);
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             }
             if (this.moveInit <= 0)
                 return;
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             this.moveNow = this.moveInit;
         }
 
@@ -1184,7 +1184,7 @@ namespace Tetra_Master
                 }) && this.moveInit == 1)
                 {
                     this._cardgrid.ShowRequest(this.offScreenGraphics);
-                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                     this.leave = true;
                     Dictionary<int, BattleCard> dictionary = new Dictionary<int, BattleCard>();
                     for (int key = 0; key < 5; ++key)
@@ -1218,7 +1218,7 @@ namespace Tetra_Master
             {
                 this.Dual_Ready = true;
                 this._cardgrid.ShowRequest(this.offScreenGraphics);
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             }
             // Odd counts mean an unfinished double tap at release time, and they reset. A count of
             // 2 survives only if the first tap was released within 300 ms of its press.
@@ -1287,7 +1287,7 @@ namespace Tetra_Master
                 this.DrawCards(0);
                 // Only the list area is copied to the screen. These coordinates are fixed pixels,
                 // not PreLoader values, so they must change together with the list layout.
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, new Rectangle(417, 114, 117, 336), new Rectangle(417, 114, 117, 336), GraphicsUnit.Pixel);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(417, 114, 117, 336), new Rectangle(417, 114, 117, 336), GraphicsUnit.Pixel);
                 this.enable_selection = false;
             }
             
@@ -1329,11 +1329,11 @@ namespace Tetra_Master
                     }
                     if (this.chosenCard < 1)
                     {
-                        this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+                        this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
                         this.DrawLayer(1);
                         this.DrawCards(0);
                         this.DrawLayer(4);
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                        this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                         this.Swid = false;
                     }
                 }
@@ -1356,7 +1356,7 @@ namespace Tetra_Master
               1,
               0
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 2:
                     this.r_buff = PreLoader.Key(9, 0, new int[3]
@@ -1365,7 +1365,7 @@ namespace Tetra_Master
               1,
               1
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 3:
                     this.r_buff = PreLoader.Key(9, 0, new int[3]
@@ -1374,7 +1374,7 @@ namespace Tetra_Master
               1,
               2
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 4:
                     this.t_buff = PreLoader.Key(9, new int[3]
@@ -1383,17 +1383,17 @@ namespace Tetra_Master
              1,
              4
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5], this.t_buff[0], this.t_buff[2]), 0, this.choiceint * this.t_buff[1], this.t_buff[0], this.t_buff[2], GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5], this.t_buff[0], this.t_buff[2]), 0, this.choiceint * this.t_buff[1], this.t_buff[0], this.t_buff[2], GraphicsUnit.Pixel, this.ia);
                     break;
             }
         }
         private void DrawSelection()
         {
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             this.DrawLayer(1);
             this.DrawCards(0);
             this.DrawLayer(4);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
 
         private void Selection_Snap_Tick(object sender, EventArgs e)
@@ -1461,7 +1461,7 @@ namespace Tetra_Master
                         num = this.t_buff[1] - this.moved_ammount;
                     this.DrawCards(this.moved_ammount + num);
                 }
-                this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                 {
            -1,
            3,
@@ -1482,7 +1482,7 @@ namespace Tetra_Master
                 {
                     ++this.choiceint;
                     this.DrawCards(0);
-                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
@@ -1498,7 +1498,7 @@ namespace Tetra_Master
                 {
                     --this.choiceint;
                     this.DrawCards(0);
-                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
