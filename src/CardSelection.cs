@@ -467,7 +467,7 @@ namespace Tetra_Master
                     this.fInt += 40;
                 else
                     this.fInt -= 40;
-                if (this.fInt > (int) byte.MaxValue)
+                if (this.fInt > byte.MaxValue)
                 {
                     this.fInt -= 40;
                     this.fUp = false;
@@ -536,7 +536,7 @@ namespace Tetra_Master
             this.SelectionCards = Graphics.FromImage(this.SelectionCards_Bitmap);
             SelectionCards.Clear(Color.FromArgb(33, 24, 24));
             this.SelectableCards = new int[num];
-            CardData cardData = (CardData) null;
+            CardData cardData = null;
             for (int index1 = 0; index1 < this.Cards.Count; ++index1)
             {
                 cardData = this.Cards[index1];
@@ -742,14 +742,14 @@ namespace Tetra_Master
                 this.moveInit = 0;
             this.moved = false;
             // A press on the Menu button, the area MouseUp leaves from.
-            if (PreLoader.Key(9, (MouseEventArgs)e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
             {
          -1,
          2,
          0
             }))
                 this.leave = true;
-            if (this.Swid && PreLoader.Key(9, (MouseEventArgs)e, new int[3]
+            if (this.Swid && PreLoader.Key(9, e, new int[3]
             {
          2,
          0,
@@ -758,7 +758,7 @@ namespace Tetra_Master
             {
                 for (int index = 1; index < 4; ++index)
                 {
-                    if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, e, new int[3]
                     {
              2,
              0,
@@ -776,7 +776,7 @@ namespace Tetra_Master
             {
                 for (int index = 0; index < 6; ++index)
                 {
-                    if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, e, new int[3]
                     {
              0,
              0,
@@ -794,7 +794,7 @@ namespace Tetra_Master
                 if (this.press == 1)
                     this.tickInt = Environment.TickCount;
             }
-            if (this.selectedGC && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+            if (this.selectedGC && PreLoader.Key(9, e, new int[3]
             {
          1,
          0,
@@ -821,7 +821,7 @@ namespace Tetra_Master
                 if (this.press == 1)
                     this.tickInt = Environment.TickCount;
             }
-            if (!this.selectedGC && this.selection && (!this.Dual_Ready && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+            if (!this.selectedGC && this.selection && (!this.Dual_Ready && PreLoader.Key(9, e, new int[3]
             {
          0,
          0,
@@ -858,7 +858,7 @@ namespace Tetra_Master
                     this.DrawCard();
                 }
             }
-            if (this.Dual_Enabled && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+            if (this.Dual_Enabled && PreLoader.Key(9, e, new int[3]
             {
          0,
          2,
@@ -897,7 +897,7 @@ namespace Tetra_Master
 
         private void CardSelection_MouseMove(object sender, MouseEventArgs e)
         {
-            if (this.Swid && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+            if (this.Swid && PreLoader.Key(9, e, new int[3]
             {
          1,
          0,
@@ -1086,7 +1086,7 @@ namespace Tetra_Master
                     {
                         for (int index = 1; index < 6; ++index)
                         {
-                            if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+                            if (PreLoader.Key(9, e, new int[3]
                             {
                  0,
                  0,
@@ -1098,7 +1098,7 @@ namespace Tetra_Master
                     this.press = 0;
                 }
             }
-            if (this.selectedGC && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+            if (this.selectedGC && PreLoader.Key(9, e, new int[3]
             {
          1,
          0,
@@ -1115,7 +1115,7 @@ namespace Tetra_Master
                     {
                         for (int index = 1; index < 4; ++index)
                         {
-                            if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+                            if (PreLoader.Key(9, e, new int[3]
                             {
                  1,
                  0,
@@ -1132,7 +1132,7 @@ namespace Tetra_Master
                     this.press = 0;
                 }
             }
-            if (this.Swid && PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+            if (this.Swid && PreLoader.Key(9, e, new int[3]
             {
          2,
          0,
@@ -1141,7 +1141,7 @@ namespace Tetra_Master
             {
                 for (int index = 0; index < 3; ++index)
                 {
-                    if (PreLoader.Key(9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, e, new int[3]
                     {
              2,
              0,
@@ -1546,7 +1546,7 @@ namespace Tetra_Master
             this.onScreenGraphics.Dispose();
             this.offScreenBitmap.Dispose();
             this.ia.Dispose();
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
             GC.Collect();
             this.Close();
         }
