@@ -273,7 +273,6 @@ namespace Tetra_Master
         }
         private void DrawBlanks()
         {
-            new RImage();
             for (int index = 4; index < 9; ++index)
             {
                 this.t_buff = PreLoader.Key(9, new int[3]
@@ -1300,7 +1299,6 @@ namespace Tetra_Master
         /// </summary>
         private void CardUp_Actions()
         {
-            MouseEventArgs m_events = this.m_events;
             if (!this.moved)
             {
                 if (this.Swid && new Rectangle(425, 123, 84, 318).Contains(m_events.X, m_events.Y))
