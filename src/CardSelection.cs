@@ -347,23 +347,23 @@ namespace Tetra_Master
             this.offScreenGraphics.DrawImage(this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
             // moved_ammount keeps the last offset drawn. Selection_Snap animates from it.
             this.moved_ammount = y_pos;
-            int num1 = 0;
+            int clip = 0;
             int srcY = 0;
             if (y_pos > 0 && this.choiceint == 0)
             {
-                num1 = y_pos;
+                clip = y_pos;
                 srcY = y_pos;
                 y_pos = 0;
             }
             if (this.CardGrid[this.indexB] - 3 == this.choiceint && y_pos < 0)
-                num1 = y_pos * -1;
+                clip = y_pos * -1;
             this.t_buff = PreLoader.Key(9, new int[3]
             {
          -1,
          1,
          4
             });
-            this.offScreenGraphics.DrawImage(this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5] + srcY, this.t_buff[0], this.t_buff[2] - num1), new Rectangle(0, this.choiceint * this.t_buff[1] - y_pos, this.t_buff[0], this.t_buff[2] - num1), GraphicsUnit.Pixel);
+            this.offScreenGraphics.DrawImage(this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5] + srcY, this.t_buff[0], this.t_buff[2] - clip), new Rectangle(0, this.choiceint * this.t_buff[1] - y_pos, this.t_buff[0], this.t_buff[2] - clip), GraphicsUnit.Pixel);
         }
         /// <summary>
         /// Window 1 draws the list frame and the scroll position. Window 2 draws the stat panel for
@@ -384,15 +384,15 @@ namespace Tetra_Master
                         break;
                     this.Layer3.Clear(this.BackColor);
                     this._cardgrid.DrawSelection(this.Layer3, 2, iy);
-                    int num1 = 1;
+                    int add = 1;
                     int index = this.SelectableCards[this.choiceint + iy];
 
                     for (int i = 0; i < 5; ++i)
                     {
                         if (this.cardDisplay[i] == index)
-                            num1 = 0;
+                            add = 0;
                     }
-                    this._cardgrid.AddButton(this.Layer3, iy, Convert.ToBoolean(num1));
+                    this._cardgrid.AddButton(this.Layer3, iy, Convert.ToBoolean(add));
                     this._cardgrid.DisplayStat(this.Layer3, iy, this.Cards[index].PowerXP, this.Cards[index].PhysXP, this.Cards[index].MagXP);
                     this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
                     this.r_buff = PreLoader.Key(9, 0, new int[3]
@@ -421,7 +421,7 @@ namespace Tetra_Master
         /// </summary>
         private void selectedT_Tick(object sender, EventArgs e)
         {
-            int num1 = PreLoader.Key(9, new int[4]
+            int size = PreLoader.Key(9, new int[4]
             {
          -1,
          1,
@@ -461,7 +461,7 @@ namespace Tetra_Master
                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(this.fInt, 0, 0)))
                     this.FaderSquare.FillRegion(brush, region);
                 region.Dispose();
-                this.offScreenGraphics.DrawImage(this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, num1, num1), 0, 0, num1, num1, GraphicsUnit.Pixel, this.ia);
+                this.offScreenGraphics.DrawImage(this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, size, size), 0, 0, size, size, GraphicsUnit.Pixel, this.ia);
                 if (this.fUp)
                     this.fInt += 40;
                 else
@@ -484,7 +484,7 @@ namespace Tetra_Master
                 this.BlankBlinking();
                 this.newFD = false;
             }
-            this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, num1, num1), new Rectangle(this.bx, this.by, num1, num1), GraphicsUnit.Pixel);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, size, size), new Rectangle(this.bx, this.by, size, size), GraphicsUnit.Pixel);
 
         }
         /// <summary>
@@ -494,7 +494,7 @@ namespace Tetra_Master
         {
             if (this.bx > 0 && this.by > 0)
             {
-                int num = PreLoader.Key(9, new int[4]
+                int size = PreLoader.Key(9, new int[4]
                 {
            -1,
            1,
@@ -502,7 +502,7 @@ namespace Tetra_Master
            0
                 })[2] + 1;
                 this.FaderSquare.Clear(this.BackColor);
-                this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, num, num), new Rectangle(this.bx, this.by, num, num), GraphicsUnit.Pixel);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, size, size), new Rectangle(this.bx, this.by, size, size), GraphicsUnit.Pixel);
             }
         }
         /// <summary>
@@ -514,7 +514,7 @@ namespace Tetra_Master
         private void findSelectableCards()
         {
             int length = 0;
-            int num = this.CardGrid[this.indexB];
+            int copies = this.CardGrid[this.indexB];
             // The old strip is disposed and collected before a new one is allocated, so the two
             // full bitmaps never exist at the same time.
             if (this.SelectionCards_Bitmap != null)
@@ -528,13 +528,13 @@ namespace Tetra_Master
          1,
          4
             });
-            if (num > 2)
-                this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[3] + this.t_buff[1] * num);
+            if (copies > 2)
+                this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[3] + this.t_buff[1] * copies);
             else
                 this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[2]);
             this.SelectionCards = Graphics.FromImage(this.SelectionCards_Bitmap);
             SelectionCards.Clear(Color.FromArgb(33, 24, 24));
-            this.SelectableCards = new int[num];
+            this.SelectableCards = new int[copies];
             CardData cardData = null;
             for (int index1 = 0; index1 < this.Cards.Count; ++index1)
             {
@@ -565,7 +565,7 @@ namespace Tetra_Master
                     }
                     ++length;
                 }
-                if (length == num)
+                if (length == copies)
                     index1 = this.Cards.Count;
             }
         }
@@ -576,13 +576,13 @@ namespace Tetra_Master
         /// </summary>
         private void AR_Selected(int selected)
         {
-            int num1 = 1;
+            int add = 1;
             for (int index = 0; index < 5; ++index)
             {
                 if (this.cardDisplay[index] == this.SelectableCards[this.choiceint + selected])
-                    num1 = 0;
+                    add = 0;
             }
-            if (num1 == 1)
+            if (add == 1)
             {
                 int index1 = 0;
                 this.added = false;
@@ -633,15 +633,15 @@ namespace Tetra_Master
                             this.added = true;
                     }
                 }
-                int num2 = 0;
+                int filled = 0;
                 for (int index2 = 0; index2 < 5; ++index2)
                 {
                     if (this.cardDisplay[index2] != -1)
-                        ++num2;
+                        ++filled;
                 }
                 // Filling the fifth slot closes the list and shows the Duel prompt. Dual_Ready
                 // stops grid and list input until the prompt is dismissed.
-                if (num2 == 5 && !this.Dual_Ready)
+                if (filled == 5 && !this.Dual_Ready)
                 {
                     this.selectedGC = false;
                     this.moved = false;
@@ -683,15 +683,15 @@ namespace Tetra_Master
                         index = 5;
                     }
                 }
-                int num2 = 0;
+                int filled = 0;
                 for (int index = 0; index < 5; ++index)
                 {
                     if (this.cardDisplay[index] != -1)
-                        ++num2;
+                        ++filled;
                 }
                 // Dropping below five cards removes the Duel button from the background and
                 // disables the duel.
-                if (num2 < 5 && this.Dual_Enabled)
+                if (filled < 5 && this.Dual_Enabled)
                 {
                     this.Dual_Ready = false;
                     this.Dual_Enabled = false;
@@ -905,7 +905,7 @@ namespace Tetra_Master
             {
                 this.moveNow = e.Y;
                 this.moveNum = 0;
-                int num1 = PreLoader.Key(9, new int[3]
+                int rowHeight = PreLoader.Key(9, new int[3]
                 {
            -1,
            1,
@@ -914,18 +914,18 @@ namespace Tetra_Master
                 // A row change needs more than one row height of vertical travel since moveInit.
                 // For example, if a row is 100 pixels, moving from Y=300 to Y=190 advances one
                 // row. moveInit is then re-based so the next row needs another full height.
-                if (this.moveNow > this.moveInit + num1)
+                if (this.moveNow > this.moveInit + rowHeight)
                     this.moveNum = -1;
-                if (this.moveNow < this.moveInit - num1)
+                if (this.moveNow < this.moveInit - rowHeight)
                     this.moveNum = 1;
-                int num2 = this.choiceint;
+                int rowBefore = this.choiceint;
                 // Scrolling is allowed only when more than three copies exist, and it keeps
                 // choiceint in 0..count-3 so the three visible slots stay filled.
                 if (this.moveNum < 0 && this.choiceint > 0 && this.CardGrid[this.indexB] > 3)
                     --this.choiceint;
                 if (this.moveNum > 0 && this.choiceint + 3 < this.CardGrid[this.indexB] && this.CardGrid[this.indexB] > 3)
                     ++this.choiceint;
-                if (num2 != this.choiceint)
+                if (rowBefore != this.choiceint)
                 {
                     this.moved = true;
                     this.moveInit = this.moveNow;
@@ -1406,21 +1406,21 @@ namespace Tetra_Master
             // the offset resets to zero rather than snapping a second row.
             if (this.moved_ammount == -this.t_buff[1] && this.move_up && this.CardGrid[this.indexB] > 3)
                 this.moved_ammount = 0;
-            bool flag1 = true;
-            bool flag2 = false;
-            // flag2 marks the slide as done once moved_ammount reaches its target: a full row down
+            bool sliding = true;
+            bool atTarget = false;
+            // atTarget marks the slide as done once moved_ammount reaches its target: a full row down
             // for neg_one, else 0 (a full row up was reset to 0 above). The two overrides below
             // keep sliding while moved_ammount is non-zero with three or fewer entries or at
             // choiceint 0, where neg_one is never set.
             if (this.moved_ammount - (this.neg_one ? this.t_buff[1] : 0) == 0)
-                flag2 = true;
-            if (flag2)
-                flag1 = false;
+                atTarget = true;
+            if (atTarget)
+                sliding = false;
             if (this.CardGrid[this.indexB] < 4 && this.moved_ammount != 0)
-                flag1 = true;
+                sliding = true;
             if (this.choiceint == 0 && this.moved_ammount != 0)
-                flag1 = true;
-            if (flag1)
+                sliding = true;
+            if (sliding)
             {
                 // Each tick slides at most 20 pixels toward the snap target. When less than that
                 // remains, the step shrinks so the final frame lands exactly on the target and
