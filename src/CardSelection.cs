@@ -153,44 +153,44 @@ namespace Tetra_Master
             this.fUp = true;
             this.InitializeComponent();
             this.BackgroundBitmap = new Bitmap(this.Srn.Bounds.Width, this.Srn.Bounds.Height);
-            this.Background = Graphics.FromImage((Image) this.BackgroundBitmap);
+            this.Background = Graphics.FromImage(this.BackgroundBitmap);
             this.Background.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[2]
+            this.t_buff = PreLoader.Key(9, new int[2]
             {
         -1,
         -1
             });
             this.BlackBack_b = new Bitmap(this.t_buff[0], this.t_buff[1]);
-            this.Blackback = Graphics.FromImage((Image) this.BlackBack_b);
+            this.Blackback = Graphics.FromImage(this.BlackBack_b);
             this.Blackback.Clear(Color.Black);
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         -1,
         1,
         0
             });
             this.Layer1_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.Layer1 = Graphics.FromImage((Image) this.Layer1_Bitmap);
+            this.Layer1 = Graphics.FromImage(this.Layer1_Bitmap);
             this.Layer1.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         -1,
         1,
         1
             });
             this.Layer2_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.Layer2 = Graphics.FromImage((Image) this.Layer2_Bitmap);
+            this.Layer2 = Graphics.FromImage(this.Layer2_Bitmap);
             this.Layer2.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         -1,
         1,
         2
             });
             this.Layer3_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.Layer3 = Graphics.FromImage((Image) this.Layer3_Bitmap);
+            this.Layer3 = Graphics.FromImage(this.Layer3_Bitmap);
             this.Layer3.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte) 9, new int[4]
+            this.t_buff = PreLoader.Key(9, new int[4]
             {
         -1,
         1,
@@ -198,10 +198,10 @@ namespace Tetra_Master
         0
             });
             this.FaderSquare_Bitmap = new Bitmap(this.t_buff[2], this.t_buff[3]);
-            this.FaderSquare = Graphics.FromImage((Image) this.FaderSquare_Bitmap);
+            this.FaderSquare = Graphics.FromImage(this.FaderSquare_Bitmap);
             this.FaderSquare.Clear(this.BackColor);
             this.offScreenBitmap = new Bitmap(this.Srn.Bounds.Width, this.Srn.Bounds.Height);
-            this.offScreenGraphics = Graphics.FromImage((Image) this.offScreenBitmap);
+            this.offScreenGraphics = Graphics.FromImage(this.offScreenBitmap);
             this.offScreenGraphics.Clear(this.BackColor);
             this.onScreenGraphics = this.CreateGraphics();
             this.ia.SetColorKey(this.kTransparentColor, this.kTransparentColor);
@@ -242,22 +242,22 @@ namespace Tetra_Master
             {
                 this.DrawGrid();
                 this.firstLoad = false;
-                this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+                this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             }
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         private void Resumeback()
         {
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             this.DrawCard();
         }
         private void DrawEverything()
         {
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             this.DrawLayer(1);
             this.DrawCards(0);
             this.DrawLayer(3);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         public void DrawGrid()
         {
@@ -267,16 +267,15 @@ namespace Tetra_Master
             this.DrawBlanks();
             // Composing through the colour key and then copying back into Background bakes the
             // grid, stats and blank slots into one static base image.
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, this.Srn.Bounds, 0, 0, this.Srn.Bounds.Width, this.Srn.Bounds.Height, GraphicsUnit.Pixel, this.ia);
-            this.Background.DrawImage((Image)this.offScreenBitmap, 0, 0);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, this.Srn.Bounds, 0, 0, this.Srn.Bounds.Width, this.Srn.Bounds.Height, GraphicsUnit.Pixel, this.ia);
+            this.Background.DrawImage(this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         private void DrawBlanks()
         {
-            new RImage();
             for (int index = 4; index < 9; ++index)
             {
-                this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                this.t_buff = PreLoader.Key(9, new int[3]
                 {
           0,
           0,
@@ -295,7 +294,7 @@ namespace Tetra_Master
             if (this.indexB < 0)
                 return;
             this.Layer1.Clear(this.BackColor);
-            this.t_buff = PreLoader.Key((byte)9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
         0,
         1,
@@ -304,15 +303,15 @@ namespace Tetra_Master
             this._Card.DrawCard(this.Layer1, this.t_buff[0], this.t_buff[1], 0, this.indexB);
             this._cardgrid.CardNameNumber(this.Layer1, this.indexB);
             this.DrawCards();
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-            this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
+            this.r_buff = PreLoader.Key(9, 0, new int[3]
             {
         -1,
         1,
         0
             });
-            this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
         private void DrawCards()
         {
@@ -320,7 +319,7 @@ namespace Tetra_Master
             {
                 if (this.cardDisplay[index] != -1)
                 {
-                    this.t_buff = PreLoader.Key((byte)9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
             0,
             1,
@@ -339,32 +338,32 @@ namespace Tetra_Master
         private void DrawCards(int y_pos)
         {
             this.DrawSelection(1, 0);
-            this.r_buff = PreLoader.Key((byte)9, 0, new int[3]
+            this.r_buff = PreLoader.Key(9, 0, new int[3]
             {
         -1,
         1,
         1
             });
-            this.offScreenGraphics.DrawImage((Image)this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+            this.offScreenGraphics.DrawImage(this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
             // moved_ammount keeps the last offset drawn. Selection_Snap animates from it.
             this.moved_ammount = y_pos;
-            int num1 = 0;
+            int clip = 0;
             int srcY = 0;
             if (y_pos > 0 && this.choiceint == 0)
             {
-                num1 = y_pos;
+                clip = y_pos;
                 srcY = y_pos;
                 y_pos = 0;
             }
             if (this.CardGrid[this.indexB] - 3 == this.choiceint && y_pos < 0)
-                num1 = y_pos * -1;
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                clip = y_pos * -1;
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
          -1,
          1,
          4
             });
-            this.offScreenGraphics.DrawImage((Image)this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5] + srcY, this.t_buff[0], this.t_buff[2] - num1), new Rectangle(0, this.choiceint * this.t_buff[1] - y_pos, this.t_buff[0], this.t_buff[2] - num1), GraphicsUnit.Pixel);
+            this.offScreenGraphics.DrawImage(this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5] + srcY, this.t_buff[0], this.t_buff[2] - clip), new Rectangle(0, this.choiceint * this.t_buff[1] - y_pos, this.t_buff[0], this.t_buff[2] - clip), GraphicsUnit.Pixel);
         }
         /// <summary>
         /// Window 1 draws the list frame and the scroll position. Window 2 draws the stat panel for
@@ -385,33 +384,33 @@ namespace Tetra_Master
                         break;
                     this.Layer3.Clear(this.BackColor);
                     this._cardgrid.DrawSelection(this.Layer3, 2, iy);
-                    int num1 = 1;
+                    int add = 1;
                     int index = this.SelectableCards[this.choiceint + iy];
 
                     for (int i = 0; i < 5; ++i)
                     {
                         if (this.cardDisplay[i] == index)
-                            num1 = 0;
+                            add = 0;
                     }
-                    this._cardgrid.AddButton(this.Layer3, iy, Convert.ToBoolean(num1));
+                    this._cardgrid.AddButton(this.Layer3, iy, Convert.ToBoolean(add));
                     this._cardgrid.DisplayStat(this.Layer3, iy, this.Cards[index].PowerXP, this.Cards[index].PhysXP, this.Cards[index].MagXP);
-                    this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
             -1,
             1,
             0
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     this.DrawCards(0);
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
             -1,
             1,
             2
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
-                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                    this.offScreenGraphics.DrawImage(this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                     break;
             }
         }
@@ -422,7 +421,7 @@ namespace Tetra_Master
         /// </summary>
         private void selectedT_Tick(object sender, EventArgs e)
         {
-            int num1 = PreLoader.Key((byte) 9, new int[4]
+            int size = PreLoader.Key(9, new int[4]
             {
          -1,
          1,
@@ -445,14 +444,14 @@ namespace Tetra_Master
                 this.FaderSquare.Clear(this.BackColor);
                 // The Xor of the outer and inner square rectangles leaves only a frame, so the
                 // card inside stays visible.
-                Region region = new Region(PreLoader.Key((byte) 9, 0, new int[4]
+                Region region = new Region(PreLoader.Key(9, 0, new int[4]
                 {
            -1,
            1,
            3,
            0
                 }));
-                region.Xor(PreLoader.Key((byte) 9, 0, new int[4]
+                region.Xor(PreLoader.Key(9, 0, new int[4]
                 {
            -1,
            1,
@@ -462,12 +461,12 @@ namespace Tetra_Master
                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(this.fInt, 0, 0)))
                     this.FaderSquare.FillRegion(brush, region);
                 region.Dispose();
-                this.offScreenGraphics.DrawImage((Image)this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, num1, num1), 0, 0, num1, num1, GraphicsUnit.Pixel, this.ia);
+                this.offScreenGraphics.DrawImage(this.FaderSquare_Bitmap, new Rectangle(this.bx, this.by, size, size), 0, 0, size, size, GraphicsUnit.Pixel, this.ia);
                 if (this.fUp)
                     this.fInt += 40;
                 else
                     this.fInt -= 40;
-                if (this.fInt > (int) byte.MaxValue)
+                if (this.fInt > byte.MaxValue)
                 {
                     this.fInt -= 40;
                     this.fUp = false;
@@ -485,7 +484,7 @@ namespace Tetra_Master
                 this.BlankBlinking();
                 this.newFD = false;
             }
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, new Rectangle(this.bx, this.by, num1, num1), new Rectangle(this.bx, this.by, num1, num1), GraphicsUnit.Pixel);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, size, size), new Rectangle(this.bx, this.by, size, size), GraphicsUnit.Pixel);
 
         }
         /// <summary>
@@ -495,7 +494,7 @@ namespace Tetra_Master
         {
             if (this.bx > 0 && this.by > 0)
             {
-                int num = PreLoader.Key((byte) 9, new int[4]
+                int size = PreLoader.Key(9, new int[4]
                 {
            -1,
            1,
@@ -503,7 +502,7 @@ namespace Tetra_Master
            0
                 })[2] + 1;
                 this.FaderSquare.Clear(this.BackColor);
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, new Rectangle(this.bx, this.by, num, num), new Rectangle(this.bx, this.by, num, num), GraphicsUnit.Pixel);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(this.bx, this.by, size, size), new Rectangle(this.bx, this.by, size, size), GraphicsUnit.Pixel);
             }
         }
         /// <summary>
@@ -515,7 +514,7 @@ namespace Tetra_Master
         private void findSelectableCards()
         {
             int length = 0;
-            int num = this.CardGrid[this.indexB];
+            int copies = this.CardGrid[this.indexB];
             // The old strip is disposed and collected before a new one is allocated, so the two
             // full bitmaps never exist at the same time.
             if (this.SelectionCards_Bitmap != null)
@@ -523,27 +522,27 @@ namespace Tetra_Master
             if (this.SelectionCards != null)
                 this.SelectionCards.Dispose();
             GC.Collect();
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
          -1,
          1,
          4
             });
-            if (num > 2)
-                this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[3] + this.t_buff[1] * num);
+            if (copies > 2)
+                this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[3] + this.t_buff[1] * copies);
             else
                 this.SelectionCards_Bitmap = new Bitmap(this.t_buff[0], this.t_buff[2]);
-            this.SelectionCards = Graphics.FromImage((Image) this.SelectionCards_Bitmap);
+            this.SelectionCards = Graphics.FromImage(this.SelectionCards_Bitmap);
             SelectionCards.Clear(Color.FromArgb(33, 24, 24));
-            this.SelectableCards = new int[num];
-            CardData cardData = (CardData) null;
+            this.SelectableCards = new int[copies];
+            CardData cardData = null;
             for (int index1 = 0; index1 < this.Cards.Count; ++index1)
             {
                 cardData = this.Cards[index1];
                 if (cardData.CardFace == this.indexB)
                 {
                     this.SelectableCards[length] = index1;
-                    this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
              -1,
              1,
@@ -554,11 +553,11 @@ namespace Tetra_Master
                     for (int index2 = 0; index2 < 5; ++index2)
                     {
                         if (this.cardDisplay[index2] == index1)
-                            _Draw.Tint(this.SelectionCards, 100, 0, this.t_buff[3] + this.t_buff[1] * length, PreLoader.Key((byte) 9, new int[2]
+                            _Draw.Tint(this.SelectionCards, 100, 0, this.t_buff[3] + this.t_buff[1] * length, PreLoader.Key(9, new int[2]
                             {
                 -1,
                 0
-                            })[0], PreLoader.Key((byte) 9, new int[2]
+                            })[0], PreLoader.Key(9, new int[2]
                             {
                 -1,
                 0
@@ -566,7 +565,7 @@ namespace Tetra_Master
                     }
                     ++length;
                 }
-                if (length == num)
+                if (length == copies)
                     index1 = this.Cards.Count;
             }
         }
@@ -577,13 +576,13 @@ namespace Tetra_Master
         /// </summary>
         private void AR_Selected(int selected)
         {
-            int num1 = 1;
+            int add = 1;
             for (int index = 0; index < 5; ++index)
             {
                 if (this.cardDisplay[index] == this.SelectableCards[this.choiceint + selected])
-                    num1 = 0;
+                    add = 0;
             }
-            if (num1 == 1)
+            if (add == 1)
             {
                 int index1 = 0;
                 this.added = false;
@@ -596,22 +595,22 @@ namespace Tetra_Master
                         this.cardDisplay[index1] = this.SelectableCards[this.choiceint + selected];
                         this.added = true;
                         this._cardgrid.AddButton(this.Layer3, selected, false);
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                 0,
                 1,
                 index1 + 1
                         });
                         _Card.DrawCard(this.Layer1, this.t_buff[0], this.t_buff[1], 0, this.Cards[this.cardDisplay[index1]].CardFace, this.Cards[this.cardDisplay[index1]].Stats, this.Cards[this.cardDisplay[index1]].Arrows);
-                        this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-                        this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                        this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
+                        this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
                   -1,
                   1,
                   0
                         });
-                        this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                 -1,
                 1,
@@ -619,13 +618,13 @@ namespace Tetra_Master
                         });
                         this._Draw.Tint(this.SelectionCards, 100, 0, this.t_buff[3] + (this.choiceint + selected) * this.t_buff[1], this.t_buff[0], this.t_buff[1] - this.t_buff[3]);
                         this.DrawCards(0);
-                        this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                        this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
                   -1,
                   1,
                   2
                         });
-                        this.offScreenGraphics.DrawImage((Image)this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                        this.offScreenGraphics.DrawImage(this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     }
                     else
                     {
@@ -634,22 +633,22 @@ namespace Tetra_Master
                             this.added = true;
                     }
                 }
-                int num2 = 0;
+                int filled = 0;
                 for (int index2 = 0; index2 < 5; ++index2)
                 {
                     if (this.cardDisplay[index2] != -1)
-                        ++num2;
+                        ++filled;
                 }
                 // Filling the fifth slot closes the list and shows the Duel prompt. Dual_Ready
                 // stops grid and list input until the prompt is dismissed.
-                if (num2 == 5 && !this.Dual_Ready)
+                if (filled == 5 && !this.Dual_Ready)
                 {
                     this.selectedGC = false;
                     this.moved = false;
                     this.Swid = false;
                     this.Dual_Ready = true;
                     this.Dual_Enabled = true;
-                    this._Draw.TButton(this.offScreenGraphics, "Duel", 2, 0, PreLoader.Key((byte) 9, new int[3]
+                    this._Draw.TButton(this.offScreenGraphics, "Duel", 2, 0, PreLoader.Key(9, new int[3]
                     {
              -1,
              2,
@@ -657,7 +656,7 @@ namespace Tetra_Master
                     }), false);
                     this._cardgrid.ShowRequest(this.offScreenGraphics);
                 }
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             }
             else
             {
@@ -665,7 +664,7 @@ namespace Tetra_Master
                 {
                     if (this.cardDisplay[index] == this.SelectableCards[this.choiceint + selected])
                     {
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                  -1,
                  1,
@@ -674,7 +673,7 @@ namespace Tetra_Master
                         this._Card.DrawCard(this.SelectionCards, 0, this.t_buff[3] + (this.choiceint + selected) * this.t_buff[1], 0, this.Cards[this.cardDisplay[index]].CardFace, this.Cards[this.cardDisplay[index]].Stats, this.Cards[this.cardDisplay[index]].Arrows);
                         this._cardgrid.AddButton(this.Layer3, selected, true);
                         this.cardDisplay[index] = -1;
-                        this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                        this.t_buff = PreLoader.Key(9, new int[3]
                         {
                 0,
                 1,
@@ -684,20 +683,20 @@ namespace Tetra_Master
                         index = 5;
                     }
                 }
-                int num2 = 0;
+                int filled = 0;
                 for (int index = 0; index < 5; ++index)
                 {
                     if (this.cardDisplay[index] != -1)
-                        ++num2;
+                        ++filled;
                 }
                 // Dropping below five cards removes the Duel button from the background and
                 // disables the duel.
-                if (num2 < 5 && this.Dual_Enabled)
+                if (filled < 5 && this.Dual_Enabled)
                 {
                     this.Dual_Ready = false;
                     this.Dual_Enabled = false;
                     using (SolidBrush brush = new SolidBrush(this.BackColor))
-                        this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
+                        this.Background.FillRectangle(brush, PreLoader.Key(9, 0, new int[3]
                     {
                 0,
                 2,
@@ -719,7 +718,7 @@ namespace Tetra_Master
             this.findSelectableCards();
             this.Dual_Enabled = false;
             using (SolidBrush brush = new SolidBrush(this.BackColor))
-                this.Background.FillRectangle(brush, PreLoader.Key((byte) 9, 0, new int[3]
+                this.Background.FillRectangle(brush, PreLoader.Key(9, 0, new int[3]
             {
          0,
          2,
@@ -742,14 +741,14 @@ namespace Tetra_Master
                 this.moveInit = 0;
             this.moved = false;
             // A press on the Menu button, the area MouseUp leaves from.
-            if (PreLoader.Key((byte)9, (MouseEventArgs)e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
             {
          -1,
          2,
          0
             }))
                 this.leave = true;
-            if (this.Swid && PreLoader.Key((byte)9, (MouseEventArgs)e, new int[3]
+            if (this.Swid && PreLoader.Key(9, e, new int[3]
             {
          2,
          0,
@@ -758,7 +757,7 @@ namespace Tetra_Master
             {
                 for (int index = 1; index < 4; ++index)
                 {
-                    if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, e, new int[3]
                     {
              2,
              0,
@@ -767,7 +766,7 @@ namespace Tetra_Master
                         this.selectedC = index;
                 }
             }
-            if (PreLoader.Key((byte) 9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
             {
          0,
          0,
@@ -776,7 +775,7 @@ namespace Tetra_Master
             {
                 for (int index = 0; index < 6; ++index)
                 {
-                    if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, e, new int[3]
                     {
              0,
              0,
@@ -794,7 +793,7 @@ namespace Tetra_Master
                 if (this.press == 1)
                     this.tickInt = Environment.TickCount;
             }
-            if (this.selectedGC && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.selectedGC && PreLoader.Key(9, e, new int[3]
             {
          1,
          0,
@@ -809,7 +808,7 @@ namespace Tetra_Master
                 // Click_Area is stored relative to the touch point. Its X and Y are shifted by the
                 // touch position, so the rectangle places the allowed "no movement" zone around
                 // where the finger went down.
-                this.Click_Area = PreLoader.Key((byte) 9, 0, new int[2]
+                this.Click_Area = PreLoader.Key(9, 0, new int[2]
                 {
            -1,
            -1
@@ -821,7 +820,7 @@ namespace Tetra_Master
                 if (this.press == 1)
                     this.tickInt = Environment.TickCount;
             }
-            if (!this.selectedGC && this.selection && (!this.Dual_Ready && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (!this.selectedGC && this.selection && (!this.Dual_Ready && PreLoader.Key(9, e, new int[3]
             {
          0,
          0,
@@ -858,7 +857,7 @@ namespace Tetra_Master
                     this.DrawCard();
                 }
             }
-            if (this.Dual_Enabled && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.Dual_Enabled && PreLoader.Key(9, e, new int[3]
             {
          0,
          2,
@@ -869,7 +868,7 @@ namespace Tetra_Master
             // records which prompt button is held: 1 or 2.
             if (!this.Dual_Ready)
                 return;
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -879,7 +878,7 @@ namespace Tetra_Master
                 this.moveInit = 1;
                 this._cardgrid.ShowRequest(this.offScreenGraphics, 1);
             }
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -891,13 +890,13 @@ namespace Tetra_Master
             }
             if (this.moveInit <= 0)
                 return;
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             this.moveNow = this.moveInit;
         }
 
         private void CardSelection_MouseMove(object sender, MouseEventArgs e)
         {
-            if (this.Swid && PreLoader.Key((byte)9, (MouseEventArgs) e, new int[3]
+            if (this.Swid && PreLoader.Key(9, e, new int[3]
             {
          1,
          0,
@@ -906,7 +905,7 @@ namespace Tetra_Master
             {
                 this.moveNow = e.Y;
                 this.moveNum = 0;
-                int num1 = PreLoader.Key((byte) 9, new int[3]
+                int rowHeight = PreLoader.Key(9, new int[3]
                 {
            -1,
            1,
@@ -915,18 +914,18 @@ namespace Tetra_Master
                 // A row change needs more than one row height of vertical travel since moveInit.
                 // For example, if a row is 100 pixels, moving from Y=300 to Y=190 advances one
                 // row. moveInit is then re-based so the next row needs another full height.
-                if (this.moveNow > this.moveInit + num1)
+                if (this.moveNow > this.moveInit + rowHeight)
                     this.moveNum = -1;
-                if (this.moveNow < this.moveInit - num1)
+                if (this.moveNow < this.moveInit - rowHeight)
                     this.moveNum = 1;
-                int num2 = this.choiceint;
+                int rowBefore = this.choiceint;
                 // Scrolling is allowed only when more than three copies exist, and it keeps
                 // choiceint in 0..count-3 so the three visible slots stay filled.
                 if (this.moveNum < 0 && this.choiceint > 0 && this.CardGrid[this.indexB] > 3)
                     --this.choiceint;
                 if (this.moveNum > 0 && this.choiceint + 3 < this.CardGrid[this.indexB] && this.CardGrid[this.indexB] > 3)
                     ++this.choiceint;
-                if (num2 != this.choiceint)
+                if (rowBefore != this.choiceint)
                 {
                     this.moved = true;
                     this.moveInit = this.moveNow;
@@ -941,21 +940,21 @@ namespace Tetra_Master
                 {
                     if (this.moved)
                     {
-                        this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
-                        this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                        this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
+                        this.r_buff = PreLoader.Key(9, 0, new int[3]
                         {
               -1,
               1,
               0
                         });
-                        this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                        this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                         this.DrawCards(this.moveNow - this.moveInit);
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                        this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
                 0
-                        }), PreLoader.Key((byte) 9, 0, new int[3]
+                        }), PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
@@ -964,12 +963,12 @@ namespace Tetra_Master
                         this.CleanStats = false;
                     }
                     else
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                        this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
                 1
-                        }), PreLoader.Key((byte) 9, 0, new int[3]
+                        }), PreLoader.Key(9, 0, new int[3]
                         {
                 -1,
                 3,
@@ -977,12 +976,12 @@ namespace Tetra_Master
                         }), GraphicsUnit.Pixel);
                 }
                 else
-                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               3,
               1
-                    }), PreLoader.Key((byte) 9, 0, new int[3]
+                    }), PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               3,
@@ -1009,7 +1008,7 @@ namespace Tetra_Master
             if (!this.Dual_Ready)
                 return;
             this.moveInit = 0;
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -1019,7 +1018,7 @@ namespace Tetra_Master
                 this.moveInit = 1;
                 this._cardgrid.ShowRequest(this.offScreenGraphics, 1);
             }
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         -1,
                         4,
@@ -1033,11 +1032,11 @@ namespace Tetra_Master
             {
                 this.moveNow = 0;
                 this._cardgrid.ShowRequest(this.offScreenGraphics, 0);
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             }
             if (this.moveInit <= 0)
                 return;
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             this.moveNow = this.moveInit;
         }
 
@@ -1048,7 +1047,7 @@ namespace Tetra_Master
         /// </summary>
         private void CardSelection_MouseUp(object sender, MouseEventArgs e)
         {
-            if (PreLoader.Key((byte) 9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
             {
          -1,
          2,
@@ -1070,7 +1069,7 @@ namespace Tetra_Master
                 return;
 
             this.tickNow = Environment.TickCount;
-            if (PreLoader.Key((byte)9, e, new int[3]
+            if (PreLoader.Key(9, e, new int[3]
                 {
                         0,
                         0,
@@ -1086,7 +1085,7 @@ namespace Tetra_Master
                     {
                         for (int index = 1; index < 6; ++index)
                         {
-                            if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                            if (PreLoader.Key(9, e, new int[3]
                             {
                  0,
                  0,
@@ -1098,7 +1097,7 @@ namespace Tetra_Master
                     this.press = 0;
                 }
             }
-            if (this.selectedGC && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.selectedGC && PreLoader.Key(9, e, new int[3]
             {
          1,
          0,
@@ -1115,7 +1114,7 @@ namespace Tetra_Master
                     {
                         for (int index = 1; index < 4; ++index)
                         {
-                            if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                            if (PreLoader.Key(9, e, new int[3]
                             {
                  1,
                  0,
@@ -1132,7 +1131,7 @@ namespace Tetra_Master
                     this.press = 0;
                 }
             }
-            if (this.Swid && PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+            if (this.Swid && PreLoader.Key(9, e, new int[3]
             {
          2,
          0,
@@ -1141,7 +1140,7 @@ namespace Tetra_Master
             {
                 for (int index = 0; index < 3; ++index)
                 {
-                    if (PreLoader.Key((byte) 9, (MouseEventArgs) e, new int[3]
+                    if (PreLoader.Key(9, e, new int[3]
                     {
              2,
              0,
@@ -1156,14 +1155,14 @@ namespace Tetra_Master
             this.selectedC = 0;
             if (this.Dual_Ready)
             {
-                if (PreLoader.Key((byte)9, e, new int[3]
+                if (PreLoader.Key(9, e, new int[3]
                     {
                         -1,
                         4,
                         3
                 }) && this.moveInit == 2)
                 {
-                    this._Draw.TButton(this.Background, "Duel", 2, 0, PreLoader.Key((byte)9, new int[3]
+                    this._Draw.TButton(this.Background, "Duel", 2, 0, PreLoader.Key(9, new int[3]
                     {
                         -1,
                         2,
@@ -1176,7 +1175,7 @@ namespace Tetra_Master
                 // battle hand. All five slots are known to be filled because the prompt exists
                 // only at five cards. Each entry records its slot in DeckNumber and its key into
                 // Main.UserCards in Main_DeckNumber.
-                if (PreLoader.Key((byte)9, e, new int[3]
+                if (PreLoader.Key(9, e, new int[3]
                     {
                         -1,
                         4,
@@ -1184,7 +1183,7 @@ namespace Tetra_Master
                 }) && this.moveInit == 1)
                 {
                     this._cardgrid.ShowRequest(this.offScreenGraphics);
-                    this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                     this.leave = true;
                     Dictionary<int, BattleCard> dictionary = new Dictionary<int, BattleCard>();
                     for (int key = 0; key < 5; ++key)
@@ -1209,7 +1208,7 @@ namespace Tetra_Master
             }
             // A release on the Duel button before the prompt is shown opens the prompt. moveInit 3
             // means the press began on that button.
-            if (this.Dual_Enabled && this.moveInit == 3 && !this.leave && PreLoader.Key((byte)9, e, new int[3]
+            if (this.Dual_Enabled && this.moveInit == 3 && !this.leave && PreLoader.Key(9, e, new int[3]
                 {
                         0,
                         2,
@@ -1218,7 +1217,7 @@ namespace Tetra_Master
             {
                 this.Dual_Ready = true;
                 this._cardgrid.ShowRequest(this.offScreenGraphics);
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
             }
             // Odd counts mean an unfinished double tap at release time, and they reset. A count of
             // 2 survives only if the first tap was released within 300 ms of its press.
@@ -1287,7 +1286,7 @@ namespace Tetra_Master
                 this.DrawCards(0);
                 // Only the list area is copied to the screen. These coordinates are fixed pixels,
                 // not PreLoader values, so they must change together with the list layout.
-                this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, new Rectangle(417, 114, 117, 336), new Rectangle(417, 114, 117, 336), GraphicsUnit.Pixel);
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, new Rectangle(417, 114, 117, 336), new Rectangle(417, 114, 117, 336), GraphicsUnit.Pixel);
                 this.enable_selection = false;
             }
             
@@ -1300,19 +1299,18 @@ namespace Tetra_Master
         /// </summary>
         private void CardUp_Actions()
         {
-            MouseEventArgs m_events = this.m_events;
             if (!this.moved)
             {
                 if (this.Swid && new Rectangle(425, 123, 84, 318).Contains(m_events.X, m_events.Y))
                 {
                     this.chosenCard = 0;
-                    this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
              1,
              0,
              4
                     });
-                    int height = PreLoader.Key((byte) 9, new int[3]
+                    int height = PreLoader.Key(9, new int[3]
                     {
              1,
              0,
@@ -1329,11 +1327,11 @@ namespace Tetra_Master
                     }
                     if (this.chosenCard < 1)
                     {
-                        this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+                        this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
                         this.DrawLayer(1);
                         this.DrawCards(0);
                         this.DrawLayer(4);
-                        this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+                        this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
                         this.Swid = false;
                     }
                 }
@@ -1350,55 +1348,55 @@ namespace Tetra_Master
             switch (layer)
             {
                 case 1:
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               1,
               0
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer1_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 2:
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               1,
               1
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer2_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 3:
-                    this.r_buff = PreLoader.Key((byte) 9, 0, new int[3]
+                    this.r_buff = PreLoader.Key(9, 0, new int[3]
                     {
               -1,
               1,
               2
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.Layer3_Bitmap, this.r_buff, 0, 0, this.r_buff.Width, this.r_buff.Height, GraphicsUnit.Pixel, this.ia);
                     break;
                 case 4:
-                    this.t_buff = PreLoader.Key((byte) 9, new int[3]
+                    this.t_buff = PreLoader.Key(9, new int[3]
                     {
              -1,
              1,
              4
                     });
-                    this.offScreenGraphics.DrawImage((Image)this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5], this.t_buff[0], this.t_buff[2]), 0, this.choiceint * this.t_buff[1], this.t_buff[0], this.t_buff[2], GraphicsUnit.Pixel, this.ia);
+                    this.offScreenGraphics.DrawImage(this.SelectionCards_Bitmap, new Rectangle(this.t_buff[4], this.t_buff[5], this.t_buff[0], this.t_buff[2]), 0, this.choiceint * this.t_buff[1], this.t_buff[0], this.t_buff[2], GraphicsUnit.Pixel, this.ia);
                     break;
             }
         }
         private void DrawSelection()
         {
-            this.offScreenGraphics.DrawImage((Image)this.BackgroundBitmap, 0, 0);
+            this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
             this.DrawLayer(1);
             this.DrawCards(0);
             this.DrawLayer(4);
-            this.onScreenGraphics.DrawImage((Image)this.offScreenBitmap, 0, 0);
+            this.onScreenGraphics.DrawImage(this.offScreenBitmap, 0, 0);
         }
 
         private void Selection_Snap_Tick(object sender, EventArgs e)
         {
-            this.t_buff = PreLoader.Key((byte) 9, new int[3]
+            this.t_buff = PreLoader.Key(9, new int[3]
             {
          -1,
          1,
@@ -1408,21 +1406,21 @@ namespace Tetra_Master
             // the offset resets to zero rather than snapping a second row.
             if (this.moved_ammount == -this.t_buff[1] && this.move_up && this.CardGrid[this.indexB] > 3)
                 this.moved_ammount = 0;
-            bool flag1 = true;
-            bool flag2 = false;
-            // flag2 marks the slide as done once moved_ammount reaches its target: a full row down
+            bool sliding = true;
+            bool atTarget = false;
+            // atTarget marks the slide as done once moved_ammount reaches its target: a full row down
             // for neg_one, else 0 (a full row up was reset to 0 above). The two overrides below
             // keep sliding while moved_ammount is non-zero with three or fewer entries or at
             // choiceint 0, where neg_one is never set.
             if (this.moved_ammount - (this.neg_one ? this.t_buff[1] : 0) == 0)
-                flag2 = true;
-            if (flag2)
-                flag1 = false;
+                atTarget = true;
+            if (atTarget)
+                sliding = false;
             if (this.CardGrid[this.indexB] < 4 && this.moved_ammount != 0)
-                flag1 = true;
+                sliding = true;
             if (this.choiceint == 0 && this.moved_ammount != 0)
-                flag1 = true;
-            if (flag1)
+                sliding = true;
+            if (sliding)
             {
                 // Each tick slides at most 20 pixels toward the snap target. When less than that
                 // remains, the step shrinks so the final frame lands exactly on the target and
@@ -1461,12 +1459,12 @@ namespace Tetra_Master
                         num = this.t_buff[1] - this.moved_ammount;
                     this.DrawCards(this.moved_ammount + num);
                 }
-                this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                 {
            -1,
            3,
            2
-                }), PreLoader.Key((byte) 9, 0, new int[3]
+                }), PreLoader.Key(9, 0, new int[3]
                 {
            -1,
            3,
@@ -1482,12 +1480,12 @@ namespace Tetra_Master
                 {
                     ++this.choiceint;
                     this.DrawCards(0);
-                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
              2
-                    }), PreLoader.Key((byte) 9, 0, new int[3]
+                    }), PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
@@ -1498,12 +1496,12 @@ namespace Tetra_Master
                 {
                     --this.choiceint;
                     this.DrawCards(0);
-                    this.onScreenGraphics.DrawImage((Image) this.offScreenBitmap, PreLoader.Key((byte) 9, 0, new int[3]
+                    this.onScreenGraphics.DrawImage(this.offScreenBitmap, PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
              2
-                    }), PreLoader.Key((byte) 9, 0, new int[3]
+                    }), PreLoader.Key(9, 0, new int[3]
                     {
              -1,
              3,
@@ -1546,7 +1544,7 @@ namespace Tetra_Master
             this.onScreenGraphics.Dispose();
             this.offScreenBitmap.Dispose();
             this.ia.Dispose();
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
             GC.Collect();
             this.Close();
         }
