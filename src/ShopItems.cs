@@ -179,7 +179,7 @@ namespace Tetra_Master
         /// Remembers whether the card in the last buy dialog could be bought, so that Buy_Selected
         /// redraws and highlights the Buy option only then.
         /// </summary>
-        bool bbb;
+        bool lastBuyable;
         /// <summary>
         /// Draws the buy dialog for one card. The card name is centred on x = 310, the middle of
         /// the 288 wide window that starts at 166.
@@ -197,7 +197,7 @@ namespace Tetra_Master
             _Draw.Text(g, name, 310 - _Draw.TextSize(name, 1) / 2, 156, 1);
 
             #region _OPTIONS_
-            bbb = buyable;
+            lastBuyable = buyable;
             
             if (buyable)
             {
@@ -246,7 +246,7 @@ namespace Tetra_Master
             #region _DEPOSE_
             // The Buy frame is redrawn only when it is enabled, so the greyed version from Buy_W
             // is not painted over.
-            if (bbb)
+            if (lastBuyable)
             {
                 _Draw.Window(g, 1, 194, 234, 110, 40, false);
                 _Draw.Window(g, 1, 194, 234, 110, 40, false);
@@ -265,7 +265,7 @@ namespace Tetra_Master
             switch (selected)
             {
                 case 0:
-                    if (bbb)
+                    if (lastBuyable)
                     {
                         _Draw.SelectedWindow(g, 194, 234, 110, 40, false);
                     }
