@@ -23,10 +23,10 @@ namespace Tetra_Master
         private bool FirstShow = true;
         private bool moved;
         /// <summary>
-        /// w is the open window: 0 the shop, 1 the buy dialog, 2 the stats popup over it. press is
+        /// openWindow: 0 the shop, 1 the buy dialog, 2 the stats popup over it. press is
         /// what the last MouseDown hit: 1 list, 2 Recast, 3 Buy, 4 Back, 10 + n buy dialog option n.
         /// </summary>
-        private int w, press;
+        private int openWindow, press;
         /// <summary>
         /// First card type shown in the six row list, 0 to 94.
         /// </summary>
@@ -90,9 +90,9 @@ namespace Tetra_Master
                 _Shop.Info_Selected(offScreenGraphics, -1);
             }
             // The Buy option is only offered when the funds cover the price.
-            if (w > 0)
+            if (openWindow > 0)
                 _Shop.Buy_W(offScreenGraphics, offer, Main.UserProfile[2] >= _Draw.Price(offer));
-            if (w == 2)
+            if (openWindow == 2)
                 _Shop.Stats(offScreenGraphics, offer);
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
         }
@@ -100,7 +100,7 @@ namespace Tetra_Master
         private void Shop_MouseDown(object sender, MouseEventArgs e)
         {
             press = 0; moved = false;
-            switch (w)
+            switch (openWindow)
             {
                 case 0:
                     if (PreLoader.Key(6, e, new int[] { 1, 0 })) { press = 1; moveInit = e.Y; }
@@ -163,7 +163,7 @@ namespace Tetra_Master
                     break;
                 case 3:
                     if (PreLoader.Key(6, e, new int[] { 2, 2 }))
-                        w = 1;
+                        openWindow = 1;
                     break;
                 case 4:
                     if (PreLoader.Key(6, e, new int[] { 5 }))
@@ -181,7 +181,7 @@ namespace Tetra_Master
                         Main.CardGrid[offer.CardFace]++;
                         // The sold card is not offered again, so no two owned cards share one.
                         offer = _Draw.NewCard(offer.CardFace, rand);
-                        w = 0;
+                        openWindow = 0;
                     }
                     break;
                 case 11:// Trade, for owned cards
@@ -190,22 +190,22 @@ namespace Tetra_Master
                         Trade_buy trade = new Trade_buy();
                         trade.SetUp(Main.UserCards, Main.CardGrid, Main.UserProfile, offer.CardFace, offer.Stats, offer.Arrows);
                         offer = _Draw.NewCard(offer.CardFace, rand);
-                        w = 0;
+                        openWindow = 0;
                         trade.Show();
                     }
                     break;
                 case 12:// Stats
                     if (PreLoader.Key(6, e, new int[] { 4, 2 }))
-                        w = 2;
+                        openWindow = 2;
                     break;
                 case 13:// Cancel
                     if (PreLoader.Key(6, e, new int[] { 4, 3 }))
-                        w = 0;
+                        openWindow = 0;
                     break;
                 default:
                     // The stats popup closes on a tap anywhere.
-                    if (w == 2)
-                        w = 1;
+                    if (openWindow == 2)
+                        openWindow = 1;
                     break;
             }
             PaintBack();
@@ -216,7 +216,7 @@ namespace Tetra_Master
         /// </summary>
         private void BlinkingArrowsTimer_Tick(object sender, EventArgs e)
         {
-            if (w == 0)
+            if (openWindow == 0)
             {
                 _Shop.Item_blink(offScreenGraphics, first > 0, first < 94);
                 onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
@@ -229,7 +229,7 @@ namespace Tetra_Master
         /// </summary>
         private void selectedT_Tick(object sender, EventArgs e)
         {
-            if (w == 0 && offer != null && offer.CardFace >= first && offer.CardFace < first + 6)
+            if (openWindow == 0 && offer != null && offer.CardFace >= first && offer.CardFace < first + 6)
             {
                 int y = PreLoader.Key(6, new int[] { 0, 0 })[1] + (offer.CardFace - first) * 36;
                 Brush f_Box = new SolidBrush(Color.FromArgb(fInt, 0, 0));
