@@ -21,14 +21,14 @@ namespace Tetra_Master
         private ImageAttributes ia = new ImageAttributes();
 
         private bool buy_r = true;
-        private int price, total, card_names, f_place, offer_place;
+        private int price, total, faceCount, f_place, offer_place;
         private bool fUp = true;
 
         private bool blink = true;
         private Rectangle rect = new Rectangle(0, 0, 800, 480);
         private Rectangle card_w = new Rectangle(82, 117, 304, 324);
         private Rectangle info_w = new Rectangle(424, 127, 288, 330);
-        private int[] Card_Names;
+        private int[] ownedFaces;
         private int card_l, card_s, info_l, info_s;
 
         private int w, selected;// 1==card list,2==info list,3==menu button,4==buy button,5==trade list
@@ -68,8 +68,8 @@ namespace Tetra_Master
             PaintBack(false);
         }
         /// <summary>
-        /// Must run before the form is shown. Card_Names ends up holding every face index from 0 to
-        /// 99 with at least one copy, in ascending order, and card_names holds how many there are.
+        /// Must run before the form is shown. ownedFaces ends up holding every face index from 0 to
+        /// 99 with at least one copy, in ascending order, and faceCount holds how many there are.
         /// </summary>
         public void SetUp(Dictionary<int, CardData> _Cards, int[] _cGrid, int[] uProfile, int _cardName, int[] _stats, int[] _arrows)
         {
@@ -82,19 +82,19 @@ namespace Tetra_Master
             arrows = _arrows;
             // The price is worked out once here, and TR compares the running total against it.
             price = _Draw.Price(cName, stats);
-            // card_names is never reset, so a second call would add to the count from the first.
+            // faceCount is never reset, so a second call would add to the count from the first.
             for (int a = 0; a < 100; a++)
             {
                 if (CardGrid[a] > 0)
-                    card_names++;
+                    faceCount++;
             }
-            Card_Names = new int[card_names];
+            ownedFaces = new int[faceCount];
             int first = 0;
             for (int a = 0; a < 100;a++)
             {
                 if (CardGrid[a] > 0)
                 {
-                    Card_Names[first] = a;
+                    ownedFaces[first] = a;
                     first++;
                 }
             }
@@ -116,8 +116,8 @@ namespace Tetra_Master
                 _Trade.PaintScreen(offScreenGraphics);
                 TR();
             }
-            _Trade.UpdateBars(offScreenGraphics, true,card_names, card_l);
-            _Trade.UpdateList(offScreenGraphics,Card_Names,card_l+card_s, info_l, chosen);
+            _Trade.UpdateBars(offScreenGraphics, true,faceCount, card_l);
+            _Trade.UpdateList(offScreenGraphics,ownedFaces,card_l+card_s, info_l, chosen);
             onScreenGraphics.DrawImage(offScreenBitmap, rect, rect, GraphicsUnit.Pixel);
 
         }
@@ -237,10 +237,10 @@ namespace Tetra_Master
                     {
                         tickNow = Environment.TickCount ;
                         // A row below the last owned face holds nothing to choose.
-                        if (tickNow - tickInt < 600 && card_l + selected - 1 < card_names)
+                        if (tickNow - tickInt < 600 && card_l + selected - 1 < faceCount)
                         {
                             // card_s is the highlighted row relative to the first visible row
-                            // card_l, so the chosen face is Card_Names[card_l + card_s]. A new
+                            // card_l, so the chosen face is ownedFaces[card_l + card_s]. A new
                             // face resets the info list to its first copy.
                             card_s = selected-1;
                             info_l = 0; info_s = 0;
@@ -255,7 +255,7 @@ namespace Tetra_Master
                     {
                         tickNow = Environment.TickCount;
                         // A cell below the last owned copy of the face holds no card to offer.
-                        if (tickNow - tickInt < 600 && info_l + selected - 1 < CardGrid[Card_Names[card_l + card_s]])
+                        if (tickNow - tickInt < 600 && info_l + selected - 1 < CardGrid[ownedFaces[card_l + card_s]])
                         {
                           
                             info_s = selected - 1;
@@ -372,7 +372,7 @@ namespace Tetra_Master
         /// <summary>
         /// Every 36 pixels of vertical drag scrolls the card list by one row. card_s moves the
         /// other way so the highlight stays on the same card. Scrolling stops at card_l equal to
-        /// card_names - 9, since nine rows are visible.
+        /// faceCount - 9, since nine rows are visible.
         /// </summary>
         private void Trade_buy_MouseMove(object sender, MouseEventArgs e)
         {
@@ -394,7 +394,7 @@ namespace Tetra_Master
                         f_place++;
                         card_s++; card_l--;
                     }
-                    if (moveNum > 0 && card_l < card_names - 9)
+                    if (moveNum > 0 && card_l < faceCount - 9)
                     {
                         f_place--;
                         card_s--; card_l++;
@@ -420,7 +420,7 @@ namespace Tetra_Master
                     }
                     // The info list scrolls by 108-pixel steps over the copies of the current
                     // face, with three shown at once.
-                    if (moveNum > 0 && info_l < CardGrid[Card_Names[card_l + card_s]] - 3)
+                    if (moveNum > 0 && info_l < CardGrid[ownedFaces[card_l + card_s]] - 3)
                     {
                         info_s--; info_l++;
                     }
@@ -543,7 +543,7 @@ namespace Tetra_Master
                 int[] check = null;
                 if (chosen.TryGetValue(a, out check))
                 {
-                    if (check[0] == Card_Names[card_l + card_s] && check[1] == info_l + info_s)
+                    if (check[0] == ownedFaces[card_l + card_s] && check[1] == info_l + info_s)
                     {
                         add = true;
                         num = a;
@@ -575,7 +575,7 @@ namespace Tetra_Master
                     num = chosen.Count;
 
 
-                chosen.Add(num, new int[] { Card_Names[card_l + card_s], info_l + info_s });
+                chosen.Add(num, new int[] { ownedFaces[card_l + card_s], info_l + info_s });
             }
             else
             {
