@@ -73,16 +73,16 @@ namespace Tetra_Master
             _Draw.HorizontalBar(g, 420, 121, 300, 1);
         }
 
-        public void UpdateList(Graphics g, int[] card_names, int card_s, int info, Dictionary<int, int[]> _chosen)
+        public void UpdateList(Graphics g, int[] faces, int selectedIndex, int info, Dictionary<int, int[]> _chosen)
         {
             int pos = 0;
             int card = 0;
-            // card_s indexes card_names, so it must be in range even when the list is empty.
-            int finfo = card_names[card_s];
+            // selectedIndex indexes faces, so it must be in range even when the list is empty.
+            int finfo = faces[selectedIndex];
             int[] minichosen = null;
-            for (int y = 0; y < card_names.Length; y++)
+            for (int y = 0; y < faces.Length; y++)
             {
-                card = card_names[y];
+                card = faces[y];
                 // Each row is 36 pixels tall, so row 3 starts at y = 121 + 108 = 229.
                 g.DrawImage(c_Image(card, false).ImageData, new Rectangle(82, 121 + (pos * 36), 28, 28), 0, 0, 28, 28, GraphicsUnit.Pixel, ia);
                 _Draw.Text(g, _Draw.CardName(card), 120, 125 + (pos * 36), 1, false);
@@ -98,7 +98,7 @@ namespace Tetra_Master
                     }
                 }
                 _Draw.sNumbers_B(g, h.ToString(), 386, 130 + (pos * 36));
-                int number_n = CardGrid[card_names[y]];
+                int number_n = CardGrid[faces[y]];
                 if (number_n > 0)
                 {
                     // Only one or two digits are drawn, so counts of 100 or more lose their
