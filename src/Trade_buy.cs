@@ -80,7 +80,7 @@ namespace Tetra_Master
             cName = _cardName;
             stats = _stats;
             arrows = _arrows;
-            // The price is worked out once here, and TR compares the running total against it.
+            // The price is worked out once here, and UpdateTotal compares the running total against it.
             price = _Draw.Price(cName, stats);
             // faceCount is never reset, so a second call would add to the count from the first.
             for (int a = 0; a < 100; a++)
@@ -114,7 +114,7 @@ namespace Tetra_Master
             else
             {
                 _Trade.PaintScreen(offScreenGraphics);
-                TR();
+                UpdateTotal();
             }
             _Trade.UpdateBars(offScreenGraphics, true,faceCount, card_l);
             _Trade.UpdateList(offScreenGraphics,ownedFaces,card_l+card_s, info_l, chosen);
@@ -259,10 +259,10 @@ namespace Tetra_Master
                         {
                           
                             info_s = selected - 1;
-                            // TR must run after Flip_trade so the total and buy bar match the new
+                            // UpdateTotal must run after Flip_trade so the total and buy bar match the new
                             // selection.
                             Flip_trade();
-                            TR();
+                            UpdateTotal();
                             PaintBack(true);
                         }
                     }
@@ -596,7 +596,7 @@ namespace Tetra_Master
         /// it walks Cards in order and counts cards of that face until the count reaches the stored
         /// copy index, so copy index 2 is the third card of that face.
         /// </summary>
-        private void TR()
+        private void UpdateTotal()
         {
             // Info bar amount
             total = 0;
@@ -672,7 +672,7 @@ namespace Tetra_Master
         /// <summary>
         /// Rebuilds the collection without the offered cards. For each card, numbers[face] counts
         /// the earlier cards of the same face, so a card is dropped when some chosen entry for that
-        /// face has that count as its copy index in check[1], as TR and the offer window read it.
+        /// face has that count as its copy index in check[1], as UpdateTotal and the offer window read it.
         /// </summary>
         private Dictionary<int, CardData> Return_Cards()
         {
