@@ -42,7 +42,7 @@ namespace Tetra_Master
         DrawWindow _Draw = new DrawWindow();
         private bool t_offer;
         private int[] stats, UserProfile = new int[7], CardGrid = new int[100];
-        private int cName;
+        private int requestedFace;
         private int[] arrows;
         private Dictionary<int, CardData> Cards = new Dictionary<int, CardData>();
 
@@ -71,17 +71,17 @@ namespace Tetra_Master
         /// Must run before the form is shown. ownedFaces ends up holding every face index from 0 to
         /// 99 with at least one copy, in ascending order, and faceCount holds how many there are.
         /// </summary>
-        public void SetUp(Dictionary<int, CardData> _Cards, int[] _cGrid, int[] uProfile, int _cardName, int[] _stats, int[] _arrows)
+        public void SetUp(Dictionary<int, CardData> _Cards, int[] _cGrid, int[] uProfile, int _cardFace, int[] _stats, int[] _arrows)
         {
             Cards = _Cards;
             CardGrid = _cGrid;
             UserProfile = uProfile;
             _Trade.Load(Cards,CardGrid);
-            cName = _cardName;
+            requestedFace = _cardFace;
             stats = _stats;
             arrows = _arrows;
             // The price is worked out once here, and UpdateTotal compares the running total against it.
-            price = _Draw.Price(cName, stats);
+            price = _Draw.Price(requestedFace, stats);
             // faceCount is never reset, so a second call would add to the count from the first.
             for (int a = 0; a < 100; a++)
             {
@@ -293,7 +293,7 @@ namespace Tetra_Master
                             tickNow = Environment.TickCount;
                             if (tickNow - tickInt < 600)
                             {
-                                CardData offer = new CardData(cName, stats, arrows, 0, 0,0);
+                                CardData offer = new CardData(requestedFace, stats, arrows, 0, 0,0);
                                 _Trade.OfferWindow(offScreenGraphics, (total - price), chosen, offer);
                                 t_offer = true;
                                 timer1.Enabled = false;
@@ -320,7 +320,7 @@ namespace Tetra_Master
                                 // under key Count, rebuilds the per-face counts in the shared
                                 // CardGrid array, and credits the surplus to UserProfile[2].
                                 Dictionary<int,CardData> newCards = Return_Cards();
-                                CardData offer = new CardData(cName, stats, arrows, 0, 0,0);
+                                CardData offer = new CardData(requestedFace, stats, arrows, 0, 0,0);
                                 // Return_Cards numbers keys from 0 to Count-1, so Count is the
                                 // next free key.
                                 newCards.Add(newCards.Count, offer);
