@@ -40,7 +40,7 @@ namespace Tetra_Master
         private Dictionary<int, int[]> chosen = new Dictionary<int, int[]>();
         TradeBuyItems _Trade = new TradeBuyItems();
         DrawWindow _Draw = new DrawWindow();
-        private bool t_offer;
+        private bool offerOpen;
         private int[] stats, UserProfile = new int[7], CardGrid = new int[100];
         private int requestedFace;
         private int[] arrows;
@@ -129,7 +129,7 @@ namespace Tetra_Master
         private void Trade_buy_MouseDown(object sender, MouseEventArgs e)
         {
             selected = 0; w = 0;
-            if (card_w.Contains(e.X, e.Y) && !t_offer)
+            if (card_w.Contains(e.X, e.Y) && !offerOpen)
             {
                 w = 1; moveInit = e.Y;
                 // Card list rows are 36 pixels tall from y 117. Example: y 200 falls in 189 to
@@ -155,7 +155,7 @@ namespace Tetra_Master
                 flip = new Rectangle(82, 121 + (selected - 1) * 36, 304, 28);
                 tickInt = Environment.TickCount;
             }
-            if (info_w.Contains(e.X, e.Y) && !t_offer)
+            if (info_w.Contains(e.X, e.Y) && !offerOpen)
             {
                 w = 2; moveInit = e.Y;
                 // The info list holds three cells, each 108 pixels tall.
@@ -183,7 +183,7 @@ namespace Tetra_Master
             }
             // While the offer window is open, all input goes to it. A press outside it sets
             // selected to -1, and the window closes on release.
-            if (t_offer)
+            if (offerOpen)
             {
                 w = 5;
                 if (new Rectangle(109, 96, 558, 366).Contains(e.X, e.Y))
@@ -295,7 +295,7 @@ namespace Tetra_Master
                             {
                                 CardData offer = new CardData(requestedFace, stats, arrows, 0, 0,0);
                                 _Trade.OfferWindow(offScreenGraphics, (total - price), chosen, offer);
-                                t_offer = true;
+                                offerOpen = true;
                                 timer1.Enabled = false;
                             }
                         }
@@ -309,7 +309,7 @@ namespace Tetra_Master
                         case -1:
                             if (!flip.Contains(e.X, e.Y))
                             {
-                                t_offer = false;
+                                offerOpen = false;
                                 PaintBack(false);
                             }
                             break;
@@ -354,7 +354,7 @@ namespace Tetra_Master
 
                                 PaintBack(false);
                                 timer1.Enabled = true;
-                                t_offer = false;
+                                offerOpen = false;
 
                             }
                             else
@@ -716,7 +716,7 @@ namespace Tetra_Master
         /// </summary>
         private void blinking_arrows_Tick(object sender, EventArgs e)
         {
-            if (t_offer)
+            if (offerOpen)
             {
                 if (blink)
                 {
