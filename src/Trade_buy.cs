@@ -31,7 +31,7 @@ namespace Tetra_Master
         private int[] ownedFaces;
         private int card_l, card_s, info_l, info_s;
 
-        private int w, selected;// 1==card list,2==info list,3==menu button,4==buy button,5==trade list
+        private int target, selected;// 1==card list,2==info list,3==menu button,4==buy button,5==trade list
         private int moveInit, moveNow, moveNum, tickInt, tickNow;
 
         private int fInt;
@@ -123,15 +123,15 @@ namespace Tetra_Master
         }
 
         /// <summary>
-        /// Sorts each press into a target w and a row in selected. flip keeps the row's area so
+        /// Sorts each press into an area in target and a row in selected. flip keeps the row's area so
         /// MouseUp can check the release lands on the same row.
         /// </summary>
         private void Trade_buy_MouseDown(object sender, MouseEventArgs e)
         {
-            selected = 0; w = 0;
+            selected = 0; target = 0;
             if (card_w.Contains(e.X, e.Y) && !offerOpen)
             {
-                w = 1; moveInit = e.Y;
+                target = 1; moveInit = e.Y;
                 // Card list rows are 36 pixels tall from y 117. Example: y 200 falls in 189 to
                 // 224, which is row 4, and flip.Y is 121 + 3*36 = 229.
                 if (e.Y < 153)
@@ -157,7 +157,7 @@ namespace Tetra_Master
             }
             if (info_w.Contains(e.X, e.Y) && !offerOpen)
             {
-                w = 2; moveInit = e.Y;
+                target = 2; moveInit = e.Y;
                 // The info list holds three cells, each 108 pixels tall.
                 if (e.Y < 238)
                     selected = 1;
@@ -170,14 +170,14 @@ namespace Tetra_Master
             }
             if (new Rectangle(614, 18, 134, 52).Contains(e.X, e.Y))
             {
-                w = 3;
+                target = 3;
             }
             // The buy button only reacts once the offered total covers the price.
             if (new Rectangle(373, 28, 194, 32).Contains(e.X, e.Y) && total >= price)
             {
                 _Draw.SelectedWindow(offScreenGraphics, 379, 28, 194, 32,false);
                 onScreenGraphics.DrawImage(offScreenBitmap, rect, rect, GraphicsUnit.Pixel);
-                w = 4;
+                target = 4;
                 flip = new Rectangle(373, 28, 194, 32);
                 tickInt = Environment.TickCount;
             }
@@ -185,7 +185,7 @@ namespace Tetra_Master
             // selected to -1, and the window closes on release.
             if (offerOpen)
             {
-                w = 5;
+                target = 5;
                 if (new Rectangle(109, 96, 558, 366).Contains(e.X, e.Y))
                 {
                     if (new Rectangle(153, 154, 470, 122).Contains(e.X, e.Y))
@@ -229,7 +229,7 @@ namespace Tetra_Master
         /// </summary>
         private void Trade_buy_MouseUp(object sender, MouseEventArgs e)
         {
-            switch(w)
+            switch(target)
             {
                 case 1:
                     if(!moved)
@@ -378,7 +378,7 @@ namespace Tetra_Master
         {
 
             moveNum = 0;
-            switch (w)
+            switch (target)
             {
                 case 1:
                     moveNow = e.Y;
@@ -493,7 +493,7 @@ namespace Tetra_Master
         /// </summary>
         private void fader_Tick(object sender, EventArgs e)
         {
-            if (w == 1)
+            if (target == 1)
             {
                 if (f_place > 0 && f_place < 7)
                 {
