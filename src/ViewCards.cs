@@ -86,7 +86,7 @@ namespace Tetra_Master
         int chosenCard;
 
 
-        int widd;
+        int action;
 
         bool newFD = false;
         bool fUp = true;
@@ -299,9 +299,9 @@ namespace Tetra_Master
             moved = false;
             selected = -1;
             #region Choice Pannel
-            // widd 1 or 2 means the trade-in or sell panel is open. Its two buttons set selected
+            // action 1 or 2 means the trade-in or sell panel is open. Its two buttons set selected
             // to 1 or 2 and mark that a choice was made.
-            if (widd == 1 || widd == 2)
+            if (action == 1 || action == 2)
             {
                 if (PreLoader.Key(3, e, new int[] { 0, 0 })) { selected = 1; choicen = true; }
                 if (PreLoader.Key(3, e, new int[] { 0, 1 })) { selected = 2; choicen = true; }
@@ -316,7 +316,7 @@ namespace Tetra_Master
                 if (e.X < PreLoader.Key(3, new int[] { 1, 1 })[0])
                 {
                     selected = 0;
-                    widd = 1;
+                    action = 1;
                 }
 
                 if (e.X > PreLoader.Key(3, new int[] { 1, 1 })[1])
@@ -324,14 +324,14 @@ namespace Tetra_Master
                     if (e.X < PreLoader.Key(3, new int[] { 1, 1 })[2])
                     {
                         selected = 0;
-                        widd = 2;
+                        action = 2;
                     }
                 }
 
                 if (e.X > PreLoader.Key(3, new int[] { 1, 1 })[3])
                 {
                     selected = 0;
-                    widd = 3;
+                    action = 3;
                 }
             }
             #endregion
@@ -501,7 +501,7 @@ namespace Tetra_Master
                     if (PreLoader.Key(3, e, new int[] { 2, 5 }) && choiceint + selected < list_size)
                     {
                         Swid = true;
-                        widd = 0;
+                        action = 0;
                         selectedT.Enabled = false;
                         offScreenGraphics.DrawImage(BackgroundBitmap,PreLoader.Key(3, 0, new int[] { 4, 0 }),
                                     PreLoader.Key(3, 0, new int[] { 4, 0 }), GraphicsUnit.Pixel);
@@ -515,7 +515,7 @@ namespace Tetra_Master
                             if (chosenCard == choiceint + selected)
                             {
                                 selectedGC = false;
-                                widd = 0;
+                                action = 0;
                                 choicen = false;
                                 Swid = false;
                                 resumed = true;
@@ -538,9 +538,9 @@ namespace Tetra_Master
                     }
                     press = 0;
                 }
-                if (widd > 0)
+                if (action > 0)
                 {
-                    switch (widd)
+                    switch (action)
                     {
                         case 3:
                             /*  Cancel  */
@@ -560,7 +560,7 @@ namespace Tetra_Master
                                 if (selected == 1)
                                 {
                                     choicen = false;
-                                    widd = 0;
+                                    action = 0;
                                     // The card is removed by index and the type count is
                                     // decremented so that Main.CardGrid stays consistent with
                                     // Main.UserCards. The strip is then rebuilt because the
@@ -581,7 +581,7 @@ namespace Tetra_Master
                                 {
                                     
                                     choicen = false;
-                                    widd = 0;
+                                    action = 0;
                                     DrawSelection();
                                 }
                             }
@@ -610,7 +610,7 @@ namespace Tetra_Master
                                     Swid = false;
                                     selectedT.Enabled = true;
                                     choicen = false;
-                                    widd = 0;
+                                    action = 0;
                                     _cardgrid.gridSquares(Background, Main.CardGrid);
                                     offScreenGraphics.DrawImage(BackgroundBitmap, PreLoader.Key(3, 0, new int[] { 1, 2 }), PreLoader.Key(3, 0, new int[] { 1, 2 }), GraphicsUnit.Pixel);
                                     findSelectableCards();
@@ -619,7 +619,7 @@ namespace Tetra_Master
                                 else
                                 {
                                     choicen = false;
-                                    widd = 0;
+                                    action = 0;
                                     DrawSelection();
                                 }
                             }
@@ -727,7 +727,7 @@ namespace Tetra_Master
                     if (resume)
                     {
                         selectedGC = false;
-                        widd = 0;
+                        action = 0;
                         choicen = false;
                         Swid = false;
                         resumed = true;
