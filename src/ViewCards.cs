@@ -37,7 +37,7 @@ namespace Tetra_Master
         private bool selectedGC;
         private bool moved;
         private bool leave;
-        private bool choicen;
+        private bool answered;
         private bool resumed;
         private bool newC;
 
@@ -303,8 +303,8 @@ namespace Tetra_Master
             // to 1 or 2 and mark that a choice was made.
             if (action == 1 || action == 2)
             {
-                if (PreLoader.Key(3, e, new int[] { 0, 0 })) { selected = 1; choicen = true; }
-                if (PreLoader.Key(3, e, new int[] { 0, 1 })) { selected = 2; choicen = true; }
+                if (PreLoader.Key(3, e, new int[] { 0, 0 })) { selected = 1; answered = true; }
+                if (PreLoader.Key(3, e, new int[] { 0, 1 })) { selected = 2; answered = true; }
             }
             #endregion
             #region Click for Selected Card
@@ -516,7 +516,7 @@ namespace Tetra_Master
                             {
                                 selectedGC = false;
                                 action = 0;
-                                choicen = false;
+                                answered = false;
                                 Swid = false;
                                 resumed = true;
                                 selectedT.Enabled = true;
@@ -555,11 +555,11 @@ namespace Tetra_Master
                             break;
                         case 1:
                             #region Trade In
-                            if (choicen)
+                            if (answered)
                             {
                                 if (selected == 1)
                                 {
-                                    choicen = false;
+                                    answered = false;
                                     action = 0;
                                     // The card is removed by index and the type count is
                                     // decremented so that Main.CardGrid stays consistent with
@@ -580,7 +580,7 @@ namespace Tetra_Master
                                 else
                                 {
                                     
-                                    choicen = false;
+                                    answered = false;
                                     action = 0;
                                     DrawSelection();
                                 }
@@ -595,7 +595,7 @@ namespace Tetra_Master
                             break;
                         case 2:
                             #region Sell Card
-                            if (choicen)
+                            if (answered)
                             {
                                 if (selected == 1)
                                 {
@@ -609,7 +609,7 @@ namespace Tetra_Master
                                     chosenCard = -1;
                                     Swid = false;
                                     selectedT.Enabled = true;
-                                    choicen = false;
+                                    answered = false;
                                     action = 0;
                                     _cardgrid.gridSquares(Background, Main.CardGrid);
                                     offScreenGraphics.DrawImage(BackgroundBitmap, PreLoader.Key(3, 0, new int[] { 1, 2 }), PreLoader.Key(3, 0, new int[] { 1, 2 }), GraphicsUnit.Pixel);
@@ -618,7 +618,7 @@ namespace Tetra_Master
                                 }
                                 else
                                 {
-                                    choicen = false;
+                                    answered = false;
                                     action = 0;
                                     DrawSelection();
                                 }
@@ -728,7 +728,7 @@ namespace Tetra_Master
                     {
                         selectedGC = false;
                         action = 0;
-                        choicen = false;
+                        answered = false;
                         Swid = false;
                         resumed = true;
                         selectedT.Enabled = true;
