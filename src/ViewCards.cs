@@ -91,7 +91,7 @@ namespace Tetra_Master
         bool newFD = false;
         bool fUp = true;
         int fInt = 0;
-        int[] bxy;
+        int[] highlightXY;
         private System.Windows.Forms.Timer selectedT;
         private System.Windows.Forms.Timer timer1;
         private System.Windows.Forms.Timer SelectionSnap;
@@ -821,13 +821,13 @@ namespace Tetra_Master
                 {
                     // The highlight region is cached per type: a 28x28 square outline made of four
                     // 2 px edges with open corners.
-                    bxy = _cardgrid.Highlight(indexB);
+                    highlightXY = _cardgrid.Highlight(indexB);
                     newFD = false;
                     r_box.MakeEmpty();
-                    r_box.Union(new Rectangle(bxy[0] + 2, bxy[1], 24, 2));
-                    r_box.Union(new Rectangle(bxy[0] + 26, bxy[1] + 2, 2, 24));
-                    r_box.Union(new Rectangle(bxy[0] + 2, bxy[1] + 26, 24, 2));
-                    r_box.Union(new Rectangle(bxy[0], bxy[1] + 2, 2, 24));
+                    r_box.Union(new Rectangle(highlightXY[0] + 2, highlightXY[1], 24, 2));
+                    r_box.Union(new Rectangle(highlightXY[0] + 26, highlightXY[1] + 2, 2, 24));
+                    r_box.Union(new Rectangle(highlightXY[0] + 2, highlightXY[1] + 26, 24, 2));
+                    r_box.Union(new Rectangle(highlightXY[0], highlightXY[1] + 2, 2, 24));
                 }
                 // The red level pulses by steps of 40 between 0 and 240, reversing direction when
                 // a step would leave 0..255.
@@ -836,8 +836,8 @@ namespace Tetra_Master
                 if (Swid != true)
                 {
                     offScreenGraphics.FillRegion(f_Box, r_box);
-                    onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bxy[0], bxy[1], 28, 28),
-                        new Rectangle(bxy[0], bxy[1], 28, 28), GraphicsUnit.Pixel);
+                    onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(highlightXY[0], highlightXY[1], 28, 28),
+                        new Rectangle(highlightXY[0], highlightXY[1], 28, 28), GraphicsUnit.Pixel);
                 }
                 if (fUp)
                 {
