@@ -223,10 +223,9 @@ namespace Tetra_Master
         private void DrawSelection()
         {
             // cardDisplay[chosenCard] indexes Main.UserCards, so chosenCard must not be -1 here.
-            int ceInt = chosenCard;
             _cardgrid.DrawSelection(offScreenGraphics,0);
-            _cardgrid.DisplayStat(offScreenGraphics, Main.UserCards[cardDisplay[ceInt]]);
-            _cardgrid.DisplayPrice(offScreenGraphics, Main.UserCards[cardDisplay[ceInt]], false);
+            _cardgrid.DisplayStat(offScreenGraphics, Main.UserCards[cardDisplay[chosenCard]]);
+            _cardgrid.DisplayPrice(offScreenGraphics, Main.UserCards[cardDisplay[chosenCard]], false);
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
         }
 
@@ -796,9 +795,8 @@ namespace Tetra_Master
                 {
                     if (Main.UserCards[ci].CardFace == indexB)
                     {
-                        Tetra_Master.Settings.CardData tco = Main.UserCards[ci];
                         cardDisplay[i] = ci;
-                        _Card.DrawCard(CardLayer, (i + 1) * 26 + i * 84, 0, 0, tco);
+                        _Card.DrawCard(CardLayer, (i + 1) * 26 + i * 84, 0, 0, Main.UserCards[ci]);
                         i += 1;
                         // The scan stops once size cards are found. If UserCards holds fewer
                         // matches than CardGrid says, the remaining slots stay 0.
