@@ -173,49 +173,49 @@ namespace Tetra_Master
         /// </summary>
         private Resources.RImage c_Image(int item, bool selected)
         {
-            const int monster_num = 56;
-            const int monsterm_end = 69;
+            const int summon_start = 56;
+            const int summon_end = 69;
             const int weapon_start = 70;
-            const int weapon_num = 79;
+            const int weapon_end = 79;
             const int ship_start = 80;
-            const int ship_num = 87;
+            const int ship_end = 87;
             const int bird_start = 88;
-            const int bird_num = 92;
+            const int bird_end = 92;
             const int castle_start = 93;
-            const int castle_num = 94;
+            const int castle_end = 94;
             const int Mystery_start = 95;
-            const int Mystery_num = 99;
-            if (item >= 0 && item < monster_num)
+            const int Mystery_end = 99;
+            if (item >= 0 && item < summon_start)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.monsterS); }
                 else { return PreLoader.GetGriditem(GridItems.monster); }
             }
-            else if (item >= monster_num && item <= monsterm_end)
+            else if (item >= summon_start && item <= summon_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.summonS); }
                 else { return PreLoader.GetGriditem(GridItems.summon); }
             }
-            else if (item >= weapon_start && item <= weapon_num)
+            else if (item >= weapon_start && item <= weapon_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.weaponS); }
                 else { return PreLoader.GetGriditem(GridItems.weapon); }
             }
-            else if (item >= ship_start && item <= ship_num)
+            else if (item >= ship_start && item <= ship_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.shipS); }
                 else { return PreLoader.GetGriditem(GridItems.ship); }
             }
-            else if (item >= bird_start && item <= bird_num)
+            else if (item >= bird_start && item <= bird_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.birdS); }
                 else { return PreLoader.GetGriditem(GridItems.bird); }
             }
-            else if (item >= castle_start && item <= castle_num)
+            else if (item >= castle_start && item <= castle_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.castleS); }
                 else { return PreLoader.GetGriditem(GridItems.castle); }
             }
-            else if (item >= Mystery_start && item <= Mystery_num)
+            else if (item >= Mystery_start && item <= Mystery_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.unknownS); }
                 else { return PreLoader.GetGriditem(GridItems.unknown); }
