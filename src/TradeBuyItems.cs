@@ -351,8 +351,8 @@ namespace Tetra_Master
             int counter = 0;
             int infocounter = 0;
 
-            bool local_Card = false;
-            bool stuff = false;
+            bool sameFace = false;
+            bool found = false;
 
             // The loop stops once it has seen as many copies as the grid says are owned, or once
             // three slots are filled.
@@ -371,23 +371,23 @@ namespace Tetra_Master
                 if (temp_Card.CardFace == type)
                 {
                     counter++;
-                    local_Card = true;
+                    sameFace = true;
                 }
-                else { local_Card = false; }
+                else { sameFace = false; }
                 
                 if (counter > start)
                 {
-                    if (local_Card == true)
+                    if (sameFace == true)
                     {
                         InfoDisplay[infocounter] = x;
                         infocounter++;
-                        stuff = true;
+                        found = true;
                     }
                 }
                 // Setting x to Count is how the loop exits early.
                 if (counter == amount || infocounter == 3) { x = D_Cards.Count; }
             }
-            return stuff;
+            return found;
         }
         public void UpdateBars(Graphics g, bool CardBar, int ammount, int position)
         {
