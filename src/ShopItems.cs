@@ -290,14 +290,14 @@ namespace Tetra_Master
         /// Fills the info panel with the name centred on x = 594, the stock count, the card picture
         /// and its number. The number is shown one-based, so CardFace 0 displays as 1.
         /// </summary>
-        public void Show_Info(Graphics g, CardData card, int ammount)
+        public void Show_Info(Graphics g, CardData card, int amount)
         {
             string name = _Draw.CardName(card.CardFace);
             int letters = _Draw.TextSize(name, 1) / 2;
 
             _Draw.Text(g, name, 594 - letters, 102, 1);
             _Draw.Text(g, "Stock:", 528, 136, 1);
-            _Draw.Text(g, ammount.ToString(), 620, 136, 1);
+            _Draw.Text(g, amount.ToString(), 620, 136, 1);
             
             _Card.DrawCard(g, 493, 178,0, card);
             

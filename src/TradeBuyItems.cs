@@ -389,10 +389,10 @@ namespace Tetra_Master
             }
             return found;
         }
-        public void UpdateBars(Graphics g, bool CardBar, int ammount, int position)
+        public void UpdateBars(Graphics g, bool CardBar, int amount, int position)
         {
-            if (CardBar == true) { _Draw.DrawScrollBar(g, 396, 117, 308, 9, ammount, position, false); }
-            else { _Draw.DrawScrollBar(g, 720, 130, 308, 3, ammount, position, false); }
+            if (CardBar == true) { _Draw.DrawScrollBar(g, 396, 117, 308, 9, amount, position, false); }
+            else { _Draw.DrawScrollBar(g, 720, 130, 308, 3, amount, position, false); }
         }
 
         /// <summary>
