@@ -20,7 +20,7 @@ namespace Tetra_Master
         private Color kTransparentColor = Color.FromArgb(255, 255, 255);
         private ImageAttributes ia = new ImageAttributes();
 
-        private bool buy_r = true;
+        private bool buyBlink = true;
         private int price, total, faceCount, f_place, offer_place;
         private bool fUp = true;
 
@@ -657,15 +657,15 @@ namespace Tetra_Master
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            if (buy_r)
+            if (buyBlink)
             {
                 _Draw.Text(offScreenGraphics, "Buy", 385, 34, 1,false);
-                buy_r = false;
+                buyBlink = false;
             }
             else
             {
                 _Draw.Text(offScreenGraphics, "Buy", 385, 34, 1,true);
-                buy_r = true;
+                buyBlink = true;
             }
             onScreenGraphics.DrawImage(offScreenBitmap, rect, rect, GraphicsUnit.Pixel);
         }
