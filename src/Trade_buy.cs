@@ -676,38 +676,38 @@ namespace Tetra_Master
         /// </summary>
         private Dictionary<int, CardData> Return_Cards()
         {
-            Dictionary<int, CardData> Cards_ = new Dictionary<int, CardData>();
-            bool yes;
+            Dictionary<int, CardData> kept = new Dictionary<int, CardData>();
+            bool offered;
             int place = 0;
             int[] numbers = new int[100];
             foreach (CardData card in Cards.Values)
             {
-                yes = false;
+                offered = false;
                 foreach (int[] check in chosen.Values)
                 {
-                    if (!yes)
+                    if (!offered)
                     {
                         if (check[0] == card.CardFace)
                         {
                            
                             if (check[1] == numbers[check[0]])
                             {
-                                yes = true;
+                                offered = true;
                             }
                         }
                     }
                 }
                 
-                if (!yes)
+                if (!offered)
                 {
-                    Cards_.Add(place, card);
+                    kept.Add(place, card);
                     place++;
                 }
                 // Counted after the check so the current card compares against the copies before
                 // it, not itself.
                 numbers[card.CardFace]++;
             }
-            return Cards_;
+            return kept;
         }
 
         /// <summary>
