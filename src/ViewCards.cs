@@ -202,7 +202,7 @@ namespace Tetra_Master
 {                // assume its everything else, and set it to 270!
                 new System.Threading.Thread(new System.Threading.ThreadStart(() =>
                 {
-                    // be patient, wait for WM6 to do its resize thboth so 
+                    // be patient, wait for WM6 to do its resize thing so 
                     // the window coords are correct
                     // and the form widgets look right before messing with it!
                     System.Threading.Thread.Sleep(500);
