@@ -179,7 +179,7 @@ namespace Tetra_Master
         /// Remembers whether the card in the last buy dialog could be bought, so that Buy_Selected
         /// redraws and highlights the Buy option only then.
         /// </summary>
-        bool bbb;
+        bool lastBuyable;
         /// <summary>
         /// Draws the buy dialog for one card. The card name is centred on x = 310, the middle of
         /// the 288 wide window that starts at 166.
@@ -197,7 +197,7 @@ namespace Tetra_Master
             _Draw.Text(g, name, 310 - _Draw.TextSize(name, 1) / 2, 156, 1);
 
             #region _OPTIONS_
-            bbb = buyable;
+            lastBuyable = buyable;
             
             if (buyable)
             {
@@ -246,7 +246,7 @@ namespace Tetra_Master
             #region _DEPOSE_
             // The Buy frame is redrawn only when it is enabled, so the greyed version from Buy_W
             // is not painted over.
-            if (bbb)
+            if (lastBuyable)
             {
                 _Draw.Window(g, 1, 194, 234, 110, 40, false);
                 _Draw.Window(g, 1, 194, 234, 110, 40, false);
@@ -265,7 +265,7 @@ namespace Tetra_Master
             switch (selected)
             {
                 case 0:
-                    if (bbb)
+                    if (lastBuyable)
                     {
                         _Draw.SelectedWindow(g, 194, 234, 110, 40, false);
                     }
@@ -290,14 +290,14 @@ namespace Tetra_Master
         /// Fills the info panel with the name centred on x = 594, the stock count, the card picture
         /// and its number. The number is shown one-based, so CardFace 0 displays as 1.
         /// </summary>
-        public void Show_Info(Graphics g, CardData card, int ammount)
+        public void Show_Info(Graphics g, CardData card, int amount)
         {
             string name = _Draw.CardName(card.CardFace);
             int letters = _Draw.TextSize(name, 1) / 2;
 
             _Draw.Text(g, name, 594 - letters, 102, 1);
             _Draw.Text(g, "Stock:", 528, 136, 1);
-            _Draw.Text(g, ammount.ToString(), 620, 136, 1);
+            _Draw.Text(g, amount.ToString(), 620, 136, 1);
             
             _Card.DrawCard(g, 493, 178,0, card);
             

@@ -73,16 +73,16 @@ namespace Tetra_Master
             _Draw.HorizontalBar(g, 420, 121, 300, 1);
         }
 
-        public void UpdateList(Graphics g, int[] card_names, int card_s, int info, Dictionary<int, int[]> _chosen)
+        public void UpdateList(Graphics g, int[] faces, int selectedIndex, int info, Dictionary<int, int[]> _chosen)
         {
             int pos = 0;
             int card = 0;
-            // card_s indexes card_names, so it must be in range even when the list is empty.
-            int finfo = card_names[card_s];
+            // selectedIndex indexes faces, so it must be in range even when the list is empty.
+            int finfo = faces[selectedIndex];
             int[] minichosen = null;
-            for (int y = 0; y < card_names.Length; y++)
+            for (int y = 0; y < faces.Length; y++)
             {
-                card = card_names[y];
+                card = faces[y];
                 // Each row is 36 pixels tall, so row 3 starts at y = 121 + 108 = 229.
                 g.DrawImage(c_Image(card, false).ImageData, new Rectangle(82, 121 + (pos * 36), 28, 28), 0, 0, 28, 28, GraphicsUnit.Pixel, ia);
                 _Draw.Text(g, _Draw.CardName(card), 120, 125 + (pos * 36), 1, false);
@@ -98,7 +98,7 @@ namespace Tetra_Master
                     }
                 }
                 _Draw.sNumbers_B(g, h.ToString(), 386, 130 + (pos * 36));
-                int number_n = CardGrid[card_names[y]];
+                int number_n = CardGrid[faces[y]];
                 if (number_n > 0)
                 {
                     // Only one or two digits are drawn, so counts of 100 or more lose their
@@ -173,49 +173,49 @@ namespace Tetra_Master
         /// </summary>
         private Resources.RImage c_Image(int item, bool selected)
         {
-            const int monster_num = 56;
-            const int monsterm_end = 69;
+            const int summon_start = 56;
+            const int summon_end = 69;
             const int weapon_start = 70;
-            const int weapon_num = 79;
+            const int weapon_end = 79;
             const int ship_start = 80;
-            const int ship_num = 87;
+            const int ship_end = 87;
             const int bird_start = 88;
-            const int bird_num = 92;
+            const int bird_end = 92;
             const int castle_start = 93;
-            const int castle_num = 94;
+            const int castle_end = 94;
             const int Mystery_start = 95;
-            const int Mystery_num = 99;
-            if (item >= 0 && item < monster_num)
+            const int Mystery_end = 99;
+            if (item >= 0 && item < summon_start)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.monsterS); }
                 else { return PreLoader.GetGriditem(GridItems.monster); }
             }
-            else if (item >= monster_num && item <= monsterm_end)
+            else if (item >= summon_start && item <= summon_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.summonS); }
                 else { return PreLoader.GetGriditem(GridItems.summon); }
             }
-            else if (item >= weapon_start && item <= weapon_num)
+            else if (item >= weapon_start && item <= weapon_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.weaponS); }
                 else { return PreLoader.GetGriditem(GridItems.weapon); }
             }
-            else if (item >= ship_start && item <= ship_num)
+            else if (item >= ship_start && item <= ship_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.shipS); }
                 else { return PreLoader.GetGriditem(GridItems.ship); }
             }
-            else if (item >= bird_start && item <= bird_num)
+            else if (item >= bird_start && item <= bird_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.birdS); }
                 else { return PreLoader.GetGriditem(GridItems.bird); }
             }
-            else if (item >= castle_start && item <= castle_num)
+            else if (item >= castle_start && item <= castle_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.castleS); }
                 else { return PreLoader.GetGriditem(GridItems.castle); }
             }
-            else if (item >= Mystery_start && item <= Mystery_num)
+            else if (item >= Mystery_start && item <= Mystery_end)
             {
                 if (selected == true) { return PreLoader.GetGriditem(GridItems.unknownS); }
                 else { return PreLoader.GetGriditem(GridItems.unknown); }
@@ -351,8 +351,8 @@ namespace Tetra_Master
             int counter = 0;
             int infocounter = 0;
 
-            bool local_Card = false;
-            bool stuff = false;
+            bool sameFace = false;
+            bool found = false;
 
             // The loop stops once it has seen as many copies as the grid says are owned, or once
             // three slots are filled.
@@ -371,28 +371,28 @@ namespace Tetra_Master
                 if (temp_Card.CardFace == type)
                 {
                     counter++;
-                    local_Card = true;
+                    sameFace = true;
                 }
-                else { local_Card = false; }
+                else { sameFace = false; }
                 
                 if (counter > start)
                 {
-                    if (local_Card == true)
+                    if (sameFace == true)
                     {
                         InfoDisplay[infocounter] = x;
                         infocounter++;
-                        stuff = true;
+                        found = true;
                     }
                 }
                 // Setting x to Count is how the loop exits early.
                 if (counter == amount || infocounter == 3) { x = D_Cards.Count; }
             }
-            return stuff;
+            return found;
         }
-        public void UpdateBars(Graphics g, bool CardBar, int ammount, int position)
+        public void UpdateBars(Graphics g, bool CardBar, int amount, int position)
         {
-            if (CardBar == true) { _Draw.DrawScrollBar(g, 396, 117, 308, 9, ammount, position, false); }
-            else { _Draw.DrawScrollBar(g, 720, 130, 308, 3, ammount, position, false); }
+            if (CardBar == true) { _Draw.DrawScrollBar(g, 396, 117, 308, 9, amount, position, false); }
+            else { _Draw.DrawScrollBar(g, 720, 130, 308, 3, amount, position, false); }
         }
 
         /// <summary>

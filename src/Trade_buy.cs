@@ -20,18 +20,18 @@ namespace Tetra_Master
         private Color kTransparentColor = Color.FromArgb(255, 255, 255);
         private ImageAttributes ia = new ImageAttributes();
 
-        private bool buy_r = true;
-        private int price, total, card_names, f_place, offer_place;
+        private bool buyBlink = true;
+        private int price, total, faceCount, f_place, offer_place;
         private bool fUp = true;
 
         private bool blink = true;
         private Rectangle rect = new Rectangle(0, 0, 800, 480);
         private Rectangle card_w = new Rectangle(82, 117, 304, 324);
         private Rectangle info_w = new Rectangle(424, 127, 288, 330);
-        private int[] Card_Names;
+        private int[] ownedFaces;
         private int card_l, card_s, info_l, info_s;
 
-        private int w, selected;// 1==card list,2==info list,3==menu button,4==buy button,5==trade list
+        private int target, selected;// 1==card list,2==info list,3==menu button,4==buy button,5==trade list
         private int moveInit, moveNow, moveNum, tickInt, tickNow;
 
         private int fInt;
@@ -40,9 +40,9 @@ namespace Tetra_Master
         private Dictionary<int, int[]> chosen = new Dictionary<int, int[]>();
         TradeBuyItems _Trade = new TradeBuyItems();
         DrawWindow _Draw = new DrawWindow();
-        private bool t_offer;
+        private bool offerOpen;
         private int[] stats, UserProfile = new int[7], CardGrid = new int[100];
-        private int cName;
+        private int requestedFace;
         private int[] arrows;
         private Dictionary<int, CardData> Cards = new Dictionary<int, CardData>();
 
@@ -68,33 +68,33 @@ namespace Tetra_Master
             PaintBack(false);
         }
         /// <summary>
-        /// Must run before the form is shown. Card_Names ends up holding every face index from 0 to
-        /// 99 with at least one copy, in ascending order, and card_names holds how many there are.
+        /// Must run before the form is shown. ownedFaces ends up holding every face index from 0 to
+        /// 99 with at least one copy, in ascending order, and faceCount holds how many there are.
         /// </summary>
-        public void SetUp(Dictionary<int, CardData> _Cards, int[] _cGrid, int[] uProfile, int _cardName, int[] _stats, int[] _arrows)
+        public void SetUp(Dictionary<int, CardData> _Cards, int[] _cGrid, int[] uProfile, int _cardFace, int[] _stats, int[] _arrows)
         {
             Cards = _Cards;
             CardGrid = _cGrid;
             UserProfile = uProfile;
             _Trade.Load(Cards,CardGrid);
-            cName = _cardName;
+            requestedFace = _cardFace;
             stats = _stats;
             arrows = _arrows;
-            // The price is worked out once here, and TR compares the running total against it.
-            price = _Draw.Price(cName, stats);
-            // card_names is never reset, so a second call would add to the count from the first.
+            // The price is worked out once here, and UpdateTotal compares the running total against it.
+            price = _Draw.Price(requestedFace, stats);
+            // faceCount is never reset, so a second call would add to the count from the first.
             for (int a = 0; a < 100; a++)
             {
                 if (CardGrid[a] > 0)
-                    card_names++;
+                    faceCount++;
             }
-            Card_Names = new int[card_names];
+            ownedFaces = new int[faceCount];
             int first = 0;
             for (int a = 0; a < 100;a++)
             {
                 if (CardGrid[a] > 0)
                 {
-                    Card_Names[first] = a;
+                    ownedFaces[first] = a;
                     first++;
                 }
             }
@@ -114,24 +114,24 @@ namespace Tetra_Master
             else
             {
                 _Trade.PaintScreen(offScreenGraphics);
-                TR();
+                UpdateTotal();
             }
-            _Trade.UpdateBars(offScreenGraphics, true,card_names, card_l);
-            _Trade.UpdateList(offScreenGraphics,Card_Names,card_l+card_s, info_l, chosen);
+            _Trade.UpdateBars(offScreenGraphics, true,faceCount, card_l);
+            _Trade.UpdateList(offScreenGraphics,ownedFaces,card_l+card_s, info_l, chosen);
             onScreenGraphics.DrawImage(offScreenBitmap, rect, rect, GraphicsUnit.Pixel);
 
         }
 
         /// <summary>
-        /// Sorts each press into a target w and a row in selected. flip keeps the row's area so
+        /// Sorts each press into an area in target and a row in selected. flip keeps the row's area so
         /// MouseUp can check the release lands on the same row.
         /// </summary>
         private void Trade_buy_MouseDown(object sender, MouseEventArgs e)
         {
-            selected = 0; w = 0;
-            if (card_w.Contains(e.X, e.Y) && !t_offer)
+            selected = 0; target = 0;
+            if (card_w.Contains(e.X, e.Y) && !offerOpen)
             {
-                w = 1; moveInit = e.Y;
+                target = 1; moveInit = e.Y;
                 // Card list rows are 36 pixels tall from y 117. Example: y 200 falls in 189 to
                 // 224, which is row 4, and flip.Y is 121 + 3*36 = 229.
                 if (e.Y < 153)
@@ -155,9 +155,9 @@ namespace Tetra_Master
                 flip = new Rectangle(82, 121 + (selected - 1) * 36, 304, 28);
                 tickInt = Environment.TickCount;
             }
-            if (info_w.Contains(e.X, e.Y) && !t_offer)
+            if (info_w.Contains(e.X, e.Y) && !offerOpen)
             {
-                w = 2; moveInit = e.Y;
+                target = 2; moveInit = e.Y;
                 // The info list holds three cells, each 108 pixels tall.
                 if (e.Y < 238)
                     selected = 1;
@@ -170,22 +170,22 @@ namespace Tetra_Master
             }
             if (new Rectangle(614, 18, 134, 52).Contains(e.X, e.Y))
             {
-                w = 3;
+                target = 3;
             }
             // The buy button only reacts once the offered total covers the price.
             if (new Rectangle(373, 28, 194, 32).Contains(e.X, e.Y) && total >= price)
             {
                 _Draw.SelectedWindow(offScreenGraphics, 379, 28, 194, 32,false);
                 onScreenGraphics.DrawImage(offScreenBitmap, rect, rect, GraphicsUnit.Pixel);
-                w = 4;
+                target = 4;
                 flip = new Rectangle(373, 28, 194, 32);
                 tickInt = Environment.TickCount;
             }
             // While the offer window is open, all input goes to it. A press outside it sets
             // selected to -1, and the window closes on release.
-            if (t_offer)
+            if (offerOpen)
             {
-                w = 5;
+                target = 5;
                 if (new Rectangle(109, 96, 558, 366).Contains(e.X, e.Y))
                 {
                     if (new Rectangle(153, 154, 470, 122).Contains(e.X, e.Y))
@@ -229,7 +229,7 @@ namespace Tetra_Master
         /// </summary>
         private void Trade_buy_MouseUp(object sender, MouseEventArgs e)
         {
-            switch(w)
+            switch(target)
             {
                 case 1:
                     if(!moved)
@@ -237,10 +237,10 @@ namespace Tetra_Master
                     {
                         tickNow = Environment.TickCount ;
                         // A row below the last owned face holds nothing to choose.
-                        if (tickNow - tickInt < 600 && card_l + selected - 1 < card_names)
+                        if (tickNow - tickInt < 600 && card_l + selected - 1 < faceCount)
                         {
                             // card_s is the highlighted row relative to the first visible row
-                            // card_l, so the chosen face is Card_Names[card_l + card_s]. A new
+                            // card_l, so the chosen face is ownedFaces[card_l + card_s]. A new
                             // face resets the info list to its first copy.
                             card_s = selected-1;
                             info_l = 0; info_s = 0;
@@ -255,14 +255,14 @@ namespace Tetra_Master
                     {
                         tickNow = Environment.TickCount;
                         // A cell below the last owned copy of the face holds no card to offer.
-                        if (tickNow - tickInt < 600 && info_l + selected - 1 < CardGrid[Card_Names[card_l + card_s]])
+                        if (tickNow - tickInt < 600 && info_l + selected - 1 < CardGrid[ownedFaces[card_l + card_s]])
                         {
                           
                             info_s = selected - 1;
-                            // TR must run after Flip_trade so the total and buy bar match the new
+                            // UpdateTotal must run after Flip_trade so the total and buy bar match the new
                             // selection.
                             Flip_trade();
-                            TR();
+                            UpdateTotal();
                             PaintBack(true);
                         }
                     }
@@ -293,9 +293,9 @@ namespace Tetra_Master
                             tickNow = Environment.TickCount;
                             if (tickNow - tickInt < 600)
                             {
-                                CardData offer = new CardData(cName, stats, arrows, 0, 0,0);
+                                CardData offer = new CardData(requestedFace, stats, arrows, 0, 0,0);
                                 _Trade.OfferWindow(offScreenGraphics, (total - price), chosen, offer);
-                                t_offer = true;
+                                offerOpen = true;
                                 timer1.Enabled = false;
                             }
                         }
@@ -309,7 +309,7 @@ namespace Tetra_Master
                         case -1:
                             if (!flip.Contains(e.X, e.Y))
                             {
-                                t_offer = false;
+                                offerOpen = false;
                                 PaintBack(false);
                             }
                             break;
@@ -320,7 +320,7 @@ namespace Tetra_Master
                                 // under key Count, rebuilds the per-face counts in the shared
                                 // CardGrid array, and credits the surplus to UserProfile[2].
                                 Dictionary<int,CardData> newCards = Return_Cards();
-                                CardData offer = new CardData(cName, stats, arrows, 0, 0,0);
+                                CardData offer = new CardData(requestedFace, stats, arrows, 0, 0,0);
                                 // Return_Cards numbers keys from 0 to Count-1, so Count is the
                                 // next free key.
                                 newCards.Add(newCards.Count, offer);
@@ -354,7 +354,7 @@ namespace Tetra_Master
 
                                 PaintBack(false);
                                 timer1.Enabled = true;
-                                t_offer = false;
+                                offerOpen = false;
 
                             }
                             else
@@ -372,13 +372,13 @@ namespace Tetra_Master
         /// <summary>
         /// Every 36 pixels of vertical drag scrolls the card list by one row. card_s moves the
         /// other way so the highlight stays on the same card. Scrolling stops at card_l equal to
-        /// card_names - 9, since nine rows are visible.
+        /// faceCount - 9, since nine rows are visible.
         /// </summary>
         private void Trade_buy_MouseMove(object sender, MouseEventArgs e)
         {
 
             moveNum = 0;
-            switch (w)
+            switch (target)
             {
                 case 1:
                     moveNow = e.Y;
@@ -394,7 +394,7 @@ namespace Tetra_Master
                         f_place++;
                         card_s++; card_l--;
                     }
-                    if (moveNum > 0 && card_l < card_names - 9)
+                    if (moveNum > 0 && card_l < faceCount - 9)
                     {
                         f_place--;
                         card_s--; card_l++;
@@ -420,7 +420,7 @@ namespace Tetra_Master
                     }
                     // The info list scrolls by 108-pixel steps over the copies of the current
                     // face, with three shown at once.
-                    if (moveNum > 0 && info_l < CardGrid[Card_Names[card_l + card_s]] - 3)
+                    if (moveNum > 0 && info_l < CardGrid[ownedFaces[card_l + card_s]] - 3)
                     {
                         info_s--; info_l++;
                     }
@@ -493,7 +493,7 @@ namespace Tetra_Master
         /// </summary>
         private void fader_Tick(object sender, EventArgs e)
         {
-            if (w == 1)
+            if (target == 1)
             {
                 if (f_place > 0 && f_place < 7)
                 {
@@ -543,7 +543,7 @@ namespace Tetra_Master
                 int[] check = null;
                 if (chosen.TryGetValue(a, out check))
                 {
-                    if (check[0] == Card_Names[card_l + card_s] && check[1] == info_l + info_s)
+                    if (check[0] == ownedFaces[card_l + card_s] && check[1] == info_l + info_s)
                     {
                         add = true;
                         num = a;
@@ -575,7 +575,7 @@ namespace Tetra_Master
                     num = chosen.Count;
 
 
-                chosen.Add(num, new int[] { Card_Names[card_l + card_s], info_l + info_s });
+                chosen.Add(num, new int[] { ownedFaces[card_l + card_s], info_l + info_s });
             }
             else
             {
@@ -596,7 +596,7 @@ namespace Tetra_Master
         /// it walks Cards in order and counts cards of that face until the count reaches the stored
         /// copy index, so copy index 2 is the third card of that face.
         /// </summary>
-        private void TR()
+        private void UpdateTotal()
         {
             // Info bar amount
             total = 0;
@@ -657,57 +657,57 @@ namespace Tetra_Master
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            if (buy_r)
+            if (buyBlink)
             {
                 _Draw.Text(offScreenGraphics, "Buy", 385, 34, 1,false);
-                buy_r = false;
+                buyBlink = false;
             }
             else
             {
                 _Draw.Text(offScreenGraphics, "Buy", 385, 34, 1,true);
-                buy_r = true;
+                buyBlink = true;
             }
             onScreenGraphics.DrawImage(offScreenBitmap, rect, rect, GraphicsUnit.Pixel);
         }
         /// <summary>
         /// Rebuilds the collection without the offered cards. For each card, numbers[face] counts
         /// the earlier cards of the same face, so a card is dropped when some chosen entry for that
-        /// face has that count as its copy index in check[1], as TR and the offer window read it.
+        /// face has that count as its copy index in check[1], as UpdateTotal and the offer window read it.
         /// </summary>
         private Dictionary<int, CardData> Return_Cards()
         {
-            Dictionary<int, CardData> Cards_ = new Dictionary<int, CardData>();
-            bool yes;
+            Dictionary<int, CardData> kept = new Dictionary<int, CardData>();
+            bool offered;
             int place = 0;
             int[] numbers = new int[100];
             foreach (CardData card in Cards.Values)
             {
-                yes = false;
+                offered = false;
                 foreach (int[] check in chosen.Values)
                 {
-                    if (!yes)
+                    if (!offered)
                     {
                         if (check[0] == card.CardFace)
                         {
                            
                             if (check[1] == numbers[check[0]])
                             {
-                                yes = true;
+                                offered = true;
                             }
                         }
                     }
                 }
                 
-                if (!yes)
+                if (!offered)
                 {
-                    Cards_.Add(place, card);
+                    kept.Add(place, card);
                     place++;
                 }
                 // Counted after the check so the current card compares against the copies before
                 // it, not itself.
                 numbers[card.CardFace]++;
             }
-            return Cards_;
+            return kept;
         }
 
         /// <summary>
@@ -716,7 +716,7 @@ namespace Tetra_Master
         /// </summary>
         private void blinking_arrows_Tick(object sender, EventArgs e)
         {
-            if (t_offer)
+            if (offerOpen)
             {
                 if (blink)
                 {

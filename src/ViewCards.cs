@@ -37,7 +37,7 @@ namespace Tetra_Master
         private bool selectedGC;
         private bool moved;
         private bool leave;
-        private bool choicen;
+        private bool answered;
         private bool resumed;
         private bool newC;
 
@@ -86,12 +86,12 @@ namespace Tetra_Master
         int chosenCard;
 
 
-        int widd;
+        int action;
 
         bool newFD = false;
         bool fUp = true;
         int fInt = 0;
-        int[] bxy;
+        int[] highlightXY;
         private System.Windows.Forms.Timer selectedT;
         private System.Windows.Forms.Timer timer1;
         private System.Windows.Forms.Timer SelectionSnap;
@@ -202,7 +202,7 @@ namespace Tetra_Master
 {                // assume its everything else, and set it to 270!
                 new System.Threading.Thread(new System.Threading.ThreadStart(() =>
                 {
-                    // be patient, wait for WM6 to do its resize thboth so 
+                    // be patient, wait for WM6 to do its resize thing so 
                     // the window coords are correct
                     // and the form widgets look right before messing with it!
                     System.Threading.Thread.Sleep(500);
@@ -223,10 +223,9 @@ namespace Tetra_Master
         private void DrawSelection()
         {
             // cardDisplay[chosenCard] indexes Main.UserCards, so chosenCard must not be -1 here.
-            int ceInt = chosenCard;
             _cardgrid.DrawSelection(offScreenGraphics,0);
-            _cardgrid.DisplayStat(offScreenGraphics, Main.UserCards[cardDisplay[ceInt]]);
-            _cardgrid.DisplayPrice(offScreenGraphics, Main.UserCards[cardDisplay[ceInt]], false);
+            _cardgrid.DisplayStat(offScreenGraphics, Main.UserCards[cardDisplay[chosenCard]]);
+            _cardgrid.DisplayPrice(offScreenGraphics, Main.UserCards[cardDisplay[chosenCard]], false);
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
         }
 
@@ -299,12 +298,12 @@ namespace Tetra_Master
             moved = false;
             selected = -1;
             #region Choice Pannel
-            // widd 1 or 2 means the trade-in or sell panel is open. Its two buttons set selected
+            // action 1 or 2 means the trade-in or sell panel is open. Its two buttons set selected
             // to 1 or 2 and mark that a choice was made.
-            if (widd == 1 || widd == 2)
+            if (action == 1 || action == 2)
             {
-                if (PreLoader.Key(3, e, new int[] { 0, 0 })) { selected = 1; choicen = true; }
-                if (PreLoader.Key(3, e, new int[] { 0, 1 })) { selected = 2; choicen = true; }
+                if (PreLoader.Key(3, e, new int[] { 0, 0 })) { selected = 1; answered = true; }
+                if (PreLoader.Key(3, e, new int[] { 0, 1 })) { selected = 2; answered = true; }
             }
             #endregion
             #region Click for Selected Card
@@ -316,7 +315,7 @@ namespace Tetra_Master
                 if (e.X < PreLoader.Key(3, new int[] { 1, 1 })[0])
                 {
                     selected = 0;
-                    widd = 1;
+                    action = 1;
                 }
 
                 if (e.X > PreLoader.Key(3, new int[] { 1, 1 })[1])
@@ -324,14 +323,14 @@ namespace Tetra_Master
                     if (e.X < PreLoader.Key(3, new int[] { 1, 1 })[2])
                     {
                         selected = 0;
-                        widd = 2;
+                        action = 2;
                     }
                 }
 
                 if (e.X > PreLoader.Key(3, new int[] { 1, 1 })[3])
                 {
                     selected = 0;
-                    widd = 3;
+                    action = 3;
                 }
             }
             #endregion
@@ -501,7 +500,7 @@ namespace Tetra_Master
                     if (PreLoader.Key(3, e, new int[] { 2, 5 }) && choiceint + selected < list_size)
                     {
                         Swid = true;
-                        widd = 0;
+                        action = 0;
                         selectedT.Enabled = false;
                         offScreenGraphics.DrawImage(BackgroundBitmap,PreLoader.Key(3, 0, new int[] { 4, 0 }),
                                     PreLoader.Key(3, 0, new int[] { 4, 0 }), GraphicsUnit.Pixel);
@@ -515,8 +514,8 @@ namespace Tetra_Master
                             if (chosenCard == choiceint + selected)
                             {
                                 selectedGC = false;
-                                widd = 0;
-                                choicen = false;
+                                action = 0;
+                                answered = false;
                                 Swid = false;
                                 resumed = true;
                                 selectedT.Enabled = true;
@@ -538,9 +537,9 @@ namespace Tetra_Master
                     }
                     press = 0;
                 }
-                if (widd > 0)
+                if (action > 0)
                 {
-                    switch (widd)
+                    switch (action)
                     {
                         case 3:
                             /*  Cancel  */
@@ -555,12 +554,12 @@ namespace Tetra_Master
                             break;
                         case 1:
                             #region Trade In
-                            if (choicen)
+                            if (answered)
                             {
                                 if (selected == 1)
                                 {
-                                    choicen = false;
-                                    widd = 0;
+                                    answered = false;
+                                    action = 0;
                                     // The card is removed by index and the type count is
                                     // decremented so that Main.CardGrid stays consistent with
                                     // Main.UserCards. The strip is then rebuilt because the
@@ -580,8 +579,8 @@ namespace Tetra_Master
                                 else
                                 {
                                     
-                                    choicen = false;
-                                    widd = 0;
+                                    answered = false;
+                                    action = 0;
                                     DrawSelection();
                                 }
                             }
@@ -595,7 +594,7 @@ namespace Tetra_Master
                             break;
                         case 2:
                             #region Sell Card
-                            if (choicen)
+                            if (answered)
                             {
                                 if (selected == 1)
                                 {
@@ -609,8 +608,8 @@ namespace Tetra_Master
                                     chosenCard = -1;
                                     Swid = false;
                                     selectedT.Enabled = true;
-                                    choicen = false;
-                                    widd = 0;
+                                    answered = false;
+                                    action = 0;
                                     _cardgrid.gridSquares(Background, Main.CardGrid);
                                     offScreenGraphics.DrawImage(BackgroundBitmap, PreLoader.Key(3, 0, new int[] { 1, 2 }), PreLoader.Key(3, 0, new int[] { 1, 2 }), GraphicsUnit.Pixel);
                                     findSelectableCards();
@@ -618,8 +617,8 @@ namespace Tetra_Master
                                 }
                                 else
                                 {
-                                    choicen = false;
-                                    widd = 0;
+                                    answered = false;
+                                    action = 0;
                                     DrawSelection();
                                 }
                             }
@@ -727,8 +726,8 @@ namespace Tetra_Master
                     if (resume)
                     {
                         selectedGC = false;
-                        widd = 0;
-                        choicen = false;
+                        action = 0;
+                        answered = false;
                         Swid = false;
                         resumed = true;
                         selectedT.Enabled = true;
@@ -796,9 +795,8 @@ namespace Tetra_Master
                 {
                     if (Main.UserCards[ci].CardFace == indexB)
                     {
-                        Tetra_Master.Settings.CardData tco = Main.UserCards[ci];
                         cardDisplay[i] = ci;
-                        _Card.DrawCard(CardLayer, (i + 1) * 26 + i * 84, 0, 0, tco);
+                        _Card.DrawCard(CardLayer, (i + 1) * 26 + i * 84, 0, 0, Main.UserCards[ci]);
                         i += 1;
                         // The scan stops once size cards are found. If UserCards holds fewer
                         // matches than CardGrid says, the remaining slots stay 0.
@@ -821,13 +819,13 @@ namespace Tetra_Master
                 {
                     // The highlight region is cached per type: a 28x28 square outline made of four
                     // 2 px edges with open corners.
-                    bxy = _cardgrid.Highlight(indexB);
+                    highlightXY = _cardgrid.Highlight(indexB);
                     newFD = false;
                     r_box.MakeEmpty();
-                    r_box.Union(new Rectangle(bxy[0] + 2, bxy[1], 24, 2));
-                    r_box.Union(new Rectangle(bxy[0] + 26, bxy[1] + 2, 2, 24));
-                    r_box.Union(new Rectangle(bxy[0] + 2, bxy[1] + 26, 24, 2));
-                    r_box.Union(new Rectangle(bxy[0], bxy[1] + 2, 2, 24));
+                    r_box.Union(new Rectangle(highlightXY[0] + 2, highlightXY[1], 24, 2));
+                    r_box.Union(new Rectangle(highlightXY[0] + 26, highlightXY[1] + 2, 2, 24));
+                    r_box.Union(new Rectangle(highlightXY[0] + 2, highlightXY[1] + 26, 24, 2));
+                    r_box.Union(new Rectangle(highlightXY[0], highlightXY[1] + 2, 2, 24));
                 }
                 // The red level pulses by steps of 40 between 0 and 240, reversing direction when
                 // a step would leave 0..255.
@@ -836,8 +834,8 @@ namespace Tetra_Master
                 if (Swid != true)
                 {
                     offScreenGraphics.FillRegion(f_Box, r_box);
-                    onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bxy[0], bxy[1], 28, 28),
-                        new Rectangle(bxy[0], bxy[1], 28, 28), GraphicsUnit.Pixel);
+                    onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(highlightXY[0], highlightXY[1], 28, 28),
+                        new Rectangle(highlightXY[0], highlightXY[1], 28, 28), GraphicsUnit.Pixel);
                 }
                 if (fUp)
                 {
