@@ -535,18 +535,18 @@ namespace Tetra_Master.Settings
                                             //<g00>: 00 cont from 0-9
                                             int c2 = 0;
                                             int start_game_count = 0;
-                                            bool хаха = false;
-                                            bool hehe = false;
+                                            bool tag_done = false;
+                                            bool entry_done = false;
                                             while (!end_line)
                                             {
                                                 if (strings.Substring(i, 4) != "/log")
                                                 {
                                                     DuelLog game_log = new DuelLog();
-                                                    hehe = false;
-                                                    while (!hehe)
+                                                    entry_done = false;
+                                                    while (!entry_done)
                                                     {
                                                         string curr_log = "";
-                                                        хаха = false;
+                                                        tag_done = false;
                                                         c2 = 0;
                                                         if (strings.Substring(i, 1) != "<")
                                                         {
@@ -563,7 +563,7 @@ namespace Tetra_Master.Settings
                                                                     break;
                                                                 case "b":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -584,13 +584,13 @@ namespace Tetra_Master.Settings
                                                                             //base stats, modifications
                                                                             game_log.BaseStats(int.Parse(k_sets[0]), int.Parse(k_sets[1]), int.Parse(k_sets[2]), k_round, int.Parse(k_sets[4]));
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "a":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -609,13 +609,13 @@ namespace Tetra_Master.Settings
 
                                                                             game_log.Attack(int.Parse(k_sets[0]), int.Parse(k_sets[1]), k_round);
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "c":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -639,13 +639,13 @@ namespace Tetra_Master.Settings
 
                                                                             game_log.InCombo(k_set);
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "f":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -669,14 +669,14 @@ namespace Tetra_Master.Settings
 
                                                                             game_log.InFlip(k_set);
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "/":
                                                                     if (xml_val.Substring(1, 1) == "g")
                                                                     {
-                                                                        hehe = true; //this ends the loop for the current game entry
+                                                                        entry_done = true; //this ends the loop for the current game entry
                                                                     }
                                                                     break;
 
