@@ -852,18 +852,18 @@ namespace Tetra_Master.Settings
             EncryptFile(save, path);
 
             //begin update dictionary
-            Dictionary<int, ProfileData> houlan = new Dictionary<int, ProfileData>(Profiles.Count - 1);
+            Dictionary<int, ProfileData> renumbered = new Dictionary<int, ProfileData>(Profiles.Count - 1);
 
             Profiles.Remove(p_c);
             p_c = 0;
             foreach (KeyValuePair<int, ProfileData> kvp in Profiles)
             {
-                houlan[p_c] = kvp.Value;
+                renumbered[p_c] = kvp.Value;
                 p_c++;
             }
 
             Main.Profiles.Clear();
-            Main.Profiles = houlan;
+            Main.Profiles = renumbered;
         }
 
         private string BlockS(bool local, int p)
