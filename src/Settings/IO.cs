@@ -266,7 +266,7 @@ namespace Tetra_Master.Settings
 
                                 bool keep_going = true;
 
-                                string n_var_e = "-1";
+                                string entry_num = "-1";
                                 while (keep_going)
                                 {
                                     end_line = false;
@@ -428,7 +428,7 @@ namespace Tetra_Master.Settings
                                                     i += 6;
                                                     break;
                                                 default:
-                                                    n_var_e = strings.Substring(i, 2);
+                                                    entry_num = strings.Substring(i, 2);
                                                     i += 3;
                                                     duel_set = new DuelChoices();
                                                     break;
@@ -703,7 +703,7 @@ namespace Tetra_Master.Settings
                                                 keep_going = false;
                                                 i += 2;
                                             }
-                                            else if (strings.Substring(i, 3) == ("b" + n_var_e))
+                                            else if (strings.Substring(i, 3) == ("b" + entry_num))
                                             {
                                                 Profiles[counter0].Queue.Add(counter2, duel_set);
                                                 counter2++;
