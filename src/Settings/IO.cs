@@ -324,12 +324,12 @@ namespace Tetra_Master.Settings
                                                             s3[1] = int.Parse(held2[1]);
                                                             s3[2] = int.Parse(held2[2]);
 
-                                                            int o = int.Parse(temp[4]);
-                                                            int e = int.Parse(temp[5]);
-                                                            int t = int.Parse(temp[6]);
-                                                            int u = int.Parse(temp[7]);
+                                                            int ownership = int.Parse(temp[4]);
+                                                            int battle_deck = int.Parse(temp[5]);
+                                                            int deck_number = int.Parse(temp[6]);
+                                                            int grid_place = int.Parse(temp[7]);
 
-                                                            BattleCard bc = new BattleCard(card_face, held, s1, s2, s3, o, e, t, u);
+                                                            BattleCard bc = new BattleCard(card_face, held, s1, s2, s3, ownership, battle_deck, deck_number, grid_place);
 
                                                             duel_set.e_cards.Add(duel_set.e_cards.Count, bc);
                                                             end_line = true;
@@ -380,12 +380,12 @@ namespace Tetra_Master.Settings
                                                             s3[1] = int.Parse(held2[1]);
                                                             s3[2] = int.Parse(held2[2]);
 
-                                                            int o = int.Parse(temp[5]);
-                                                            int e = int.Parse(temp[6]);
-                                                            int t = int.Parse(temp[7]);
-                                                            int u = int.Parse(temp[8]);
+                                                            int ownership = int.Parse(temp[5]);
+                                                            int battle_deck = int.Parse(temp[6]);
+                                                            int deck_number = int.Parse(temp[7]);
+                                                            int grid_place = int.Parse(temp[8]);
 
-                                                            BattleCard bc = new BattleCard(card_face, card_face_id, held, s1, s2, s3, o, e, t, u);
+                                                            BattleCard bc = new BattleCard(card_face, card_face_id, held, s1, s2, s3, ownership, battle_deck, deck_number, grid_place);
                                                             duel_set.y_cards.Add(duel_set.y_cards.Count, bc);
                                                             end_line = true;
                                                         }
