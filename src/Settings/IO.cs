@@ -445,9 +445,7 @@ namespace Tetra_Master.Settings
                                                 }
                                                 else
                                                 {
-                                                    int name = int.Parse(xml_val);
-
-                                                    duel_set.User_name = name;
+                                                    duel_set.User_name = int.Parse(xml_val);
                                                     end_line = true;
                                                 }
                                             }
@@ -763,11 +761,7 @@ namespace Tetra_Master.Settings
                                 i += 6;
                                 break;
                             case "end":
-                                int n2 = i;
-                                int n3 = 7;
-                                int n4 = Profiles[counter0].ProfileNumber;
-
-                                i = n2 + (n3 + n4.ToString().Length);
+                                i += 7 + Profiles[counter0].ProfileNumber.ToString().Length;
                                 counter0++;
                                 break;
                         }
