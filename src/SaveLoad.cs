@@ -183,10 +183,7 @@ namespace Tetra_Master {
 		} //End timer1_Tick();
 
 		private void BlinkingArrowsTimer_Tick(object sender, EventArgs e) {
-			bool pa = false, ma = false;
-			if (PreviousArrow) pa = true;
-			if (MoreArrow) ma = true;
-			_SL.more_blink(Scroll, pa, ma);
+			_SL.more_blink(Scroll, PreviousArrow, MoreArrow);
 			
 			offScreenGraphics.DrawImage(Scroll_bitmap, new Rectangle(703, 96, 22, 348), new Rectangle(0, 0, 22, 348), GraphicsUnit.Pixel);
 			onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(703, 96, 22, 348), new Rectangle(703, 96, 22, 348), GraphicsUnit.Pixel);
