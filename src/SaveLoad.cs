@@ -192,28 +192,28 @@ namespace Tetra_Master {
 		private void SelectionSnap_Tick(object sender, EventArgs e) {
 			//This is where the profiles and the r block will snap to the predermined position. 
 			//First int - The y amount to be moved at the current snap
-			int ssi = 20;
+			int step = 20;
 
-			bool itDo, ah;
+			bool snapping, settled;
 			if (v_snap) {
 				// A drag that ended a full block (124 px) upward while move_up is set is treated
 				// as already snapped to the top, so the snap does not run a full extra block.
 				if (moved_ammount == -124 && move_up && totalP > 3) moved_ammount = 0;
 				
-				itDo = true;
-				ah = false;
+				snapping = true;
+				settled = false;
 				// moved_ammount is settled once it sits on a multiple of 124 (one block of 120 px
 				// plus a 4 px gap); until then each tick moves it up to 20 px toward the nearest
 				// boundary.
 				for (int i = 0; i < totalP; i++) {
-					if (moved_ammount == (i * 124)) ah = true;
+					if (moved_ammount == (i * 124)) settled = true;
 				}
-				if (ah) itDo = false;
+				if (settled) snapping = false;
 				// At the first slot any offset still has to be pulled back to zero, even when it
 				// happens to be a block multiple.
-				if (choiceint == 0 && moved_ammount != 0) itDo = true;
+				if (choiceint == 0 && moved_ammount != 0) snapping = true;
 
-				if (itDo) {
+				if (snapping) {
 					//moved_ammount will be the same position as pullST, but the distance will be calculated normally so that the profiles will go up 
 					//and down without losing tha performance.
 					if (move_up) {
@@ -221,21 +221,21 @@ namespace Tetra_Master {
 							// The step is trimmed so the last tick lands exactly on the boundary
 							// rather than overshooting it; e.g. with moved_ammount 13 the final
 							// step is 13, not 20.
-							if (moved_ammount < ssi) ssi = moved_ammount;
+							if (moved_ammount < step) step = moved_ammount;
 						} else {
-							if ((124 + moved_ammount) < ssi) ssi = 124 + moved_ammount;
+							if ((124 + moved_ammount) < step) step = 124 + moved_ammount;
 						}
-						DisplayProfiles(moved_ammount - ssi);
+						DisplayProfiles(moved_ammount - step);
 					} else {
 						//For moving down the position becomes a negitive when the profiles are moved down, so here, it gets put back to positive and 
 						//in comparison to the y snap translation number. This is here for 3 reasons: A) for decending into it's default position, 
 						//B) for trying to go over the end when in the middle of a move, and C) when you want to move the profiles down for one profile.
 						if (moved_ammount < 0) {
-							if ((moved_ammount * -1) < ssi) ssi = (moved_ammount * -1);
+							if ((moved_ammount * -1) < step) step = (moved_ammount * -1);
 						} else {
-							if ((124 - moved_ammount) < ssi) ssi = 124 - moved_ammount;
+							if ((124 - moved_ammount) < step) step = 124 - moved_ammount;
 						}
-						DisplayProfiles(moved_ammount + ssi);
+						DisplayProfiles(moved_ammount + step);
 					}
 
 					onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(77, 82, 650, 376), new Rectangle(77, 82, 650, 376), GraphicsUnit.Pixel);
@@ -258,31 +258,31 @@ namespace Tetra_Master {
 				}
 			} else {
 				//Now for the movement of the R block
-				bool ItDo = true;
+				bool sliding = true;
 				for (int ba = 0; ba < 3; ba++) {
 					// The R block is at rest only at 0 or a whole multiple of 624 px (one 620 px
 					// frame plus a 4 px gap) in either direction.
-					if (r_Blocks[2] == (ba * 624) || r_Blocks[2] == (ba * -624)) ItDo = false;
+					if (r_Blocks[2] == (ba * 624) || r_Blocks[2] == (ba * -624)) sliding = false;
 				}
 
-				if (ItDo) {
+				if (sliding) {
 					//Check to see the direction it is going
 					if (move_up) {
 						if (r_Blocks[2] < 0) {
 							// Mirrors the vertical snap, but with a 624 px period; each tick moves
 							// at most 20 px and the last one lands exactly on the boundary.
-							if ((624 + r_Blocks[2]) < ssi) ssi = (624 + r_Blocks[2]);
+							if ((624 + r_Blocks[2]) < step) step = (624 + r_Blocks[2]);
 						} else {
-							if (r_Blocks[2] < ssi) ssi = r_Blocks[2];
+							if (r_Blocks[2] < step) step = r_Blocks[2];
 						}
-						MoveBlocks(r_Blocks[2] - ssi);
+						MoveBlocks(r_Blocks[2] - step);
 					} else {
 						if (r_Blocks[2] > 0) {
-							if ((624 - r_Blocks[2]) < ssi) ssi = (624 - r_Blocks[2]);
+							if ((624 - r_Blocks[2]) < step) step = (624 - r_Blocks[2]);
 						} else {
-							if ((r_Blocks[2] * -1) < ssi) ssi = (r_Blocks[2] * -1);
+							if ((r_Blocks[2] * -1) < step) step = (r_Blocks[2] * -1);
 						}
-						MoveBlocks(r_Blocks[2] + ssi);
+						MoveBlocks(r_Blocks[2] + step);
 					}
 					onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
 				} else {
