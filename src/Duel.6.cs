@@ -437,7 +437,7 @@ namespace Tetra_Master
                         _Draw.Text(offScreenGraphics, "Next Duel:", 263, 343, 2, false);
                         _Draw.HorizontalBar(offScreenGraphics, 261, 362, 178, 1);
                         // Username:
-                        _Draw.Text(offScreenGraphics, "User: " + Main.Queue[1].User_nameS, 263, 376, 2, false);
+                        _Draw.Text(offScreenGraphics, "User: " + Main.Queue[1].User_idS, 263, 376, 2, false);
                         // AVG level:
                         _Draw.Text(offScreenGraphics, "AVG Level: " + Main.Queue[1].skill, 263, 400, 2, false);
                         // wager:

@@ -76,7 +76,7 @@ namespace Tetra_Master
             for (int i = 0; i < 9; i++)
             {
                 DuelChoices d = new DuelChoices();
-                d.User_name = rand.Next(1000, 10000);
+                d.User_id = rand.Next(1000, 10000);
                 int level = Math.Max(0, Math.Min(15, Main.UserProfile[1] + i / 3 - 1));
                 double sum = 0;
                 for (int key = 0; key < 5; key++)
@@ -154,7 +154,7 @@ namespace Tetra_Master
             {
                 int[] p = Rect(0, i);
                 _Draw.Window(Background, 1, p, true);
-                _Draw.Text(Background, "User: " + Main.Choices[i].User_nameS, p[0] + k1[0], p[1] + k1[1], k1[2], false);
+                _Draw.Text(Background, "User: " + Main.Choices[i].User_idS, p[0] + k1[0], p[1] + k1[1], k1[2], false);
                 _Draw.HorizontalBar(Background, p[0] + k2[0], p[1] + k2[1], k2[2], k2[3]);
                 _Draw.Text(Background, "AVG Level: " + Main.Choices[i].skill, p[0] + k3[0], p[1] + k3[1], k3[2], false);
                 _Draw.Text(Background, "Wager: " + wager, p[0] + k4[0], p[1] + k4[1], k4[2], false);
@@ -210,7 +210,7 @@ namespace Tetra_Master
                     break;
                 case 3:
                     _Draw.Window(offScreenGraphics, 2, PreLoader.Key(8, new int[] { 4, -1 }), true);
-                    _Draw.Text(offScreenGraphics, "Duel User " + Main.Choices[opponent].User_nameS + " for this wager?", PreLoader.Key(8, new int[] { 4, 2 }));
+                    _Draw.Text(offScreenGraphics, "Duel User " + Main.Choices[opponent].User_idS + " for this wager?", PreLoader.Key(8, new int[] { 4, 2 }));
                     _Draw.TButton(offScreenGraphics, "Yes", Rect(3, 0), false);
                     _Draw.TButton(offScreenGraphics, "No", Rect(3, 1), false);
                     break;

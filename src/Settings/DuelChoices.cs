@@ -18,7 +18,7 @@ namespace Tetra_Master.Settings
         public Dictionary<int, DuelLog> Log = new Dictionary<int, DuelLog>();
         public int wager_amount;
         private int user_id;
-        public int User_name
+        public int User_id
         {
             get { return user_id; }
             // Both setters keep the number and its decimal text in step, so either property can be
@@ -27,7 +27,7 @@ namespace Tetra_Master.Settings
         }
         
         private string user_ids;
-        public string User_nameS
+        public string User_idS
         {
             get { return user_ids; }
             // int.Parse throws on null or non-numeric text such as "12a".

@@ -445,7 +445,7 @@ namespace Tetra_Master.Settings
                                                 }
                                                 else
                                                 {
-                                                    duel_set.User_name = int.Parse(xml_val);
+                                                    duel_set.User_id = int.Parse(xml_val);
                                                     end_line = true;
                                                 }
                                             }
@@ -933,7 +933,7 @@ namespace Tetra_Master.Settings
                         save += ">";
 
                         //ids
-                        save += "<eid>" + kvp.Value.User_nameS + "</eid>";
+                        save += "<eid>" + kvp.Value.User_idS + "</eid>";
 
                         //settings
                         save += "<sts>";
@@ -1199,7 +1199,7 @@ namespace Tetra_Master.Settings
                         save += ">";
 
                         //ids
-                        save += "<eid>" + kvp.Value.User_nameS + "</eid>";
+                        save += "<eid>" + kvp.Value.User_idS + "</eid>";
 
                         //settings
                         save += "<sts>";

@@ -79,7 +79,7 @@ namespace Tetra_Master.Tests
                 Main.CardGrid[10 * c + slot]++;
             }
             DuelChoices q = new DuelChoices();
-            q.User_nameS = "17";
+            q.User_idS = "17";
             q.skill = 3.5;
             q.wager_type = 1;
             q.wager_amount = 300;
@@ -121,7 +121,7 @@ namespace Tetra_Master.Tests
             string s = "";
             foreach (DuelChoices q in queue.Values)
             {
-                s += q.User_name + "|" + q.skill + "|" + q.wager_type + "|" + q.wager_amount + "|" + string.Join(".", q.spool) + "|";
+                s += q.User_id + "|" + q.skill + "|" + q.wager_type + "|" + q.wager_amount + "|" + string.Join(".", q.spool) + "|";
                 s += string.Join(";", q.e_cards.Values.Select(Text)) + "|" + string.Join(";", q.y_cards.Values.Select(Text)) + "|";
                 s += string.Join(".", q.bricks.Cast<int>()) + "|" + string.Join(".", q.grid_objects) + "|";
                 foreach (DuelLog l in q.Log.Values)

@@ -101,7 +101,7 @@ namespace Tetra_Master.Tests
             // A save after the duel writes this entry as IO reads it back.
             string block = (string)typeof(IO).GetMethod("BlockS", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(new IO(), new object[] { true, -1 });
-            Assert.Contains("<eid>" + d.User_nameS + "</eid><sts>" + d.skill + ",2,200,0.0</sts>", block);
+            Assert.Contains("<eid>" + d.User_idS + "</eid><sts>" + d.skill + ",2,200,0.0</sts>", block);
         }
 
         [Fact]
