@@ -662,7 +662,7 @@ namespace Tetra_Master {
 											// a large slope up or down and stays a scroll. With no
 											// x movement the division gives infinity or NaN, which
 											// fails the test.
-											double slope = (double)((moveNow[1] - moveInit[1])) / (double)((moveNow[0] - moveInit[0]));
+											double slope = (double)(moveNow[1] - moveInit[1]) / (moveNow[0] - moveInit[0]);
 											if (Math.Abs(slope) < 0.05 && (moveNow[1] - moveInit[1]) < 80) {
 												b_has++;
 												DisplayProfiles(0);
