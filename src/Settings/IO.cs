@@ -266,7 +266,7 @@ namespace Tetra_Master.Settings
 
                                 bool keep_going = true;
 
-                                string n_var_e = "-1";
+                                string entry_num = "-1";
                                 while (keep_going)
                                 {
                                     end_line = false;
@@ -324,12 +324,12 @@ namespace Tetra_Master.Settings
                                                             s3[1] = int.Parse(held2[1]);
                                                             s3[2] = int.Parse(held2[2]);
 
-                                                            int o = int.Parse(temp[4]);
-                                                            int e = int.Parse(temp[5]);
-                                                            int t = int.Parse(temp[6]);
-                                                            int u = int.Parse(temp[7]);
+                                                            int ownership = int.Parse(temp[4]);
+                                                            int battle_deck = int.Parse(temp[5]);
+                                                            int deck_number = int.Parse(temp[6]);
+                                                            int grid_place = int.Parse(temp[7]);
 
-                                                            BattleCard bc = new BattleCard(card_face, held, s1, s2, s3, o, e, t, u);
+                                                            BattleCard bc = new BattleCard(card_face, held, s1, s2, s3, ownership, battle_deck, deck_number, grid_place);
 
                                                             duel_set.e_cards.Add(duel_set.e_cards.Count, bc);
                                                             end_line = true;
@@ -380,12 +380,12 @@ namespace Tetra_Master.Settings
                                                             s3[1] = int.Parse(held2[1]);
                                                             s3[2] = int.Parse(held2[2]);
 
-                                                            int o = int.Parse(temp[5]);
-                                                            int e = int.Parse(temp[6]);
-                                                            int t = int.Parse(temp[7]);
-                                                            int u = int.Parse(temp[8]);
+                                                            int ownership = int.Parse(temp[5]);
+                                                            int battle_deck = int.Parse(temp[6]);
+                                                            int deck_number = int.Parse(temp[7]);
+                                                            int grid_place = int.Parse(temp[8]);
 
-                                                            BattleCard bc = new BattleCard(card_face, card_face_id, held, s1, s2, s3, o, e, t, u);
+                                                            BattleCard bc = new BattleCard(card_face, card_face_id, held, s1, s2, s3, ownership, battle_deck, deck_number, grid_place);
                                                             duel_set.y_cards.Add(duel_set.y_cards.Count, bc);
                                                             end_line = true;
                                                         }
@@ -428,7 +428,7 @@ namespace Tetra_Master.Settings
                                                     i += 6;
                                                     break;
                                                 default:
-                                                    n_var_e = strings.Substring(i, 2);
+                                                    entry_num = strings.Substring(i, 2);
                                                     i += 3;
                                                     duel_set = new DuelChoices();
                                                     break;
@@ -445,9 +445,7 @@ namespace Tetra_Master.Settings
                                                 }
                                                 else
                                                 {
-                                                    int name = int.Parse(xml_val);
-
-                                                    duel_set.User_name = name;
+                                                    duel_set.User_id = int.Parse(xml_val);
                                                     end_line = true;
                                                 }
                                             }
@@ -535,18 +533,18 @@ namespace Tetra_Master.Settings
                                             //<g00>: 00 cont from 0-9
                                             int c2 = 0;
                                             int start_game_count = 0;
-                                            bool хаха = false;
-                                            bool hehe = false;
+                                            bool tag_done = false;
+                                            bool entry_done = false;
                                             while (!end_line)
                                             {
                                                 if (strings.Substring(i, 4) != "/log")
                                                 {
                                                     DuelLog game_log = new DuelLog();
-                                                    hehe = false;
-                                                    while (!hehe)
+                                                    entry_done = false;
+                                                    while (!entry_done)
                                                     {
                                                         string curr_log = "";
-                                                        хаха = false;
+                                                        tag_done = false;
                                                         c2 = 0;
                                                         if (strings.Substring(i, 1) != "<")
                                                         {
@@ -563,7 +561,7 @@ namespace Tetra_Master.Settings
                                                                     break;
                                                                 case "b":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -584,13 +582,13 @@ namespace Tetra_Master.Settings
                                                                             //base stats, modifications
                                                                             game_log.BaseStats(int.Parse(k_sets[0]), int.Parse(k_sets[1]), int.Parse(k_sets[2]), k_round, int.Parse(k_sets[4]));
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "a":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -609,13 +607,13 @@ namespace Tetra_Master.Settings
 
                                                                             game_log.Attack(int.Parse(k_sets[0]), int.Parse(k_sets[1]), k_round);
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "c":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -639,13 +637,13 @@ namespace Tetra_Master.Settings
 
                                                                             game_log.InCombo(k_set);
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "f":
                                                                     c2 += 4;
-                                                                    while (!хаха)
+                                                                    while (!tag_done)
                                                                     {
                                                                         if (xml_val.Substring(c2, 1) != "<")
                                                                         {
@@ -669,14 +667,14 @@ namespace Tetra_Master.Settings
 
                                                                             game_log.InFlip(k_set);
 
-                                                                            хаха = true;
+                                                                            tag_done = true;
                                                                         }
                                                                     }
                                                                     break;
                                                                 case "/":
                                                                     if (xml_val.Substring(1, 1) == "g")
                                                                     {
-                                                                        hehe = true; //this ends the loop for the current game entry
+                                                                        entry_done = true; //this ends the loop for the current game entry
                                                                     }
                                                                     break;
 
@@ -703,7 +701,7 @@ namespace Tetra_Master.Settings
                                                 keep_going = false;
                                                 i += 2;
                                             }
-                                            else if (strings.Substring(i, 3) == ("b" + n_var_e))
+                                            else if (strings.Substring(i, 3) == ("b" + entry_num))
                                             {
                                                 Profiles[counter0].Queue.Add(counter2, duel_set);
                                                 counter2++;
@@ -763,11 +761,7 @@ namespace Tetra_Master.Settings
                                 i += 6;
                                 break;
                             case "end":
-                                int n2 = i;
-                                int n3 = 7;
-                                int n4 = Profiles[counter0].ProfileNumber;
-
-                                i = n2 + (n3 + n4.ToString().Length);
+                                i += 7 + Profiles[counter0].ProfileNumber.ToString().Length;
                                 counter0++;
                                 break;
                         }
@@ -852,18 +846,18 @@ namespace Tetra_Master.Settings
             EncryptFile(save, path);
 
             //begin update dictionary
-            Dictionary<int, ProfileData> houlan = new Dictionary<int, ProfileData>(Profiles.Count - 1);
+            Dictionary<int, ProfileData> renumbered = new Dictionary<int, ProfileData>(Profiles.Count - 1);
 
             Profiles.Remove(p_c);
             p_c = 0;
             foreach (KeyValuePair<int, ProfileData> kvp in Profiles)
             {
-                houlan[p_c] = kvp.Value;
+                renumbered[p_c] = kvp.Value;
                 p_c++;
             }
 
             Main.Profiles.Clear();
-            Main.Profiles = houlan;
+            Main.Profiles = renumbered;
         }
 
         private string BlockS(bool local, int p)
@@ -939,7 +933,7 @@ namespace Tetra_Master.Settings
                         save += ">";
 
                         //ids
-                        save += "<eid>" + kvp.Value.User_nameS + "</eid>";
+                        save += "<eid>" + kvp.Value.User_idS + "</eid>";
 
                         //settings
                         save += "<sts>";
@@ -1205,7 +1199,7 @@ namespace Tetra_Master.Settings
                         save += ">";
 
                         //ids
-                        save += "<eid>" + kvp.Value.User_nameS + "</eid>";
+                        save += "<eid>" + kvp.Value.User_idS + "</eid>";
 
                         //settings
                         save += "<sts>";
