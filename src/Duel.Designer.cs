@@ -167,9 +167,9 @@ namespace Tetra_Master {
         //type, lock, and loser
         int[] y_p = new int[5] { 1 * 66, 2 * 66, 3 * 66, 4 * 66, 5 * 66 };
 
-        #region NPC AI
-        int m_b = 0; //Best Move
-        int m_c = 0; //Second Best move
+        #region Milestone message
+        int milestone_card = 0; //User card the milestone message is shown beside
+        int milestone_kind = 0; //0 = Power, 1 = Type Upgrade, 2 = Type Downgrade, 3 = Phys Def, 4 = Mag Def
         #endregion
         int ex_enter = 0; //0 = Look At Detail Card, 1 = exchange detail
         int button_sel = 0; //0 = Top Left, 1 = Top Right, 2 = Bottom Left, 3 = Bottom Right

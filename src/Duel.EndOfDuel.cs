@@ -45,7 +45,7 @@ namespace Tetra_Master
                 bool lev_up = false;
                 int xp_hold, mx_xp;
                 BattleCard card_c;
-                m_b = card;
+                milestone_card = card;
                 card_c = Y_Cards[card];
                 // new milestone checks.
                 int[] vis_stats;
@@ -99,10 +99,10 @@ namespace Tetra_Master
                     // with no stat counter.
                     card_c.Stats[0]++;
                     exist = true;
-                    m_c = 0;
+                    milestone_kind = 0;
                     // Milestone runs on a thread but is joined at once, so the duel loop blocks
-                    // until the fade ends; it passes its card and message through the fields m_b
-                    // and m_c, which must be set before Start.
+                    // until the fade ends; it passes its card and message through the fields
+                    // milestone_card and milestone_kind, which must be set before Start.
                     System.Threading.Thread n = new System.Threading.Thread(Milestone);
                     n.Start();
                     n.Join();
@@ -126,7 +126,7 @@ namespace Tetra_Master
                             // Types 0 and 1 both move to type 2 and show the upgrade message.
                             card_c.Stats[1] = 2;
                             exist = true;
-                            m_c = 1;
+                            milestone_kind = 1;
                             System.Threading.Thread n = new System.Threading.Thread(Milestone);
                             n.Start();
                             n.Join();
@@ -146,7 +146,7 @@ namespace Tetra_Master
                             // downgrade message, whatever that value is.
                             card_c.Stats[1] = vis_stats[1];
                             exist = true;
-                            m_c = 2;
+                            milestone_kind = 2;
                             System.Threading.Thread n = new System.Threading.Thread(Milestone);
                             n.Start();
                             n.Join();
@@ -165,7 +165,7 @@ namespace Tetra_Master
                             // Type 3 stays 3 yet still shows the upgrade message.
                             card_c.Stats[1] = 3;
                             exist = true;
-                            m_c = 1;
+                            milestone_kind = 1;
                             System.Threading.Thread n = new System.Threading.Thread(Milestone);
                             n.Start();
                             n.Join();
@@ -187,7 +187,7 @@ namespace Tetra_Master
                         onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
                     }
                     exist = true;
-                    m_c = 3;
+                    milestone_kind = 3;
                     System.Threading.Thread n = new System.Threading.Thread(Milestone);
                     n.Start();
                     n.Join();
@@ -207,7 +207,7 @@ namespace Tetra_Master
                         onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
                     }
                     exist = true;
-                    m_c = 4;
+                    milestone_kind = 4;
                     System.Threading.Thread n = new System.Threading.Thread(Milestone);
                     n.Start();
                     n.Join();
@@ -292,7 +292,7 @@ namespace Tetra_Master
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
         }
         /// <summary>
-        /// Fades in and out the message of milestone m_c next to card m_b.
+        /// Fades in and out the milestone message milestone_kind next to card milestone_card.
         /// </summary>
         private void Milestone()
         {
@@ -309,7 +309,7 @@ namespace Tetra_Master
            //// 612 - 485
            // block 208*40
            // Background pick
-           switch (m_b)
+           switch (milestone_card)
            {
                // Message rows sit 31 pixels above the card rows used in Check_Upgrades, e.g. card
                // 0 at 66 gives 97.
@@ -320,7 +320,7 @@ namespace Tetra_Master
                case 4:  bg_y = 361; break;
            }
            // Background block width size
-           switch (m_c)
+           switch (milestone_kind)
            {
                // len_x is the block width fitted to the text; all must stay at or below the 208
                // width of AuxBitmap.
@@ -346,7 +346,7 @@ namespace Tetra_Master
                    break;
            }
             // Background pick
-            switch (m_c)
+            switch (milestone_kind)
             {
                 case 0:
                     // Each start x plus its width ends at 619, just left of the card column at
