@@ -34,8 +34,8 @@ namespace Tetra_Master
 
             int v_s = 0;
             bool exist = false;
-            int bg_y = 0; // Card position.
-            int c_n = 0; // Cards
+            int card_x = 0; // Card position.
+            int card_y = 0;
             // getting info ready
             Y_Cardsb = Y_Cards;
             // Exactly five user cards are walked, and Y_Cards is indexed 0..4 without a bounds
@@ -51,27 +51,26 @@ namespace Tetra_Master
                 int[] vis_stats;
                 vis_stats = _Draw.Max_Visual_Stat(card_c.CardFace);
 
-                // Every user card sits in the column at x 631; despite its name, bg_y holds the x
-                // position here, and c_n holds the y.
-                bg_y = 631;                     // X is always the same for the same window width
+                // Every user card sits in the column at x 631, held in card_x; card_y holds the y.
+                card_x = 631;                     // X is always the same for the same window width
                 // Row y is 66 per slot: card 0 at 66, card 4 at 330, the same rows
                 // Update_CardLayer redraws.
                 switch (card)
                 {
                     case 0:
-                        c_n = 66;
+                        card_y = 66;
                         break;
                     case 1:
-                        c_n = 132;
+                        card_y = 132;
                         break;
                     case 2:
-                        c_n = 198;
+                        card_y = 198;
                         break;
                     case 3:
-                        c_n = 264;
+                        card_y = 264;
                         break;
                     case 4:
-                        c_n = 330;
+                        card_y = 330;
                         break;
                 }
 
@@ -92,8 +91,8 @@ namespace Tetra_Master
                     if (!lev_up)
                         {
                             lev_up = true;
-                            _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                            onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                            _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                            onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                         }
                     // Only power bumps Stats[0]; the defense milestones below change XP alone,
                     // with no stat counter.
@@ -120,8 +119,8 @@ namespace Tetra_Master
                             if (!lev_up)
                             {
                                 lev_up = true;
-                                _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                                _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                             }
                             // Types 0 and 1 both move to type 2 and show the upgrade message.
                             card_c.Stats[1] = 2;
@@ -139,8 +138,8 @@ namespace Tetra_Master
                             if (!lev_up)
                             {
                                 lev_up = true;
-                                _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                                _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                             }
                             // Type 2 takes the card's value from Max_Visual_Stat and shows the
                             // downgrade message, whatever that value is.
@@ -159,8 +158,8 @@ namespace Tetra_Master
                             if (!lev_up)
                             {
                                 lev_up = true;
-                                _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                                _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                             }
                             // Type 3 stays 3 yet still shows the upgrade message.
                             card_c.Stats[1] = 3;
@@ -183,8 +182,8 @@ namespace Tetra_Master
                     if (!lev_up)
                     {
                         lev_up = true;
-                        _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                        _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                     }
                     exist = true;
                     milestone_kind = 3;
@@ -203,8 +202,8 @@ namespace Tetra_Master
                     if (!lev_up)
                     {
                         lev_up = true;
-                        _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                        _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                     }
                     exist = true;
                     milestone_kind = 4;
@@ -229,9 +228,9 @@ namespace Tetra_Master
                     mcard_graphics.Clear(BackColor);
                     // The card is copied in three strips that skip the 2-pixel corners, giving the
                     // flash image rounded corners.
-                    mcard_graphics.DrawImage(offScreenBitmap, 2, 0, new Rectangle(bg_y + 2, c_n, 80, 2), GraphicsUnit.Pixel);
-                    mcard_graphics.DrawImage(offScreenBitmap, 0, 2, new Rectangle(bg_y, c_n + 2, 84, 98), GraphicsUnit.Pixel);
-                    mcard_graphics.DrawImage(offScreenBitmap, 2, 100, new Rectangle(bg_y + 2, c_n + 100, 80, 2), GraphicsUnit.Pixel);
+                    mcard_graphics.DrawImage(offScreenBitmap, 2, 0, new Rectangle(card_x + 2, card_y, 80, 2), GraphicsUnit.Pixel);
+                    mcard_graphics.DrawImage(offScreenBitmap, 0, 2, new Rectangle(card_x, card_y + 2, 84, 98), GraphicsUnit.Pixel);
+                    mcard_graphics.DrawImage(offScreenBitmap, 2, 100, new Rectangle(card_x + 2, card_y + 100, 80, 2), GraphicsUnit.Pixel);
                     while (!flash_finished)
                     {
                         // The flash runs twice: first over the old image, then over the redrawn
@@ -250,8 +249,8 @@ namespace Tetra_Master
                             }
                         }
                         // Apply ui
-                        offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(bg_y, c_n, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
-                        onScreenGraphics.DrawImage(offScreenBitmap, bg_y, c_n, new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                        offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(card_x, card_y, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
+                        onScreenGraphics.DrawImage(offScreenBitmap, card_x, card_y, new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                         // 100 ms per flash step keeps the animation visible; the whole method
                         // blocks the UI thread meanwhile.
                         System.Threading.Thread.Sleep(100);
