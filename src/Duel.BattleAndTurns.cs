@@ -1042,9 +1042,9 @@ namespace Tetra_Master
                 Check_Upgrades();
             }
 
-            Dry_Bitmap = new Bitmap(212, 100);
-            Dry_Layer = Graphics.FromImage(Dry_Bitmap);
-            Dry_Layer.Clear(BackColor);
+            info_bitmap = new Bitmap(212, 100);
+            info_layer = Graphics.FromImage(info_bitmap);
+            info_layer.Clear(BackColor);
 
             // In wagers 1 to 4, UserProfile[3] increments on every result, [5] on a win or perfect
             // win, [6] on a loss, and [7] on a draw; practice (5) counts nothing.

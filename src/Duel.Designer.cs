@@ -65,8 +65,8 @@ namespace Tetra_Master {
         private System.Drawing.Bitmap mcard_bitmap;
         private System.Drawing.Graphics card_layer;
         private System.Drawing.Bitmap card_bitmap;
-        private System.Drawing.Graphics Dry_Layer;
-        private System.Drawing.Bitmap Dry_Bitmap;
+        private System.Drawing.Graphics info_layer;
+        private System.Drawing.Bitmap info_bitmap;
 
         //Card Snapping Variables
         private double c_x = 0, c_y = 0;

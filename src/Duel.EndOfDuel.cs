@@ -456,12 +456,12 @@ namespace Tetra_Master
                         {
                             // With no queued duel, the button is drawn at alpha 100 over the saved
                             // background to look disabled.
-                            Dry_Layer.DrawImage(offScreenBitmap, 0, 0, new Rectangle(271, 265, 140, 36), GraphicsUnit.Pixel);
+                            info_layer.DrawImage(offScreenBitmap, 0, 0, new Rectangle(271, 265, 140, 36), GraphicsUnit.Pixel);
                             _Draw.Window(offScreenGraphics, 1, 271, 265, 140, 36, true);
 
-                            Dry_Layer.DrawImage(offScreenBitmap, 4, 4, new Rectangle(275, 269, 132, 28), GraphicsUnit.Pixel);
+                            info_layer.DrawImage(offScreenBitmap, 4, 4, new Rectangle(275, 269, 132, 28), GraphicsUnit.Pixel);
                             _Draw.Text(offScreenGraphics, "Next duel", 289, 275, 2, false);
-                            _Draw.DrawAlpha(offScreenGraphics, Dry_Layer, 100, 271, 265, 140, 36);
+                            _Draw.DrawAlpha(offScreenGraphics, info_layer, 100, 271, 265, 140, 36);
                         }
                         else
                         {
@@ -800,19 +800,19 @@ namespace Tetra_Master
                 // Draw the selected card in the beginning
                 _Card.DrawCard_g(mcard_graphics, (E_Cards[card]));
                 // Show info next to it
-                Dry_Layer.Clear(BackColor);
-                _Draw.Window(Dry_Layer, 2, 0, 4, 212, 96, true);
-                _Draw.WindowName(Dry_Layer, 24, 0, Constants.WindowNames.info);
-                _Draw.Text(Dry_Layer, _Draw.CardName((E_Cards[card]).CardFace), 18, 22, 2, false);
+                info_layer.Clear(BackColor);
+                _Draw.Window(info_layer, 2, 0, 4, 212, 96, true);
+                _Draw.WindowName(info_layer, 24, 0, Constants.WindowNames.info);
+                _Draw.Text(info_layer, _Draw.CardName((E_Cards[card]).CardFace), 18, 22, 2, false);
                 // CardFace is 0-based, so it is shown plus one.
                 string str = "NO:" + ((E_Cards[card]).CardFace + 1);
-                _Draw.Text(Dry_Layer, str, 18, 44, 2, false);
+                _Draw.Text(info_layer, str, 18, 44, 2, false);
                 // Stock
-                _Draw.Text(Dry_Layer, "Stock:", 18, 66, 2, false);
-                _Draw.Text(Dry_Layer, Main.Stock_Check((E_Cards[card]).CardFace).ToString(), 98, 66, 2, false);
+                _Draw.Text(info_layer, "Stock:", 18, 66, 2, false);
+                _Draw.Text(info_layer, Main.Stock_Check((E_Cards[card]).CardFace).ToString(), 98, 66, 2, false);
                 // 
                 offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(85, y_p[card], 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
-                offScreenGraphics.DrawImage(Dry_Bitmap, new Rectangle(189, y_p[card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
+                offScreenGraphics.DrawImage(info_bitmap, new Rectangle(189, y_p[card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
             }
             else
             {
@@ -892,7 +892,7 @@ namespace Tetra_Master
                 // Fix current card layer
                 offScreenGraphics.DrawImage(card_bitmap, new Rectangle(0, 0, 800, 480), 0, 0, 800, 480, GraphicsUnit.Pixel, ia);
                 // Add Magicron
-                offScreenGraphics.DrawImage(Dry_Bitmap, new Rectangle(cards_pos[1, i, 0], cards_pos[1, i, 1], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
+                offScreenGraphics.DrawImage(info_bitmap, new Rectangle(cards_pos[1, i, 0], cards_pos[1, i, 1], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
                 // Apply chosen card
                 offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(cards_pos[0, i, 0], cards_pos[0, i, 1], 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
                 onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);

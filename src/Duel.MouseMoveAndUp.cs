@@ -174,7 +174,7 @@ namespace Tetra_Master
                                 this.offScreenGraphics.DrawImage(this.card_bitmap, new Rectangle(0, 0, 800, 480), 0, 0, 800, 480, GraphicsUnit.Pixel, ia);
 
                                 this.offScreenGraphics.DrawImage(this.mcard_bitmap, new Rectangle(85 + (e.X - this.ex_enter), this.y_p[s_card], 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, this.ia);
-                                this.offScreenGraphics.DrawImage(this.Dry_Bitmap, new Rectangle(189 + (e.X - this.ex_enter), this.y_p[s_card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, this.ia);
+                                this.offScreenGraphics.DrawImage(this.info_bitmap, new Rectangle(189 + (e.X - this.ex_enter), this.y_p[s_card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, this.ia);
 
                                 this._Draw.Window(this.offScreenGraphics, 1, 269, 28, 262, 40, true);
                                 this._Draw.HorizontalBar(this.offScreenGraphics, 269, 22, 262, 2);

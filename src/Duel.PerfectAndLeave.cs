@@ -338,12 +338,12 @@ namespace Tetra_Master
             mcard_bitmap.Dispose();
             card_layer.Dispose();
             card_bitmap.Dispose();
-            // Dry_Layer is only disposed together with Dry_Bitmap, so it is assumed to exist
-            // whenever Dry_Bitmap is set.
-            if (Dry_Bitmap != null)
+            // info_layer is only disposed together with info_bitmap, so it is assumed to exist
+            // whenever info_bitmap is set.
+            if (info_bitmap != null)
             {
-                Dry_Layer.Dispose();
-                Dry_Bitmap.Dispose();
+                info_layer.Dispose();
+                info_bitmap.Dispose();
             }
             ia.Dispose();
             // Forces a collection right away to give back memory from the bitmaps before the next
