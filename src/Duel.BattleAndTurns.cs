@@ -420,17 +420,17 @@ namespace Tetra_Master
 
                     // Combos spread from the losing card's arrows, because the loser has just
                     // become the winner's card. Flips spread from the winner's own arrows.
-                    ls_cbo = _Duel.Arrow_to_Space(B2);
+                    loser_targets = _Duel.Arrow_to_Space(B2);
 
                     // Get combos
                     for (int a = 0; a < 8; a++)
                     {
                         // The winning card's own cell is excluded so it cannot capture itself
                         // through the loser's arrow. Empty cells are excluded as well.
-                        if (ls_cbo[a, 0] != -1 && ls_cbo[a, 0] != B1.GridPlace && grid_objects[ls_cbo[a, 0]] != null)
+                        if (loser_targets[a, 0] != -1 && loser_targets[a, 0] != B1.GridPlace && grid_objects[loser_targets[a, 0]] != null)
                         {
                             // Check owner
-                            string Value = grid_objects[ls_cbo[a, 0]];
+                            string Value = grid_objects[loser_targets[a, 0]];
                             int iValue = int.Parse(Value.Substring(2, 1));
                             switch (Value.Substring(0, 1))
                             {
@@ -446,13 +446,13 @@ namespace Tetra_Master
                                     }
 
                                     // store combo data
-                                    combo_cards[step, 0] = ls_cbo[a, 0];
+                                    combo_cards[step, 0] = loser_targets[a, 0];
                                     combo_cards[step, 1] = 1;
                                     combo_cards[step, 2] = iValue;
                                     // Columns: 0 is the grid cell, 1 is the side, 2 is the hand
                                     // index, 3 is the second value from Arrow_to_Space, and 4
                                     // (combos only) is the arrow direction index a.
-                                    combo_cards[step, 3] = ls_cbo[a, 1];
+                                    combo_cards[step, 3] = loser_targets[a, 1];
                                     combo_cards[step, 4] = a;
                                     step++;
                                     break;
@@ -464,10 +464,10 @@ namespace Tetra_Master
                                     }
 
                                     // store combo data
-                                    combo_cards[step, 0] = ls_cbo[a, 0];
+                                    combo_cards[step, 0] = loser_targets[a, 0];
                                     combo_cards[step, 1] = 0;
                                     combo_cards[step, 2] = iValue;
-                                    combo_cards[step, 3] = ls_cbo[a, 1];
+                                    combo_cards[step, 3] = loser_targets[a, 1];
                                     combo_cards[step, 4] = a;
                                     step++;
                                     break;
@@ -478,12 +478,12 @@ namespace Tetra_Master
                     // The write index restarts for the flip table, so combos and flips each start
                     // at row 0.
                     step = 0;
-                    wn_cbo = _Duel.Arrow_to_Space(B1);
+                    winner_targets = _Duel.Arrow_to_Space(B1);
                     for (int a = 0; a < 8; a++)
                     {
                         // The loser's cell is excluded here because it is handled as the battle
                         // capture, not as a flip.
-                        if (wn_cbo[a, 0] != -1 && wn_cbo[a, 0] != B2.GridPlace && grid_objects[wn_cbo[a, 0]] != null)
+                        if (winner_targets[a, 0] != -1 && winner_targets[a, 0] != B2.GridPlace && grid_objects[winner_targets[a, 0]] != null)
                         {
                             // check combo array
                             bool Bool = false;
@@ -491,7 +491,7 @@ namespace Tetra_Master
                             // no card is captured twice in one battle.
                             for (int ij = 0; ij < 7; ij++)
                             {
-                                if (combo_cards[ij, 0] == wn_cbo[a, 0])
+                                if (combo_cards[ij, 0] == winner_targets[a, 0])
                                 {
                                     Bool = true;
                                 }
@@ -500,7 +500,7 @@ namespace Tetra_Master
                             if (!Bool)
                             {
                                 // Check owner
-                                string Value = grid_objects[wn_cbo[a, 0]];
+                                string Value = grid_objects[winner_targets[a, 0]];
                                 int iValue = int.Parse(Value.Substring(2, 1));
                                 switch (Value.Substring(0, 1))
                                 {
@@ -515,10 +515,10 @@ namespace Tetra_Master
                                         }
 
                                         // store flip data
-                                        flip_cards[step, 0] = wn_cbo[a, 0];
+                                        flip_cards[step, 0] = winner_targets[a, 0];
                                         flip_cards[step, 1] = 1;
                                         flip_cards[step, 2] = iValue;
-                                        flip_cards[step, 3] = wn_cbo[a, 1];
+                                        flip_cards[step, 3] = winner_targets[a, 1];
                                         step++;
                                         break;
                                     case "y":
@@ -529,10 +529,10 @@ namespace Tetra_Master
                                         }
 
                                         // store flip data
-                                        flip_cards[step, 0] = wn_cbo[a, 0];
+                                        flip_cards[step, 0] = winner_targets[a, 0];
                                         flip_cards[step, 1] = 0;
                                         flip_cards[step, 2] = iValue;
-                                        flip_cards[step, 3] = wn_cbo[a, 1];
+                                        flip_cards[step, 3] = winner_targets[a, 1];
                                         step++;
                                         break;
                                 }

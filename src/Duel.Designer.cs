@@ -119,8 +119,8 @@ namespace Tetra_Master {
 
         private int duel_chosen = -1;
         private int[,] d_places; //row, dueling/idle, x/y
-        private int[,] ls_cbo;
-        private int[,] wn_cbo;
+        private int[,] loser_targets;
+        private int[,] winner_targets;
         private int dueling_card = -1;
         private System.Random rand = new System.Random();
 
