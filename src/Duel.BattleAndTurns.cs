@@ -376,8 +376,8 @@ namespace Tetra_Master
                 if (battle_action == 22)
                 {
                     int step = 0;
-                    Settings.BattleCard B1 = new Settings.BattleCard();
-                    Settings.BattleCard B2 = new Settings.BattleCard();
+                    Settings.BattleCard winner = new Settings.BattleCard();
+                    Settings.BattleCard loser = new Settings.BattleCard();
 
                     // Check for combos and flips
                     int ownind = 0;
@@ -398,36 +398,36 @@ namespace Tetra_Master
                     // Get owner value
                     if (Battle_Results[0, 1] == 0)
                     {
-                        B1 = Y_Cards[Battle_Results[0, 2]];
+                        winner = Y_Cards[Battle_Results[0, 2]];
                     }
                     else
                     {
-                        B1 = E_Cards[Battle_Results[0, 2]];
+                        winner = E_Cards[Battle_Results[0, 2]];
                     }
 
                     // Captures are judged against the winner's ownership. Neighbours already owned
                     // by that side are skipped in both passes.
-                    ownind = B1.Ownership;
+                    ownind = winner.Ownership;
 
                     if (Battle_Results[1, 1] == 0)
                     {
-                        B2 = Y_Cards[Battle_Results[1, 2]];
+                        loser = Y_Cards[Battle_Results[1, 2]];
                     }
                     else
                     {
-                        B2 = E_Cards[Battle_Results[1, 2]];
+                        loser = E_Cards[Battle_Results[1, 2]];
                     }
 
                     // Combos spread from the losing card's arrows, because the loser has just
                     // become the winner's card. Flips spread from the winner's own arrows.
-                    loser_targets = _Duel.Arrow_to_Space(B2);
+                    loser_targets = _Duel.Arrow_to_Space(loser);
 
                     // Get combos
                     for (int a = 0; a < 8; a++)
                     {
                         // The winning card's own cell is excluded so it cannot capture itself
                         // through the loser's arrow. Empty cells are excluded as well.
-                        if (loser_targets[a, 0] != -1 && loser_targets[a, 0] != B1.GridPlace && grid_objects[loser_targets[a, 0]] != null)
+                        if (loser_targets[a, 0] != -1 && loser_targets[a, 0] != winner.GridPlace && grid_objects[loser_targets[a, 0]] != null)
                         {
                             // Check owner
                             string Value = grid_objects[loser_targets[a, 0]];
@@ -478,26 +478,26 @@ namespace Tetra_Master
                     // The write index restarts for the flip table, so combos and flips each start
                     // at row 0.
                     step = 0;
-                    winner_targets = _Duel.Arrow_to_Space(B1);
+                    winner_targets = _Duel.Arrow_to_Space(winner);
                     for (int a = 0; a < 8; a++)
                     {
                         // The loser's cell is excluded here because it is handled as the battle
                         // capture, not as a flip.
-                        if (winner_targets[a, 0] != -1 && winner_targets[a, 0] != B2.GridPlace && grid_objects[winner_targets[a, 0]] != null)
+                        if (winner_targets[a, 0] != -1 && winner_targets[a, 0] != loser.GridPlace && grid_objects[winner_targets[a, 0]] != null)
                         {
                             // check combo array
-                            bool Bool = false;
+                            bool combo_listed = false;
                             // A cell already queued as a combo is not queued again as a flip, so
                             // no card is captured twice in one battle.
                             for (int ij = 0; ij < 7; ij++)
                             {
                                 if (combo_cards[ij, 0] == winner_targets[a, 0])
                                 {
-                                    Bool = true;
+                                    combo_listed = true;
                                 }
                             }
 
-                            if (!Bool)
+                            if (!combo_listed)
                             {
                                 // Check owner
                                 string Value = grid_objects[winner_targets[a, 0]];
