@@ -528,17 +528,17 @@ namespace Tetra_Master
 			if(snap_speed[0] == -1)
 			{
 				int snap_value = 10;
-				int tax = snap_x - (int)c_x;
-				int day = snap_y - (int)c_y;
-				if(tax < 0) tax = tax * -1;
-				if(day < 0) day = day * -1;
-				if(tax > day)
+				int dist_x = snap_x - (int)c_x;
+				int dist_y = snap_y - (int)c_y;
+				if(dist_x < 0) dist_x = dist_x * -1;
+				if(dist_y < 0) dist_y = dist_y * -1;
+				if(dist_x > dist_y)
 				{
 					snap_speed[0] = snap_value;
-					if(tax > snap_value)
+					if(dist_x > snap_value)
 					{
-						int many_times = tax / snap_value;
-						snap_speed[1] = (double)day / many_times;
+						int many_times = dist_x / snap_value;
+						snap_speed[1] = (double)dist_y / many_times;
 					}
 					else
 					{
@@ -550,10 +550,10 @@ namespace Tetra_Master
 				else
 				{
 					snap_speed[1] = snap_value;
-					if(day > snap_value)
+					if(dist_y > snap_value)
 					{
-						int many_times = day / snap_value;
-						snap_speed[0] = (double)tax / many_times;
+						int many_times = dist_y / snap_value;
+						snap_speed[0] = (double)dist_x / many_times;
 					}
 					else
 					{
@@ -701,19 +701,19 @@ namespace Tetra_Master
 					d_places = Post_Action[1];
 					duelable_cards = 0;
 					duel_chosen = -1;
-					int buffy = -1;
+					int last_row = -1;
 					for(int d = 0; d < 8; d++)
 					{
 						if(d_places[d,0] != -1)
 						{
 							duelable_cards += 1;
-							buffy = d;
+							last_row = d;
 						}
 					}
 					// A single candidate is fought at once, with no selection step.
 					if(duelable_cards == 1)
 					{
-						duel_chosen = d_places[buffy,0];
+						duel_chosen = d_places[last_row,0];
 						duel_Action();
 						return;
 					}

@@ -543,10 +543,10 @@ namespace Tetra_Master
                         {
                             this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
 
-                            SolidBrush bob = new SolidBrush(this.BackColor);
+                            SolidBrush clear = new SolidBrush(this.BackColor);
 
-                            this.card_layer.FillRectangle(bob, new Rectangle(85, 66, 84, 366));
-                            bob.Dispose();
+                            this.card_layer.FillRectangle(clear, new Rectangle(85, 66, 84, 366));
+                            clear.Dispose();
 
                             // All five hand slots are redrawn so the strip clears the dragged copy
                             // and shows every card back in its slot.
