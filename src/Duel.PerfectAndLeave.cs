@@ -16,7 +16,7 @@ namespace Tetra_Master
         /// Waits half a second, then switches the screen to 270 degrees on the UI thread; when
         /// already on the UI thread the orientation is left unchanged.
         /// </summary>
-        private void DTOpen()
+        private void Restore_Angle()
         {
             Thread.Sleep(500);
             if (this.InvokeRequired)

@@ -185,10 +185,10 @@ namespace Tetra_Master {
         }
 
         private void Duel_Resize(object sender, EventArgs e) {
-            // Any resize while the screen is not at 270 degrees starts DTOpen on a separate
+            // Any resize while the screen is not at 270 degrees starts Restore_Angle on a separate
             // thread.
             if (Microsoft.WindowsCE.Forms.SystemSettings.ScreenOrientation != Microsoft.WindowsCE.Forms.ScreenOrientation.Angle270) { 
-                new Thread(() => { DTOpen(); }).Start();
+                new Thread(() => { Restore_Angle(); }).Start();
             }
         }
 
