@@ -23,7 +23,7 @@ namespace Tetra_Master
         {
             // Screen Memory
             Aux.Dispose();
-                ((System.Drawing.Image)AuxBitmap).Dispose();
+                AuxBitmap.Dispose();
             // The aux surface is rebuilt at 208x40, the widest milestone block ("Type Downgrade",
             // len_x 208), so every message built by Milestone fits.
             AuxBitmap = new Bitmap(208, 40);

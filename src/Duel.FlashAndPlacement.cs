@@ -41,7 +41,7 @@ namespace Tetra_Master
 					{
 						// A grid cell number is row*4 + column. Cell 9 gives row 2, column 1, and
 						// grid_x/grid_y turn those into pixel positions.
-						y = (int)(flip_cards[f_cards[c],0]/4);
+						y = flip_cards[f_cards[c],0]/4;
 						x = flip_cards[f_cards[c],0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -109,7 +109,7 @@ namespace Tetra_Master
 				// Battle_Results row 1 holds the losing card: column 0 is the cell, column 1 the
 				// side (1 is E_Cards), column 2 the array index. It changes owner on frame 6.
 				case 2: //Normal Battle.
-					y = (int)(Battle_Results[1,0]/4);
+					y = Battle_Results[1,0]/4;
 					x = Battle_Results[1,0] - (y*4);
 					x = grid_x[x];
 					y = grid_y[y];
@@ -191,7 +191,7 @@ namespace Tetra_Master
 						if(combo_cards[c,0] != -1)
 						{
 							num_c_cards += 1;
-							y = (int)(combo_cards[c,0]/4);
+							y = combo_cards[c,0]/4;
 							x = combo_cards[c,0] - (y*4);
 							x = grid_x[x];
 							y = grid_y[y];
@@ -245,7 +245,7 @@ namespace Tetra_Master
 					}
 					if(show_combo_logo)
 					{
-						y = (int)Battle_Results[1,0]/4;
+						y = Battle_Results[1,0]/4;
 						x = Battle_Results[1,0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -255,7 +255,7 @@ namespace Tetra_Master
 					}
 					else
 					{
-						y = (int)Battle_Results[1,0]/4;
+						y = Battle_Results[1,0]/4;
 						x = Battle_Results[1,0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -300,7 +300,7 @@ namespace Tetra_Master
 				// Phase 4 blinks the arrows of the duelling card that point to combo cards. They
 				// are shaded on frames 0, 2, 4 and 6 and restored from card_bitmap on odd frames.
 				case 4:
-					y = (int)(Battle_Results[1,0]/4);
+					y = Battle_Results[1,0]/4;
 					x = Battle_Results[1,0] - (y*4);
 					x = grid_x[x];
 					y = grid_y[y];
@@ -428,7 +428,7 @@ namespace Tetra_Master
 								}
 							}
 						}
-						y = (int)(Select_DCards[num,0]/4);
+						y = Select_DCards[num,0]/4;
 						x = Select_DCards[num,0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -468,7 +468,7 @@ namespace Tetra_Master
 								{
 									if(grid_objects[c].Substring(0,1) != "g")
 									{
-										y = (int)(c/4);
+										y = c/4;
 										x = c - (y*4);
 										x = grid_x[x];
 										y = grid_y[y];

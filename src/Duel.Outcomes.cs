@@ -331,19 +331,19 @@ namespace Tetra_Master
                             if (x_p[c_one[pick_one]] > 198)
                             {
                                 delta_y = x_p[c_one[pick_one]] - 198;
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - (int)(68 * i), x_p[c_one[pick_one]] - (int)((delta_y / 4) * i), 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - 68 * i, x_p[c_one[pick_one]] - (delta_y / 4) * i, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
                             }
                             else
                             {
                                 delta_y = 198 - x_p[c_one[pick_one]];
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - (int)(68 * i), x_p[c_one[pick_one]] + (int)((delta_y / 4) * i), 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - 68 * i, x_p[c_one[pick_one]] + (delta_y / 4) * i, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
                             }
                         }
                         else
                         {
                             // Second pass: from the centre the card moves left 68 and down 33 per
                             // frame toward the enemy column.
-                            offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(358 - (int)(68 * i), 198 + (int)(33 * i), 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
+                            offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(358 - 68 * i, 198 + 33 * i, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
                         }
                         onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
 
