@@ -29,9 +29,8 @@ namespace Tetra_Master
             ia.SetColorKey(kTransparentColor, kTransparentColor);
 
             // Update the score
-            int[] elements_a = new int[2];
             // A fresh zeroed two-element array is passed to ScoreUpdate.
-            _Duel.ScoreUpdate(card_layer, elements_a);
+            _Duel.ScoreUpdate(card_layer, new int[2]);
 
             // Draw card place holders
             _Card.BlankCard(Background, 588, 52, 1, false);

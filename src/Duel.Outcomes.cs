@@ -647,8 +647,7 @@ namespace Tetra_Master
             }
             else
             {
-                int ch1 = choice; //choice == 1 then re-duel, choice == 2 then end game
-                switch (ch1)
+                switch (choice) //choice == 1 then re-duel, choice == 2 then end game
                 {
                     case -1:
                         _Draw.Window(offScreenGraphics, 1, 277, 265, 122, 36, false);
