@@ -735,35 +735,35 @@ namespace Tetra_Master
                              {
                                  // Only cards with Ownership 0 can be picked. Tapping any other
                                  // card leaves s_card at -1.
-                                 if (E_Cards[0].Ownership == 0)
+                                 if (E_Cards[0].Ownership == Ownership.Self)
                                  {
                                      s_card = 0;
                                  }
                              }
                              if (e.Y >= 132 && e.Y < 198)
                              {
-                                 if (E_Cards[1].Ownership == 0)
+                                 if (E_Cards[1].Ownership == Ownership.Self)
                                  {
                                      s_card = 1;
                                  }
                              }
                              if (e.Y >= 198 && e.Y < 264)
                              {
-                                 if (E_Cards[2].Ownership == 0)
+                                 if (E_Cards[2].Ownership == Ownership.Self)
                                  {
                                      s_card = 2;
                                  }
                              }
                              if (e.Y >= 264 && e.Y < 330)
                              {
-                                 if (E_Cards[3].Ownership == 0)
+                                 if (E_Cards[3].Ownership == Ownership.Self)
                                  {
                                      s_card = 3;
                                  }
                              }
                              if (e.Y >= 330)
                              {
-                                 if (E_Cards[4].Ownership == 0)
+                                 if (E_Cards[4].Ownership == Ownership.Self)
                                  {
                                      s_card = 4;
                                  }
@@ -795,12 +795,12 @@ namespace Tetra_Master
                                      if (new Rectangle(336, 366, 58, 36).Contains(e.X, e.Y))
                                      {
                                          button_sel = 1;
-                                         _Duel.Card_opt(offScreenGraphics, 1);
+                                         _Duel.Card_opt(offScreenGraphics, Select.Yes);
                                      }
                                      if (new Rectangle(406, 366, 58, 36).Contains(e.X, e.Y))
                                      {
                                          button_sel = 2;
-                                         _Duel.Card_opt(offScreenGraphics, 2);
+                                         _Duel.Card_opt(offScreenGraphics, Select.No);
                                      }
                                      break;
                                  case 2:
@@ -813,18 +813,18 @@ namespace Tetra_Master
                              if (new Rectangle(277, 265, 122, 36).Contains(e.X, e.Y))
                              {
                                  button_sel = 1;
-                                 _Duel.Draw_opt(offScreenGraphics, 1);
+                                 _Duel.Draw_opt(offScreenGraphics, Select.Yes);
                              }
                              if (new Rectangle(432, 265, 90, 36).Contains(e.X, e.Y))
                              {
                                  button_sel = 2;
-                                 _Duel.Draw_opt(offScreenGraphics, 2);
+                                 _Duel.Draw_opt(offScreenGraphics, Select.No);
                              }
                              // If neither choice was hit, the options are redrawn with none
                              // highlighted.
                              if (button_sel == 0)
                              {
-                                 _Duel.Draw_opt(offScreenGraphics, 0);
+                                 _Duel.Draw_opt(offScreenGraphics, Select.Normal);
                              }
                          }
 
@@ -857,16 +857,16 @@ namespace Tetra_Master
                          if (new Rectangle(271, 265, 140, 36).Contains(e.X, e.Y) && Main.Queue.Count > 1)
                          {
                              button_sel = 1;
-                             _Duel.After_opt(offScreenGraphics, 1);
+                             _Duel.After_opt(offScreenGraphics, Select.Yes);
                          }
                          if (new Rectangle(439, 265, 87, 36).Contains(e.X, e.Y))
                          {
                              button_sel = 2;
-                             _Duel.After_opt(offScreenGraphics, 2);
+                             _Duel.After_opt(offScreenGraphics, Select.No);
                          }
                          if (button_sel == 0)
                          {
-                             _Duel.After_opt(offScreenGraphics, 0);
+                             _Duel.After_opt(offScreenGraphics, Select.Normal);
                          }
 
                          if (new Rectangle(11, 12, 238, 36).Contains(e.X, e.Y))

@@ -901,7 +901,7 @@ namespace Tetra_Master
             // Ask for agreement
             _Draw.Window(offScreenGraphics, 2, 302, 319, 196, 103, true);
             _Draw.Text(offScreenGraphics, "Accept?", 355, 341, 2, false);
-            _Duel.Card_opt(offScreenGraphics, 0);
+            _Duel.Card_opt(offScreenGraphics, Select.Normal);
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
             // Window type 6 routes the next touches to the accept choice.
             Window_Type = 6;

@@ -216,7 +216,7 @@ namespace Tetra_Master
                                     }
 
                                     if (this.button_sel == -1)
-                                        this._Duel.Card_opt(this.offScreenGraphics, 0);
+                                        this._Duel.Card_opt(this.offScreenGraphics, Select.Normal);
 
                                     break;
                             }
