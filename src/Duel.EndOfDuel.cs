@@ -636,7 +636,6 @@ namespace Tetra_Master
                     file.WriteLine(text);
 
                     // Combo
-                    // New
                     if (Log[m].H_combo())
                     {
                         text = "- ";
