@@ -26,14 +26,14 @@ namespace Tetra_Master
                 if (accepted)
                 {
                     //Enemy cards and user card diapear, ending animation with user card crashing into pile, enemy cards replacing user cards
-                    int[] x_p = new int[] { 66, 154, 242, 330 };
+                    int[] slot_y = new int[] { 66, 154, 242, 330 };
                     int c = 0;
                     card_layer.FillRectangle(delete, new Rectangle(85, 66, 84, 368));
                     for (int i = 0; i < 5; i++)
                     {
                         if (i != s_card)
                         {
-                            _Card.DrawCard(card_layer, 85, x_p[c], E_Cards[i]);
+                            _Card.DrawCard(card_layer, 85, slot_y[c], E_Cards[i]);
                             c++;
                         }
                     }
@@ -90,7 +90,7 @@ namespace Tetra_Master
 
                         int t = 0;
                         bool up = true;
-                        int[] x_p1 = new int[] { 66, 132, 198, 264, 330 };
+                        int[] slot_y1 = new int[] { 66, 132, 198, 264, 330 };
                         // Fade runs twice over seven frames: t rises 0,42,...,252 and is stepped
                         // back to 252, then falls back to 0. A byte cast keeps values in 0..255,
                         // so a larger step than 42 would wrap.
@@ -129,12 +129,12 @@ namespace Tetra_Master
                                         {
                                             if (E_Cards[j].Ownership != 1) 
                                                 E_Cards[j].Ownership = 1;
-                                            _Card.DrawCard(card_layer, 85, x_p[c], E_Cards[j]);
+                                            _Card.DrawCard(card_layer, 85, slot_y[c], E_Cards[j]);
                                             c++;
                                         }
 
                                         if (Y_Cards[j].Ownership != 0) Y_Cards[j].Ownership = 0;
-                                        _Card.DrawCard(card_layer, 631, x_p1[j], Y_Cards[j]);
+                                        _Card.DrawCard(card_layer, 631, slot_y1[j], Y_Cards[j]);
                                     }
 
                                     Screen2Graphics.DrawImage(BackgroundBitmap, 0, 0);
@@ -268,7 +268,7 @@ namespace Tetra_Master
 
         private void User_Lost(int type)
         {
-            int[] x_p = new int[] { 66, 132, 198, 264, 330 };
+            int[] slot_y = new int[] { 66, 132, 198, 264, 330 };
 
             bool animate = true;
             string s_data = "";
@@ -307,13 +307,13 @@ namespace Tetra_Master
                             if (animate)
                             {
                                 int c = 0;
-                                int[] x_p1 = new int[] { 66, 154, 242, 330 };
+                                int[] slot_y1 = new int[] { 66, 154, 242, 330 };
                                 card_layer.FillRectangle(delete, new Rectangle(631, 66, 84, 366));
                                 for (int j = 0; j < 5; j++)
                                 {
                                     if (Y_Cards[j].Ownership == 0)
                                     {
-                                        _Card.DrawCard(card_layer, 631, x_p1[c], Y_Cards[j]);
+                                        _Card.DrawCard(card_layer, 631, slot_y1[c], Y_Cards[j]);
                                         c++;
                                     }
                                 }
@@ -328,15 +328,15 @@ namespace Tetra_Master
                             // The card travels from its user slot toward y 198 in four steps of
                             // delta_y/4 while moving left 68 px per frame; for slot 330 that is
                             // 132/4 = 33 px per frame.
-                            if (x_p[c_one[pick_one]] > 198)
+                            if (slot_y[c_one[pick_one]] > 198)
                             {
-                                delta_y = x_p[c_one[pick_one]] - 198;
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - 68 * i, x_p[c_one[pick_one]] - (delta_y / 4) * i, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
+                                delta_y = slot_y[c_one[pick_one]] - 198;
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - 68 * i, slot_y[c_one[pick_one]] - (delta_y / 4) * i, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
                             }
                             else
                             {
-                                delta_y = 198 - x_p[c_one[pick_one]];
-                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - 68 * i, x_p[c_one[pick_one]] + (delta_y / 4) * i, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
+                                delta_y = 198 - slot_y[c_one[pick_one]];
+                                offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(631 - 68 * i, slot_y[c_one[pick_one]] + (delta_y / 4) * i, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
                             }
                         }
                         else
@@ -356,12 +356,12 @@ namespace Tetra_Master
                             {
                                 if (!animate)
                                 {
-                                    int[] x_p2 = new int[] { 66, 118, 171, 224, 277 };
+                                    int[] slot_y2 = new int[] { 66, 118, 171, 224, 277 };
                                     card_layer.FillRectangle(delete, new Rectangle(85, 66, 84, 366));
 
                                     for (int j = 0; j < 5; j++)
                                     {
-                                        _Card.DrawCard(card_layer, 85, x_p2[j], E_Cards[j]);
+                                        _Card.DrawCard(card_layer, 85, slot_y2[j], E_Cards[j]);
                                     }
                                 }
                             }
@@ -456,7 +456,7 @@ namespace Tetra_Master
                 }
 
                 bool up = true;
-                int[] x_p = new int[] { 66, 132, 198, 264, 330 };
+                int[] slot_y = new int[] { 66, 132, 198, 264, 330 };
                 for (int i = 0; i < 7; i++)
                 {
                     offScreenGraphics.DrawImage(BackgroundBitmap, 0, 0);
@@ -479,10 +479,10 @@ namespace Tetra_Master
                                 if (E_Cards[j].Ownership != 1)
                                     E_Cards[j].Ownership = 1;
 
-                                _Card.DrawCard(card_layer, 85, x_p[j], E_Cards[j]);
+                                _Card.DrawCard(card_layer, 85, slot_y[j], E_Cards[j]);
 
                                 if (Y_Cards[j].Ownership != 0 && j != lost_card) Y_Cards[j].Ownership = 0;
-                                _Card.DrawCard(card_layer, 631, x_p[j], Y_Cards[j]);
+                                _Card.DrawCard(card_layer, 631, slot_y[j], Y_Cards[j]);
                             }
 
                             Screen2Graphics.DrawImage(BackgroundBitmap, 0, 0);
@@ -581,7 +581,7 @@ namespace Tetra_Master
                     }
 
                     bool up = true;
-                    int[] x_p = new int[] { 66, 132, 198, 264, 330 };
+                    int[] slot_y = new int[] { 66, 132, 198, 264, 330 };
                     for (int i = 0; i < 7; i++)
                     {
                         offScreenGraphics.DrawImage(BackgroundBitmap, new Rectangle(85, 66, 84, 368), new Rectangle(85, 66, 84, 368), GraphicsUnit.Pixel);
@@ -610,10 +610,10 @@ namespace Tetra_Master
                                     if (E_Cards[j].Ownership != 1)
                                         E_Cards[j].Ownership = 1;
 
-                                    _Card.DrawCard(card_layer, 85, x_p[j], E_Cards[j]);
+                                    _Card.DrawCard(card_layer, 85, slot_y[j], E_Cards[j]);
 
                                     if (Y_Cards[j].Ownership != 0) Y_Cards[j].Ownership = 0;
-                                    _Card.DrawCard(card_layer, 631, x_p[j], Y_Cards[j]);
+                                    _Card.DrawCard(card_layer, 631, slot_y[j], Y_Cards[j]);
                                 }
 
                                 Screen2Graphics.DrawImage(BackgroundBitmap, 0, 0);
