@@ -278,20 +278,20 @@ namespace Tetra_Master
             {
                 case 1: //One Card lost
                     // c_one gathers the indexes of user cards now owned by the enemy (Ownership
-                    // 1); unused entries stay -1. With no such card cvss is 0, rand.Next(0,0)
+                    // 1); unused entries stay -1. With no such card lost_count is 0, rand.Next(0,0)
                     // returns 0 and c_one[0] is -1, which fails as an index.
                     int[] c_one = new int[5];
-                    int cvss = 0;
+                    int lost_count = 0;
                     for (int i = 0; i < 5; i++)
                     {
                         c_one[i] = -1;
                         if (Y_Cards[i].Ownership == 1)
                         {
-                            c_one[cvss] = i;
-                            cvss++;
+                            c_one[lost_count] = i;
+                            lost_count++;
                         }
                     }
-                    int pick_one = rand.Next(0, cvss);
+                    int pick_one = rand.Next(0, lost_count);
                     // Board ownership is reverted before the lost card is picked up, keeping the
                     // lost card itself with the enemy.
                     Update_LoseCards(c_one[pick_one]);
