@@ -729,7 +729,7 @@ namespace Tetra_Master
                          // 330 and below.
                          if (new Rectangle(85, 66, 84, 366).Contains(e.X, e.Y))
                          {
-                             ex_enter = 0;
+                             press_x = 0;
                              // Select a card from the enemy stack to Start the battle at
                              if (e.Y < 132)
                              {
@@ -772,8 +772,8 @@ namespace Tetra_Master
                              if (s_card != -1)
                              {
                                  // Stores the tap x only when a card was picked. Otherwise
-                                 // ex_enter stays 0.
-                                 ex_enter = e.X;
+                                 // press_x stays 0.
+                                 press_x = e.X;
                                  First_Select(s_card);
                              }
 

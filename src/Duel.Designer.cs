@@ -171,7 +171,7 @@ namespace Tetra_Master {
         int milestone_card = 0; //User card the milestone message is shown beside
         int milestone_kind = 0; //0 = Power, 1 = Type Upgrade, 2 = Type Downgrade, 3 = Phys Def, 4 = Mag Def
         #endregion
-        int ex_enter = 0; //0 = Look At Detail Card, 1 = exchange detail
+        int press_x = 0; //X where the press on an enemy hand card started, for its drag
         int button_sel = 0; //0 = Top Left, 1 = Top Right, 2 = Bottom Left, 3 = Bottom Right
         /// <summary>Button states for Card_opt, Draw_opt and After_opt; hides Form.Select.</summary>
         new static class Select { public const int Normal = 0, Yes = 1, No = 2; }

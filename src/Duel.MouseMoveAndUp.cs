@@ -152,9 +152,9 @@ namespace Tetra_Master
                         bool drag_card = true;
                         int comparable = 60;
 
-                        // ex_enter is the X position where the press started. A negative offset,
+                        // press_x is the X position where the press started. A negative offset,
                         // meaning a drag to the left, stops the drag.
-                        if ((85 + (e.X - ex_enter)) < 85)
+                        if ((85 + (e.X - press_x)) < 85)
                             drag_card = false;
 
                         // Only a held press drags: the stylus never moves unpressed, but a desktop
@@ -168,13 +168,13 @@ namespace Tetra_Master
                             // panel follow the pointer. Past that point the card counts as chosen,
                             // and Window_Type is set to -1 so later moves do nothing while
                             // Post_Actions2 runs.
-                            if (e.X - ex_enter < comparable)
+                            if (e.X - press_x < comparable)
                             {
                                 this.offScreenGraphics.DrawImage(this.BackgroundBitmap, 0, 0);
                                 this.offScreenGraphics.DrawImage(this.card_bitmap, new Rectangle(0, 0, 800, 480), 0, 0, 800, 480, GraphicsUnit.Pixel, ia);
 
-                                this.offScreenGraphics.DrawImage(this.mcard_bitmap, new Rectangle(85 + (e.X - this.ex_enter), this.y_p[s_card], 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, this.ia);
-                                this.offScreenGraphics.DrawImage(this.info_bitmap, new Rectangle(189 + (e.X - this.ex_enter), this.y_p[s_card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, this.ia);
+                                this.offScreenGraphics.DrawImage(this.mcard_bitmap, new Rectangle(85 + (e.X - this.press_x), this.y_p[s_card], 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, this.ia);
+                                this.offScreenGraphics.DrawImage(this.info_bitmap, new Rectangle(189 + (e.X - this.press_x), this.y_p[s_card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, this.ia);
 
                                 this._Draw.Window(this.offScreenGraphics, 1, 269, 28, 262, 40, true);
                                 this._Draw.HorizontalBar(this.offScreenGraphics, 269, 22, 262, 2);
