@@ -125,7 +125,7 @@ namespace Tetra_Master {
         private System.Random rand = new System.Random();
 
         #region Flash System
-        private bool flash_LA = true; //false = Remove, true = Naming
+        private bool shade_arrows = true; //true on the combo arrow blink frames that shade the arrows
         private int flash_type = -1; //1=Duel,2=Impossible,3=Surrender,4=Exchange,5=Acquisition,6=Nothing Exchanged,7=Combo
         private int[] flash_places = new int[8];
         private int[,] combo_cards = new int[7, 5];

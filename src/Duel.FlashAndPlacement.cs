@@ -306,13 +306,13 @@ namespace Tetra_Master
 					y = grid_y[y];
 					if(flash_stepper == 0 || flash_stepper == 2 || flash_stepper == 4 || flash_stepper == 6)
 					{
-						flash_LA = true;
+						shade_arrows = true;
 					}
 					else
 					{
-						flash_LA = false;
+						shade_arrows = false;
 					}
-					if(flash_LA)
+					if(shade_arrows)
 					{
 						for(int c = 0; c < 7; c++)
 						{
