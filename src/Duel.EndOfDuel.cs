@@ -32,7 +32,7 @@ namespace Tetra_Master
 
             #region Milestone
 
-            int v_s = 0;
+            int roll = 0;
             bool exist = false;
             int card_x = 0; // Card position.
             int card_y = 0;
@@ -113,8 +113,8 @@ namespace Tetra_Master
                     case 1:
                         // rand.Next(0, 6400) yields 0..6399, so the type changes with a 1 in 6400
                         // chance; type 3 below uses 1 in 17800.
-                        v_s = rand.Next(0, 6400);
-                        if (v_s == 5)
+                        roll = rand.Next(0, 6400);
+                        if (roll == 5)
                         {
                             if (!lev_up)
                             {
@@ -132,8 +132,8 @@ namespace Tetra_Master
                         }
                         break;
                     case 2:
-                        v_s = rand.Next(0, 6400);
-                        if (v_s == 5)
+                        roll = rand.Next(0, 6400);
+                        if (roll == 5)
                         {
                             if (!lev_up)
                             {
@@ -152,8 +152,8 @@ namespace Tetra_Master
                         }
                         break;
                     case 3:
-                        v_s = rand.Next(0, 17800);
-                        if (v_s == 5)
+                        roll = rand.Next(0, 17800);
+                        if (roll == 5)
                         {
                             if (!lev_up)
                             {
