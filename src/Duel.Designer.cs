@@ -65,8 +65,8 @@ namespace Tetra_Master {
         private System.Drawing.Bitmap mcard_bitmap;
         private System.Drawing.Graphics card_layer;
         private System.Drawing.Bitmap card_bitmap;
-        private System.Drawing.Graphics Dry_Layer;
-        private System.Drawing.Bitmap Dry_Bitmap;
+        private System.Drawing.Graphics info_layer;
+        private System.Drawing.Bitmap info_bitmap;
 
         //Card Snapping Variables
         private double c_x = 0, c_y = 0;
@@ -119,13 +119,13 @@ namespace Tetra_Master {
 
         private int duel_chosen = -1;
         private int[,] d_places; //row, dueling/idle, x/y
-        private int[,] ls_cbo;
-        private int[,] wn_cbo;
+        private int[,] loser_targets;
+        private int[,] winner_targets;
         private int dueling_card = -1;
         private System.Random rand = new System.Random();
 
         #region Flash System
-        private bool flash_LA = true; //false = Remove, true = Naming
+        private bool shade_arrows = true; //true on the combo arrow blink frames that shade the arrows
         private int flash_type = -1; //1=Duel,2=Impossible,3=Surrender,4=Exchange,5=Acquisition,6=Nothing Exchanged,7=Combo
         private int[] flash_places = new int[8];
         private int[,] combo_cards = new int[7, 5];
@@ -167,11 +167,11 @@ namespace Tetra_Master {
         //type, lock, and loser
         int[] y_p = new int[5] { 1 * 66, 2 * 66, 3 * 66, 4 * 66, 5 * 66 };
 
-        #region NPC AI
-        int m_b = 0; //Best Move
-        int m_c = 0; //Second Best move
+        #region Milestone message
+        int milestone_card = 0; //User card the milestone message is shown beside
+        int milestone_kind = 0; //0 = Power, 1 = Type Upgrade, 2 = Type Downgrade, 3 = Phys Def, 4 = Mag Def
         #endregion
-        int ex_enter = 0; //0 = Look At Detail Card, 1 = exchange detail
+        int press_x = 0; //X where the press on an enemy hand card started, for its drag
         int button_sel = 0; //0 = Top Left, 1 = Top Right, 2 = Bottom Left, 3 = Bottom Right
         /// <summary>Button states for Card_opt, Draw_opt and After_opt; hides Form.Select.</summary>
         new static class Select { public const int Normal = 0, Yes = 1, No = 2; }

@@ -376,8 +376,8 @@ namespace Tetra_Master
                 if (battle_action == 22)
                 {
                     int step = 0;
-                    Settings.BattleCard B1 = new Settings.BattleCard();
-                    Settings.BattleCard B2 = new Settings.BattleCard();
+                    Settings.BattleCard winner = new Settings.BattleCard();
+                    Settings.BattleCard loser = new Settings.BattleCard();
 
                     // Check for combos and flips
                     int ownind = 0;
@@ -398,39 +398,39 @@ namespace Tetra_Master
                     // Get owner value
                     if (Battle_Results[0, 1] == 0)
                     {
-                        B1 = Y_Cards[Battle_Results[0, 2]];
+                        winner = Y_Cards[Battle_Results[0, 2]];
                     }
                     else
                     {
-                        B1 = E_Cards[Battle_Results[0, 2]];
+                        winner = E_Cards[Battle_Results[0, 2]];
                     }
 
                     // Captures are judged against the winner's ownership. Neighbours already owned
                     // by that side are skipped in both passes.
-                    ownind = B1.Ownership;
+                    ownind = winner.Ownership;
 
                     if (Battle_Results[1, 1] == 0)
                     {
-                        B2 = Y_Cards[Battle_Results[1, 2]];
+                        loser = Y_Cards[Battle_Results[1, 2]];
                     }
                     else
                     {
-                        B2 = E_Cards[Battle_Results[1, 2]];
+                        loser = E_Cards[Battle_Results[1, 2]];
                     }
 
                     // Combos spread from the losing card's arrows, because the loser has just
                     // become the winner's card. Flips spread from the winner's own arrows.
-                    ls_cbo = _Duel.Arrow_to_Space(B2);
+                    loser_targets = _Duel.Arrow_to_Space(loser);
 
                     // Get combos
                     for (int a = 0; a < 8; a++)
                     {
                         // The winning card's own cell is excluded so it cannot capture itself
                         // through the loser's arrow. Empty cells are excluded as well.
-                        if (ls_cbo[a, 0] != -1 && ls_cbo[a, 0] != B1.GridPlace && grid_objects[ls_cbo[a, 0]] != null)
+                        if (loser_targets[a, 0] != -1 && loser_targets[a, 0] != winner.GridPlace && grid_objects[loser_targets[a, 0]] != null)
                         {
                             // Check owner
-                            string Value = grid_objects[ls_cbo[a, 0]];
+                            string Value = grid_objects[loser_targets[a, 0]];
                             int iValue = int.Parse(Value.Substring(2, 1));
                             switch (Value.Substring(0, 1))
                             {
@@ -446,13 +446,13 @@ namespace Tetra_Master
                                     }
 
                                     // store combo data
-                                    combo_cards[step, 0] = ls_cbo[a, 0];
+                                    combo_cards[step, 0] = loser_targets[a, 0];
                                     combo_cards[step, 1] = 1;
                                     combo_cards[step, 2] = iValue;
                                     // Columns: 0 is the grid cell, 1 is the side, 2 is the hand
                                     // index, 3 is the second value from Arrow_to_Space, and 4
                                     // (combos only) is the arrow direction index a.
-                                    combo_cards[step, 3] = ls_cbo[a, 1];
+                                    combo_cards[step, 3] = loser_targets[a, 1];
                                     combo_cards[step, 4] = a;
                                     step++;
                                     break;
@@ -464,10 +464,10 @@ namespace Tetra_Master
                                     }
 
                                     // store combo data
-                                    combo_cards[step, 0] = ls_cbo[a, 0];
+                                    combo_cards[step, 0] = loser_targets[a, 0];
                                     combo_cards[step, 1] = 0;
                                     combo_cards[step, 2] = iValue;
-                                    combo_cards[step, 3] = ls_cbo[a, 1];
+                                    combo_cards[step, 3] = loser_targets[a, 1];
                                     combo_cards[step, 4] = a;
                                     step++;
                                     break;
@@ -478,29 +478,29 @@ namespace Tetra_Master
                     // The write index restarts for the flip table, so combos and flips each start
                     // at row 0.
                     step = 0;
-                    wn_cbo = _Duel.Arrow_to_Space(B1);
+                    winner_targets = _Duel.Arrow_to_Space(winner);
                     for (int a = 0; a < 8; a++)
                     {
                         // The loser's cell is excluded here because it is handled as the battle
                         // capture, not as a flip.
-                        if (wn_cbo[a, 0] != -1 && wn_cbo[a, 0] != B2.GridPlace && grid_objects[wn_cbo[a, 0]] != null)
+                        if (winner_targets[a, 0] != -1 && winner_targets[a, 0] != loser.GridPlace && grid_objects[winner_targets[a, 0]] != null)
                         {
                             // check combo array
-                            bool Bool = false;
+                            bool combo_listed = false;
                             // A cell already queued as a combo is not queued again as a flip, so
                             // no card is captured twice in one battle.
                             for (int ij = 0; ij < 7; ij++)
                             {
-                                if (combo_cards[ij, 0] == wn_cbo[a, 0])
+                                if (combo_cards[ij, 0] == winner_targets[a, 0])
                                 {
-                                    Bool = true;
+                                    combo_listed = true;
                                 }
                             }
 
-                            if (!Bool)
+                            if (!combo_listed)
                             {
                                 // Check owner
-                                string Value = grid_objects[wn_cbo[a, 0]];
+                                string Value = grid_objects[winner_targets[a, 0]];
                                 int iValue = int.Parse(Value.Substring(2, 1));
                                 switch (Value.Substring(0, 1))
                                 {
@@ -515,10 +515,10 @@ namespace Tetra_Master
                                         }
 
                                         // store flip data
-                                        flip_cards[step, 0] = wn_cbo[a, 0];
+                                        flip_cards[step, 0] = winner_targets[a, 0];
                                         flip_cards[step, 1] = 1;
                                         flip_cards[step, 2] = iValue;
-                                        flip_cards[step, 3] = wn_cbo[a, 1];
+                                        flip_cards[step, 3] = winner_targets[a, 1];
                                         step++;
                                         break;
                                     case "y":
@@ -529,10 +529,10 @@ namespace Tetra_Master
                                         }
 
                                         // store flip data
-                                        flip_cards[step, 0] = wn_cbo[a, 0];
+                                        flip_cards[step, 0] = winner_targets[a, 0];
                                         flip_cards[step, 1] = 0;
                                         flip_cards[step, 2] = iValue;
-                                        flip_cards[step, 3] = wn_cbo[a, 1];
+                                        flip_cards[step, 3] = winner_targets[a, 1];
                                         step++;
                                         break;
                                 }
@@ -1042,9 +1042,9 @@ namespace Tetra_Master
                 Check_Upgrades();
             }
 
-            Dry_Bitmap = new Bitmap(212, 100);
-            Dry_Layer = Graphics.FromImage(Dry_Bitmap);
-            Dry_Layer.Clear(BackColor);
+            info_bitmap = new Bitmap(212, 100);
+            info_layer = Graphics.FromImage(info_bitmap);
+            info_layer.Clear(BackColor);
 
             // In wagers 1 to 4, UserProfile[3] increments on every result, [5] on a win or perfect
             // win, [6] on a loss, and [7] on a draw; practice (5) counts nothing.

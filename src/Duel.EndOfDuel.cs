@@ -23,7 +23,7 @@ namespace Tetra_Master
         {
             // Screen Memory
             Aux.Dispose();
-                ((System.Drawing.Image)AuxBitmap).Dispose();
+                AuxBitmap.Dispose();
             // The aux surface is rebuilt at 208x40, the widest milestone block ("Type Downgrade",
             // len_x 208), so every message built by Milestone fits.
             AuxBitmap = new Bitmap(208, 40);
@@ -32,10 +32,10 @@ namespace Tetra_Master
 
             #region Milestone
 
-            int v_s = 0;
+            int roll = 0;
             bool exist = false;
-            int bg_y = 0; // Card position.
-            int c_n = 0; // Cards
+            int card_x = 0; // Card position.
+            int card_y = 0;
             // getting info ready
             Y_Cardsb = Y_Cards;
             // Exactly five user cards are walked, and Y_Cards is indexed 0..4 without a bounds
@@ -45,33 +45,32 @@ namespace Tetra_Master
                 bool lev_up = false;
                 int xp_hold, mx_xp;
                 BattleCard card_c;
-                m_b = card;
+                milestone_card = card;
                 card_c = Y_Cards[card];
                 // new milestone checks.
                 int[] vis_stats;
                 vis_stats = _Draw.Max_Visual_Stat(card_c.CardFace);
 
-                // Every user card sits in the column at x 631; despite its name, bg_y holds the x
-                // position here, and c_n holds the y.
-                bg_y = 631;                     // X is always the same for the same window width
+                // Every user card sits in the column at x 631, held in card_x; card_y holds the y.
+                card_x = 631;                     // X is always the same for the same window width
                 // Row y is 66 per slot: card 0 at 66, card 4 at 330, the same rows
                 // Update_CardLayer redraws.
                 switch (card)
                 {
                     case 0:
-                        c_n = 66;
+                        card_y = 66;
                         break;
                     case 1:
-                        c_n = 132;
+                        card_y = 132;
                         break;
                     case 2:
-                        c_n = 198;
+                        card_y = 198;
                         break;
                     case 3:
-                        c_n = 264;
+                        card_y = 264;
                         break;
                     case 4:
-                        c_n = 330;
+                        card_y = 330;
                         break;
                 }
 
@@ -92,17 +91,17 @@ namespace Tetra_Master
                     if (!lev_up)
                         {
                             lev_up = true;
-                            _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                            onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                            _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                            onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                         }
                     // Only power bumps Stats[0]; the defense milestones below change XP alone,
                     // with no stat counter.
                     card_c.Stats[0]++;
                     exist = true;
-                    m_c = 0;
+                    milestone_kind = 0;
                     // Milestone runs on a thread but is joined at once, so the duel loop blocks
-                    // until the fade ends; it passes its card and message through the fields m_b
-                    // and m_c, which must be set before Start.
+                    // until the fade ends; it passes its card and message through the fields
+                    // milestone_card and milestone_kind, which must be set before Start.
                     System.Threading.Thread n = new System.Threading.Thread(Milestone);
                     n.Start();
                     n.Join();
@@ -114,58 +113,58 @@ namespace Tetra_Master
                     case 1:
                         // rand.Next(0, 6400) yields 0..6399, so the type changes with a 1 in 6400
                         // chance; type 3 below uses 1 in 17800.
-                        v_s = rand.Next(0, 6400);
-                        if (v_s == 5)
+                        roll = rand.Next(0, 6400);
+                        if (roll == 5)
                         {
                             if (!lev_up)
                             {
                                 lev_up = true;
-                                _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                                _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                             }
                             // Types 0 and 1 both move to type 2 and show the upgrade message.
                             card_c.Stats[1] = 2;
                             exist = true;
-                            m_c = 1;
+                            milestone_kind = 1;
                             System.Threading.Thread n = new System.Threading.Thread(Milestone);
                             n.Start();
                             n.Join();
                         }
                         break;
                     case 2:
-                        v_s = rand.Next(0, 6400);
-                        if (v_s == 5)
+                        roll = rand.Next(0, 6400);
+                        if (roll == 5)
                         {
                             if (!lev_up)
                             {
                                 lev_up = true;
-                                _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                                _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                             }
                             // Type 2 takes the card's value from Max_Visual_Stat and shows the
                             // downgrade message, whatever that value is.
                             card_c.Stats[1] = vis_stats[1];
                             exist = true;
-                            m_c = 2;
+                            milestone_kind = 2;
                             System.Threading.Thread n = new System.Threading.Thread(Milestone);
                             n.Start();
                             n.Join();
                         }
                         break;
                     case 3:
-                        v_s = rand.Next(0, 17800);
-                        if (v_s == 5)
+                        roll = rand.Next(0, 17800);
+                        if (roll == 5)
                         {
                             if (!lev_up)
                             {
                                 lev_up = true;
-                                _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                                _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                                onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                             }
                             // Type 3 stays 3 yet still shows the upgrade message.
                             card_c.Stats[1] = 3;
                             exist = true;
-                            m_c = 1;
+                            milestone_kind = 1;
                             System.Threading.Thread n = new System.Threading.Thread(Milestone);
                             n.Start();
                             n.Join();
@@ -183,11 +182,11 @@ namespace Tetra_Master
                     if (!lev_up)
                     {
                         lev_up = true;
-                        _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                        _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                     }
                     exist = true;
-                    m_c = 3;
+                    milestone_kind = 3;
                     System.Threading.Thread n = new System.Threading.Thread(Milestone);
                     n.Start();
                     n.Join();
@@ -203,11 +202,11 @@ namespace Tetra_Master
                     if (!lev_up)
                     {
                         lev_up = true;
-                        _Card.DrawCard(offScreenGraphics, bg_y, c_n, card_c);
-                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(bg_y, c_n, 84, 102), new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                        _Card.DrawCard(offScreenGraphics, card_x, card_y, card_c);
+                        onScreenGraphics.DrawImage(offScreenBitmap, new Rectangle(card_x, card_y, 84, 102), new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                     }
                     exist = true;
-                    m_c = 4;
+                    milestone_kind = 4;
                     System.Threading.Thread n = new System.Threading.Thread(Milestone);
                     n.Start();
                     n.Join();
@@ -229,9 +228,9 @@ namespace Tetra_Master
                     mcard_graphics.Clear(BackColor);
                     // The card is copied in three strips that skip the 2-pixel corners, giving the
                     // flash image rounded corners.
-                    mcard_graphics.DrawImage(offScreenBitmap, 2, 0, new Rectangle(bg_y + 2, c_n, 80, 2), GraphicsUnit.Pixel);
-                    mcard_graphics.DrawImage(offScreenBitmap, 0, 2, new Rectangle(bg_y, c_n + 2, 84, 98), GraphicsUnit.Pixel);
-                    mcard_graphics.DrawImage(offScreenBitmap, 2, 100, new Rectangle(bg_y + 2, c_n + 100, 80, 2), GraphicsUnit.Pixel);
+                    mcard_graphics.DrawImage(offScreenBitmap, 2, 0, new Rectangle(card_x + 2, card_y, 80, 2), GraphicsUnit.Pixel);
+                    mcard_graphics.DrawImage(offScreenBitmap, 0, 2, new Rectangle(card_x, card_y + 2, 84, 98), GraphicsUnit.Pixel);
+                    mcard_graphics.DrawImage(offScreenBitmap, 2, 100, new Rectangle(card_x + 2, card_y + 100, 80, 2), GraphicsUnit.Pixel);
                     while (!flash_finished)
                     {
                         // The flash runs twice: first over the old image, then over the redrawn
@@ -250,8 +249,8 @@ namespace Tetra_Master
                             }
                         }
                         // Apply ui
-                        offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(bg_y, c_n, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
-                        onScreenGraphics.DrawImage(offScreenBitmap, bg_y, c_n, new Rectangle(bg_y, c_n, 84, 102), GraphicsUnit.Pixel);
+                        offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(card_x, card_y, 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
+                        onScreenGraphics.DrawImage(offScreenBitmap, card_x, card_y, new Rectangle(card_x, card_y, 84, 102), GraphicsUnit.Pixel);
                         // 100 ms per flash step keeps the animation visible; the whole method
                         // blocks the UI thread meanwhile.
                         System.Threading.Thread.Sleep(100);
@@ -292,7 +291,7 @@ namespace Tetra_Master
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
         }
         /// <summary>
-        /// Fades in and out the message of milestone m_c next to card m_b.
+        /// Fades in and out the milestone message milestone_kind next to card milestone_card.
         /// </summary>
         private void Milestone()
         {
@@ -309,7 +308,7 @@ namespace Tetra_Master
            //// 612 - 485
            // block 208*40
            // Background pick
-           switch (m_b)
+           switch (milestone_card)
            {
                // Message rows sit 31 pixels above the card rows used in Check_Upgrades, e.g. card
                // 0 at 66 gives 97.
@@ -320,7 +319,7 @@ namespace Tetra_Master
                case 4:  bg_y = 361; break;
            }
            // Background block width size
-           switch (m_c)
+           switch (milestone_kind)
            {
                // len_x is the block width fitted to the text; all must stay at or below the 208
                // width of AuxBitmap.
@@ -346,7 +345,7 @@ namespace Tetra_Master
                    break;
            }
             // Background pick
-            switch (m_c)
+            switch (milestone_kind)
             {
                 case 0:
                     // Each start x plus its width ends at 619, just left of the card column at
@@ -457,12 +456,12 @@ namespace Tetra_Master
                         {
                             // With no queued duel, the button is drawn at alpha 100 over the saved
                             // background to look disabled.
-                            Dry_Layer.DrawImage(offScreenBitmap, 0, 0, new Rectangle(271, 265, 140, 36), GraphicsUnit.Pixel);
+                            info_layer.DrawImage(offScreenBitmap, 0, 0, new Rectangle(271, 265, 140, 36), GraphicsUnit.Pixel);
                             _Draw.Window(offScreenGraphics, 1, 271, 265, 140, 36, true);
 
-                            Dry_Layer.DrawImage(offScreenBitmap, 4, 4, new Rectangle(275, 269, 132, 28), GraphicsUnit.Pixel);
+                            info_layer.DrawImage(offScreenBitmap, 4, 4, new Rectangle(275, 269, 132, 28), GraphicsUnit.Pixel);
                             _Draw.Text(offScreenGraphics, "Next duel", 289, 275, 2, false);
-                            _Draw.DrawAlpha(offScreenGraphics, Dry_Layer, 100, 271, 265, 140, 36);
+                            _Draw.DrawAlpha(offScreenGraphics, info_layer, 100, 271, 265, 140, 36);
                         }
                         else
                         {
@@ -637,7 +636,6 @@ namespace Tetra_Master
                     file.WriteLine(text);
 
                     // Combo
-                    // New
                     if (Log[m].H_combo())
                     {
                         text = "- ";
@@ -801,19 +799,19 @@ namespace Tetra_Master
                 // Draw the selected card in the beginning
                 _Card.DrawCard_g(mcard_graphics, (E_Cards[card]));
                 // Show info next to it
-                Dry_Layer.Clear(BackColor);
-                _Draw.Window(Dry_Layer, 2, 0, 4, 212, 96, true);
-                _Draw.WindowName(Dry_Layer, 24, 0, Constants.WindowNames.info);
-                _Draw.Text(Dry_Layer, _Draw.CardName((E_Cards[card]).CardFace), 18, 22, 2, false);
+                info_layer.Clear(BackColor);
+                _Draw.Window(info_layer, 2, 0, 4, 212, 96, true);
+                _Draw.WindowName(info_layer, 24, 0, Constants.WindowNames.info);
+                _Draw.Text(info_layer, _Draw.CardName((E_Cards[card]).CardFace), 18, 22, 2, false);
                 // CardFace is 0-based, so it is shown plus one.
                 string str = "NO:" + ((E_Cards[card]).CardFace + 1);
-                _Draw.Text(Dry_Layer, str, 18, 44, 2, false);
+                _Draw.Text(info_layer, str, 18, 44, 2, false);
                 // Stock
-                _Draw.Text(Dry_Layer, "Stock:", 18, 66, 2, false);
-                _Draw.Text(Dry_Layer, Main.Stock_Check((E_Cards[card]).CardFace).ToString(), 98, 66, 2, false);
+                _Draw.Text(info_layer, "Stock:", 18, 66, 2, false);
+                _Draw.Text(info_layer, Main.Stock_Check((E_Cards[card]).CardFace).ToString(), 98, 66, 2, false);
                 // 
                 offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(85, y_p[card], 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
-                offScreenGraphics.DrawImage(Dry_Bitmap, new Rectangle(189, y_p[card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
+                offScreenGraphics.DrawImage(info_bitmap, new Rectangle(189, y_p[card], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
             }
             else
             {
@@ -893,7 +891,7 @@ namespace Tetra_Master
                 // Fix current card layer
                 offScreenGraphics.DrawImage(card_bitmap, new Rectangle(0, 0, 800, 480), 0, 0, 800, 480, GraphicsUnit.Pixel, ia);
                 // Add Magicron
-                offScreenGraphics.DrawImage(Dry_Bitmap, new Rectangle(cards_pos[1, i, 0], cards_pos[1, i, 1], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
+                offScreenGraphics.DrawImage(info_bitmap, new Rectangle(cards_pos[1, i, 0], cards_pos[1, i, 1], 212, 100), 0, 0, 212, 100, GraphicsUnit.Pixel, ia);
                 // Apply chosen card
                 offScreenGraphics.DrawImage(mcard_bitmap, new Rectangle(cards_pos[0, i, 0], cards_pos[0, i, 1], 84, 102), 0, 0, 84, 102, GraphicsUnit.Pixel, ia);
                 onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
@@ -902,7 +900,7 @@ namespace Tetra_Master
             // Ask for agreement
             _Draw.Window(offScreenGraphics, 2, 302, 319, 196, 103, true);
             _Draw.Text(offScreenGraphics, "Accept?", 355, 341, 2, false);
-            _Duel.Card_opt(offScreenGraphics, 0);
+            _Duel.Card_opt(offScreenGraphics, Select.Normal);
             onScreenGraphics.DrawImage(offScreenBitmap, 0, 0);
             // Window type 6 routes the next touches to the accept choice.
             Window_Type = 6;

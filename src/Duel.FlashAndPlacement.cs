@@ -41,7 +41,7 @@ namespace Tetra_Master
 					{
 						// A grid cell number is row*4 + column. Cell 9 gives row 2, column 1, and
 						// grid_x/grid_y turn those into pixel positions.
-						y = (int)(flip_cards[f_cards[c],0]/4);
+						y = flip_cards[f_cards[c],0]/4;
 						x = flip_cards[f_cards[c],0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -109,7 +109,7 @@ namespace Tetra_Master
 				// Battle_Results row 1 holds the losing card: column 0 is the cell, column 1 the
 				// side (1 is E_Cards), column 2 the array index. It changes owner on frame 6.
 				case 2: //Normal Battle.
-					y = (int)(Battle_Results[1,0]/4);
+					y = Battle_Results[1,0]/4;
 					x = Battle_Results[1,0] - (y*4);
 					x = grid_x[x];
 					y = grid_y[y];
@@ -191,7 +191,7 @@ namespace Tetra_Master
 						if(combo_cards[c,0] != -1)
 						{
 							num_c_cards += 1;
-							y = (int)(combo_cards[c,0]/4);
+							y = combo_cards[c,0]/4;
 							x = combo_cards[c,0] - (y*4);
 							x = grid_x[x];
 							y = grid_y[y];
@@ -245,7 +245,7 @@ namespace Tetra_Master
 					}
 					if(show_combo_logo)
 					{
-						y = (int)Battle_Results[1,0]/4;
+						y = Battle_Results[1,0]/4;
 						x = Battle_Results[1,0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -255,7 +255,7 @@ namespace Tetra_Master
 					}
 					else
 					{
-						y = (int)Battle_Results[1,0]/4;
+						y = Battle_Results[1,0]/4;
 						x = Battle_Results[1,0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -300,19 +300,19 @@ namespace Tetra_Master
 				// Phase 4 blinks the arrows of the duelling card that point to combo cards. They
 				// are shaded on frames 0, 2, 4 and 6 and restored from card_bitmap on odd frames.
 				case 4:
-					y = (int)(Battle_Results[1,0]/4);
+					y = Battle_Results[1,0]/4;
 					x = Battle_Results[1,0] - (y*4);
 					x = grid_x[x];
 					y = grid_y[y];
 					if(flash_stepper == 0 || flash_stepper == 2 || flash_stepper == 4 || flash_stepper == 6)
 					{
-						flash_LA = true;
+						shade_arrows = true;
 					}
 					else
 					{
-						flash_LA = false;
+						shade_arrows = false;
 					}
-					if(flash_LA)
+					if(shade_arrows)
 					{
 						for(int c = 0; c < 7; c++)
 						{
@@ -428,7 +428,7 @@ namespace Tetra_Master
 								}
 							}
 						}
-						y = (int)(Select_DCards[num,0]/4);
+						y = Select_DCards[num,0]/4;
 						x = Select_DCards[num,0] - (y*4);
 						x = grid_x[x];
 						y = grid_y[y];
@@ -468,7 +468,7 @@ namespace Tetra_Master
 								{
 									if(grid_objects[c].Substring(0,1) != "g")
 									{
-										y = (int)(c/4);
+										y = c/4;
 										x = c - (y*4);
 										x = grid_x[x];
 										y = grid_y[y];
@@ -528,17 +528,17 @@ namespace Tetra_Master
 			if(snap_speed[0] == -1)
 			{
 				int snap_value = 10;
-				int tax = snap_x - (int)c_x;
-				int day = snap_y - (int)c_y;
-				if(tax < 0) tax = tax * -1;
-				if(day < 0) day = day * -1;
-				if(tax > day)
+				int dist_x = snap_x - (int)c_x;
+				int dist_y = snap_y - (int)c_y;
+				if(dist_x < 0) dist_x = dist_x * -1;
+				if(dist_y < 0) dist_y = dist_y * -1;
+				if(dist_x > dist_y)
 				{
 					snap_speed[0] = snap_value;
-					if(tax > snap_value)
+					if(dist_x > snap_value)
 					{
-						int many_times = tax / snap_value;
-						snap_speed[1] = (double)day / many_times;
+						int many_times = dist_x / snap_value;
+						snap_speed[1] = (double)dist_y / many_times;
 					}
 					else
 					{
@@ -550,10 +550,10 @@ namespace Tetra_Master
 				else
 				{
 					snap_speed[1] = snap_value;
-					if(day > snap_value)
+					if(dist_y > snap_value)
 					{
-						int many_times = day / snap_value;
-						snap_speed[0] = (double)tax / many_times;
+						int many_times = dist_y / snap_value;
+						snap_speed[0] = (double)dist_x / many_times;
 					}
 					else
 					{
@@ -701,19 +701,19 @@ namespace Tetra_Master
 					d_places = Post_Action[1];
 					duelable_cards = 0;
 					duel_chosen = -1;
-					int buffy = -1;
+					int last_row = -1;
 					for(int d = 0; d < 8; d++)
 					{
 						if(d_places[d,0] != -1)
 						{
 							duelable_cards += 1;
-							buffy = d;
+							last_row = d;
 						}
 					}
 					// A single candidate is fought at once, with no selection step.
 					if(duelable_cards == 1)
 					{
-						duel_chosen = d_places[buffy,0];
+						duel_chosen = d_places[last_row,0];
 						duel_Action();
 						return;
 					}
