@@ -113,10 +113,10 @@ namespace Tetra_Master
             this.Name = "Options";
             this.Text = "Options";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.SaveLoad_MouseUp);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Options_MouseUp);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.Options_Paint);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.SaveLoad_MouseDown);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.SaveLoad_MouseMove);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Options_MouseDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Options_MouseMove);
             this.ResumeLayout(false);
 
         }
@@ -155,15 +155,15 @@ namespace Tetra_Master
             onScreenGraphics.DrawImage(offScreenBitmap, rect, rect, System.Drawing.GraphicsUnit.Pixel);
         }
 
-        private void SaveLoad_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void Options_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             
         }
-        private void SaveLoad_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void Options_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             
         }
-        private void SaveLoad_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void Options_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
 
         }
