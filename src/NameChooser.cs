@@ -251,7 +251,7 @@ namespace Tetra_Master
 
         #region New Game
         /// <summary>
-        /// Sets up a fresh profile under the entered name. The tree has no starter set, so the new
+        /// Sets up a fresh profile under the entered name. There is no starter set, so the new
         /// player gets the plainest start that opens every menu: the first five faces, built as IO
         /// builds a stored card (no XP yet, random arrows), level 1 and money for the Shop.
         /// </summary>
